@@ -1,0 +1,8 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace CydeTia.Models.AdminViewModels
+{
+    public class Folder : MetaDataBase
+    {
+    }
+}

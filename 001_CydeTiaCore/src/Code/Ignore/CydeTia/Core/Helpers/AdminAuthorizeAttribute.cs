@@ -1,0 +1,49 @@
+using Licensing2;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Web.Mvc;
+using System.Security.Claims;
+using CydeTia.Models.AccountViewModels;
+using System.Threading;
+
+namespace CydeTia.Helpers
+{
+    [LicenseProvider(typeof(LicenseKeyProvider))]
+    public class AdminAuthorizeAttribute : AuthorizeAttribute
+    {
+        bool isAdmin = true;
+
+        static AdminAuthorizeAttribute()
+        {
+            LicenseManager.Validate(typeof(AdminAuthorizeAttribute));
+        }
+
+        protected override bool AuthorizeCore(System.Web.HttpContextBase httpContext)
+        {
+            bool isAuthorized = base.AuthorizeCore(httpContext);
+            string role = (Thread.CurrentPrincipal as ClaimsPrincipal).Claims
+                .Where(c => c.Type == "UserRole")
+                .Select(c => c.Value).SingleOrDefault();
+            if (isAuthorized && role == Role.Admin.ToString())
+            {
+                isAdmin = true;
+            }
+            else
+            {
+                isAdmin = false;
+            }
+
+            return isAdmin;
+        }
+
+        public override void OnAuthorization(AuthorizationContext filterContext)
+        {
+            base.OnAuthorization(filterContext);
+            if (!isAdmin)
+            {
+                filterContext.Result = new HttpUnauthorizedResult();
+            }
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace CydeTia.Models{using System.Collections.Generic;public class Catalog : CurrentVersionBasecs{public Catalog() : base(){folders = new List<string>();services = new List<ServiceJs>();}public List<string> folders{get;set;}public List<ServiceJs> services{get;set;}}}

@@ -1,0 +1,1 @@
+namespace CydeTia.Models{public class DocumentInfo{public string Title{get;set;}public string Author{get;set;}public string Comments{get;set;}public string Subject{get;set;}public string Category{get;set;}public string Keywords{get;set;}}}

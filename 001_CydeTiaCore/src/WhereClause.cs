@@ -1,0 +1,8 @@
+namespace CydeTia.OData
+{
+    public class WhereClause
+    {
+        public string Clause { get; set; }
+        public object[] PositionalParameters { get; set; }
+    }
+}

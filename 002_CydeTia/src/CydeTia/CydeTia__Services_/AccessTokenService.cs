@@ -1,0 +1,56 @@
+using IdentityModel.Client;
+using System;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using System.Web.Http;
+using Microsoft.Owin;
+using CydeTia.IdentityServer;
+using Microsoft.AspNet.Identity.Owin;
+using Microsoft.AspNet.Identity;
+using System.Security.Cryptography;
+using CydeTia.Models.AdminViewModels;
+using CydeTia.Configs;
+using System.Web.Configuration;
+using System.Web;
+
+namespace CydeTia.Services
+{
+    class AccessTokenService
+    {
+        private ApplicationUserManager _userManager;
+        private AccountService _accountService;
+        public AccessTokenService()
+        {
+            var ctx = HttpContext.Current.GetOwinContext();
+            _userManager = ctx.GetUserManager<ApplicationUserManager>();
+            _accountService = new AccountService();
+        }
+
+        internal TokenResponse GenerateAPIAccessToken(string clientId, string clientSecret)
+        {
+            var tokenClient = new TokenClient(CommonFunctions.CurrentHost + "/connect/token", clientId, clientSecret);
+            var apiAccessToken = tokenClient.RequestClientCredentialsAsync("api1").Result;
+            return apiAccessToken;
+        }
+
+        internal async Task<TokenResponse> GenerateUserAcessTokenAsync(string userName, string password)
+        {
+            ApplicationUser user = await _userManager.FindByNameAsync(userName);
+            var realPassword = password;
+            if (user != null && user.IsAzureAD)
+            {
+                try
+                {
+                    await _accountService.ValidateAzureUserAsync(userName, password);
+                    realPassword = userName.ToLower().Replace("@", GlobalPrivateConstant.EncryptKey);
+                }
+                catch { }
+            }
+
+            var tokenClient = new TokenClient(CommonFunctions.CurrentHost + "/connect/token", "carbon", "YOUR_CLIENT_SECRET");
+            var apiAccessToken = tokenClient.RequestResourceOwnerPasswordAsync(userName, realPassword, "api1").Result;
+            return apiAccessToken;
+        }
+
+    }
+}

@@ -1,0 +1,22 @@
+using System.Linq;
+using CydeTia.Adapters;
+using CydeTia.Models;
+
+namespace CydeTia.Helpers
+{
+    static class CatalogHelper
+    {
+        internal static Catalog GetCatalog(string folderName)
+        {
+            var hostConfig = Singleton.GetHostConfig();
+            Catalog catalog = new Catalog();
+            if (folderName == string.Empty)
+            {
+                catalog.folders = hostConfig.Folders.Select(f => f.Name).ToList();
+            }
+            var ss = hostConfig.ServiceConfigs.Where(sc => sc.Folder.ToUpper() == folderName.ToUpper());
+            catalog.services = Adapter.ToServices(ss);
+            return catalog;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.ComponentModel;
+namespace CydeTia.MyWFS
+{
+    [DebuggerStepThrough]
+    [Serializable]
+    [DesignerCategory("code")]
+    [XmlType(Namespace = "http://www.opengis.net/ogc")]
+    [GeneratedCode("System.Xml", "4.6.1586.0")]
+    public class PropertyIsNullType : ComparisonOpsType
+	{
+		private PropertyNameType propertyNameField;
+
+		public PropertyIsNullType()
+		{
+			propertyNameField = new PropertyNameType();
+		}
+
+		public PropertyNameType PropertyName
+		{
+			get
+			{
+				return propertyNameField;
+			}
+			set
+			{
+				propertyNameField = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace CydeTia.Enums
+{
+    public enum SimpleMarkeSymbolStyle
+    {
+        esriSMSCircle, esriSMSCross, esriSMSDiamond, esriSMSSquare, esriSMSX
+    }
+}

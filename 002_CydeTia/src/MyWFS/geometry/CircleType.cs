@@ -1,0 +1,17 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace CydeTia.MyWFS
+{
+	[Serializable]
+	[GeneratedCode("System.Xml", "4.6.1586.0")]
+	[XmlType(Namespace="http://www.opengis.net/gml")]
+	[DebuggerStepThrough]
+	[DesignerCategory("code")]
+	public class CircleType : ArcType
+	{
+	}
+}

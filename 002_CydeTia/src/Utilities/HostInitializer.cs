@@ -1,0 +1,507 @@
+using NHibernate;
+using System.Data.SqlClient;
+using NHibernate.Cfg;
+using System.Configuration;
+using System.IO;
+using System.Web;
+using System.Linq;
+using NHibernate.Criterion;
+using System.Collections.Generic;
+using CydeTia.Models.AdminViewModels;
+using CydeTia.Configs;
+using CydeTia.Models;
+using System.Xml;
+using System.Data;
+using GeoAPI.Geometries;
+using System.Web.Helpers;
+using System.Security.Claims;
+using System.Threading;
+using System.Web.UI;
+using System.Collections;
+using CydeTia.Models.AccountViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
+
+namespace Hosting
+{
+    /// <summary>
+    /// Provides methods to initialize and access the host's configurations and session.
+    /// This class cannot be inherited.
+    /// </summary>
+    internal sealed class HostConfigLoader
+    {
+        #region [ Gloabl Variablies ]
+
+        private static Dictionary<int, string> layerNames;
+        private static ISessionFactory sessionFactory;
+
+        private static readonly HostConfigLoader instance = new HostConfigLoader();
+
+        public static HostConfig CurrentConfig = new HostConfig();
+        #endregion
+
+        #region [ Properties ]
+
+        private static Dictionary<int, string> LayerNamesCache
+        {
+            get
+            {
+                return layerNames;
+            }
+            set
+            {
+                layerNames = value;
+            }
+        }
+
+        public static Dictionary<int, string> LayerNames
+        {
+            get
+            {
+                if (LayerNamesCache == null)
+                {
+                    LayerNamesCache = new Dictionary<int, string>();
+
+                    var rows = CydeTia.Sessions.SessionHelper.CurrentSession()
+                                       .CreateCriteria(typeof(Geometry))
+                                       .List<Hashtable>();
+
+                    foreach (var item in rows)
+                    {
+                        LayerNamesCache.Add((int)item["Id"], (string)item["Name"]);
+                    }
+                }
+                return LayerNamesCache;
+            }
+        }
+
+        public static ISessionFactory GetSessionFactory()
+        {
+            return sessionFactory;
+        }
+
+        public static void SetSessionFactory(ISessionFactory value)
+        {
+            sessionFactory = value;
+        }
+
+        public static ISessionFactory CreateSessionFactory()
+        {
+            if (GetSessionFactory() == null)
+            {
+                var cfg = new NHibernate.Cfg.Configuration();
+                cfg.Configure();
+                cfg.SetProperty("command_timeout", 1000.ToString());
+                var c = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["MyGeoLocalserverconn"].ConnectionString);
+
+                var conn = string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;MultipleActiveResultSets=true", c.DataSource, c.InitialCatalog, c.UserID, c.Password);
+                cfg.SetProperty("connection.connection_string", conn);
+                var di = new DirectoryInfo(string.Format("{0}{1}", HttpRuntime.AppDomainAppPath, "XHjcC96vpPGLkbwX3Nx.4.0.0.0"));
+                var files = di.GetFiles("*.hbm.xml").Select(f => f.FullName).ToList();
+                foreach (var file in files)
+                {
+                    cfg.AddXmlFile(file);
+                }
+
+                SetSessionFactory(cfg.BuildSessionFactory());
+            }
+
+            return GetSessionFactory();
+        }
+
+        #endregion
+
+        #region [ Constructors ]
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="HostConfigLoader"/> class.
+        /// </summary>
+        private HostConfigLoader()
+        {
+        }
+
+        /// <summary>
+        /// Gets the current immutable instance of the <see cref="HostConfigLoader"/> class.
+        /// </summary>
+        /// <returns>The current instance of <see cref="HostConfigLoader"/> class.</returns>
+        public static HostConfigLoader GetInstance()
+        {
+            return instance;
+        }
+        #endregion
+
+        internal static HostConfig GetHostConfig()
+        {
+            LoadHostConfig();
+            return LoadConfigsBasedOnCurrentIdentity();
+        }
+
+        /// <summary>
+        /// Loads the host configuration when it has not been loaded yet.
+        /// </summary>
+        public static HostConfig LoadHostConfig()
+        {
+            if (CurrentConfig.ServiceConfigs.Count == 0 && CurrentConfig.Folders.Count == 0)
+            {
+                var adminMethods = new Admin.Layers.CatalogManager();
+                var adminFieldMethods = new FieldAdmin.FieldManager();
+                var configMethods = new ConnectionAdmin.ConnectionManager2();
+
+                var folders = adminMethods.GetFolders();
+                var services = adminMethods.GetServices();
+                var layers = adminMethods.GetLayers();
+
+                configMethods.LoadConnections();
+                var fields = adminFieldMethods.LoadFields(true);
+
+                var layerConfigs = CreateLayerConfigs(layers, fields, adminMethods);
+
+                CurrentConfig.Folders = folders;
+                CurrentConfig.ServiceConfigs = new List<ServiceConfig>();
+
+                foreach (var item in services)
+                {
+                    var serviceConfig = BuildServiceConfig(layerConfigs.Where(l => l.ServiceId == item.Id).ToList(), item);
+                    if (!CurrentConfig.ServiceConfigs.Select(s => s.Id).ToArray().Contains(serviceConfig.Id))
+                    {
+                        CurrentConfig.ServiceConfigs.Add(serviceConfig);
+                    }
+                }
+            }
+
+            return CurrentConfig;
+        }
+
+        public static ServiceConfig BuildServiceConfig(List<LayerConfig> layerConfigs, Service s)
+        {
+            for (int i = 0; i < layerConfigs.Count; i++)
+            {
+                layerConfigs[i].UIId = i;
+            }
+
+
+            var sc = new ServiceConfig(s, layerConfigs);
+            sc.Folder = CurrentConfig.Folders.Single(f => f.Id == s.FolderId).Name;
+            InitializeExtent(ref sc);
+            return sc;
+
+
+        }
+
+        /// <summary>
+        /// Loads the avaliable config based on current identity. It will filter the service item
+        /// and show the allowed ones to the current user or to an anonymous user.
+        /// </summary>
+        private static HostConfig LoadConfigsBasedOnCurrentIdentity()
+        {
+            if (!HttpContext.Current.Request.IsAuthenticated)
+            {
+                return LoadAnonymousConfigs(CurrentConfig.ServiceConfigs.Where(s => s.IsAllowAnonymous).ToList());
+            }
+            var claims = (ClaimsPrincipal)Thread.CurrentPrincipal;
+
+            //returns all Avaliable services
+            if (claims.Claims.Where(c => c.Type == ClaimTypes.Role).Select(c => c.Value).FirstOrDefault() == Role.Admin.ToString())
+            {
+                return CurrentConfig;
+            }
+
+            //returns authorized services
+            var servicesId = claims.Claims.Where(c => c.Type == "ServicesId").Select(c => c.Value).SingleOrDefault();
+            var idToArray = UserAccountManagement.UserAccountService.ParseServiceIds(servicesId);
+            return LoadAnonymousConfigs(CurrentConfig.ServiceConfigs.Where(s => idToArray.Contains(s.Id) || s.IsAllowAnonymous).ToList());
+
+        }
+
+        /// <summary>
+        /// Loads the anonymous configs.
+        /// </summary>
+        /// <returns>List service configs</returns>
+        private static HostConfig LoadAnonymousConfigs(List<ServiceConfig> services)
+        {
+            var foldersId = services.Select(s => s.FolderId).Distinct().ToList();
+            var folders = CurrentConfig.Folders.Where(f => foldersId.Contains(f.Id)).ToList();
+            return new HostConfig { ServiceConfigs = services, Folders = folders };
+        }
+
+
+        private static List<LayerConfig> CreateLayerConfigs(List<Layer> layers, List<Field> fields, Admin.Layers.CatalogManager methods)
+        {
+            var fieldMethods = new FieldAdmin.FieldManager();
+            var layerConfigs = new List<LayerConfig>();
+
+
+            foreach (var item in layers)
+            {
+                var layerFields = fields.Where(f => f.LayerId == item.Id).ToList();
+                var lc = BuildLayerConfig(methods, fieldMethods, item, layerFields);
+                layerConfigs.Add(lc);
+            }
+            return layerConfigs;
+        }
+
+
+        public static LayerConfig BuildLayerConfig(Admin.Layers.CatalogManager methodAdmin, FieldAdmin.FieldManager fieldadmin, Layer layer, List<Field> fields)
+        {
+            fields = GetLayerFields(methodAdmin, fieldadmin, layer, fields);
+            var idField = fields[0].Name;
+            var geomtryField = fields.Where(f => f.Type == CydeTia.Models.Field.FieldType.Geometry).FirstOrDefault().Name;
+            fields = fields.Where(f => f.Name != idField && f.Name != geomtryField).ToList();
+            return CreateLayerConfig(fields, idField, geomtryField, layer);
+        }
+
+
+
+
+        /// <summary>
+        /// When the layer has no fields yet, reads them from its XML mapping, stores the table name and saves the fields.
+        /// </summary>
+        /// <returns>
+        /// If List count > 0 then return list
+        /// If List count = 0 then return inserted field</returns>
+        private static List<Field> GetLayerFields(Admin.Layers.CatalogManager methodAdmin, FieldAdmin.FieldManager fieldadmin, Layer layer, List<Field> fields)
+        {
+            if (fields.Count == 0)
+            {
+                var xmlMapping = ParseFieldsFromMapping(layer.XmlMapping, layer.Id, ref fields);
+                if (methodAdmin != null)
+                {
+                    methodAdmin.SetTableName(layer.Id, xmlMapping);
+                }
+
+
+                if (fieldadmin != null)
+                {
+                    fields = fieldadmin.SaveFields(fields);
+                }
+            }
+
+
+            return fields;
+
+        }
+
+
+
+        public static LayerConfig CreateLayerConfig(List<Field> fields, string idField, string geomtryField, Layer layer)
+        {
+            var displayMethodQuery = fields.SingleOrDefault(d => d.IsDisplay == true);
+
+            var lc = new LayerConfig(layer);
+            lc.Fields = fields;
+            lc.DisplayField = displayMethodQuery?.Name;
+
+            if (string.IsNullOrEmpty(lc.DisplayField))
+            {
+                lc.DisplayField = idField;
+            }
+
+            lc.IdField = idField;
+            lc.GeoField = geomtryField;
+
+
+
+            ValidateDrawType(ref lc);
+
+            return lc;
+        }
+
+        public static string ParseFieldsFromMapping(string xmlString, int id, ref List<Field> fields)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xmlString);
+
+            XmlNode node = doc.DocumentElement.ChildNodes[0];
+            var tableName = node.Attributes["TableName"].Value.Trim('`');
+            foreach (XmlNode item in node.ChildNodes)
+            {
+                var textInnerColumn = item.Attributes["ColumnName"].Value;
+                var textInnerColumnAlia = item.Attributes["ColumnAlias"]?.Value;
+                var isNullableInner = item.ChildNodes[0]?.Attributes["IsNullable"]?.Value;
+                var isNullable = false;
+
+                if (!string.IsNullOrEmpty(isNullableInner))
+                {
+                    isNullable = !bool.Parse(isNullableInner);
+                }
+                var columnColumnType = item.ChildNodes[0]?.Attributes["DataSqlType"]?.Value;
+
+                if (string.IsNullOrEmpty(columnColumnType))
+                {
+                    columnColumnType = SqlDbType.Int.ToString();
+                }
+                var finalType = TypeMapping.FieldTypeMapper.ParseSqlFieldType(columnColumnType);
+
+
+
+                columnColumnType = columnColumnType.ToLower();
+                if (columnColumnType == "nvarchar(max)")
+                {
+                    columnColumnType = SqlDbType.NVarChar.ToString().ToLower();
+                }
+                if (columnColumnType == "geometry")
+                {
+                    finalType = CydeTia.Models.Field.FieldType.Geometry;
+                }
+
+
+
+
+
+                fields.Add(new Field
+                {
+                    LayerId = id,
+                    Name = textInnerColumn,
+                    Alia = textInnerColumn,
+                    IsIncluded = true,
+                    IsNullable = isNullable,
+                    IsEditable = true,
+                    IsDisplay = false,
+                    Type = finalType,
+                    SqlType = columnColumnType
+                }
+                    );
+
+            }
+
+            if (fields[1].Type == CydeTia.Models.Field.FieldType.Geometry)
+            {
+
+                fields[0].IsDisplay = true;
+
+
+            }
+            else
+            {
+                fields[1].IsDisplay = true;
+            }
+
+            return tableName;
+
+
+        }
+
+        private static void InitializeExtent(ref ServiceConfig s)
+        {
+            if (s.LayerConfigs.Count > 0)
+            {
+                s.InitialExtent = s.LayerConfigs[0].Extent;
+
+                var layerExtents = s.LayerConfigs.Select(l => l.Extent).ToList();
+                s.FullExtent.xmin = layerExtents.Select(e => e.xmin).Select(x => x).Min();
+                s.FullExtent.xmax = layerExtents.Select(e => e.xmax).Select(x => x).Max();
+                s.FullExtent.ymin = layerExtents.Select(e => e.ymin).Select(y => y).Min();
+                s.FullExtent.ymax = layerExtents.Select(e => e.ymax).Select(y => y).Max();
+            }
+        }
+
+        private static void ValidateDrawType(ref LayerConfig lc)
+        {
+            //getting geometry 
+            string Sqltype = "";
+            if (lc.Type == null)
+            {
+                var adminInformationMethods = new QBeoVI0638iLtpeVne3.SessionProvider();
+                var s = adminInformationMethods.OpenCatalogSession(lc);
+
+                var query = adminInformationMethods.CreateLayerCriteria(lc, s)
+                                 .SetProjection(NHibernate.Criterion.Projections.ProjectionList()
+                                    .Add(NHibernate.Criterion.Projections.Property(lc.GeoField))).SetMaxResults(1);
+
+
+                var result = query.List();
+                adminInformationMethods.Dispose();
+
+                if (result.Count == 0)
+                {
+                    return;
+                }
+                Sqltype = result[0].GetType().Name;
+                GeometryType geoType = GeometryConversion.GeometryTypeHelper.ParseGeometryType(Sqltype);
+                var adminMethods = new Admin.Layers.CatalogManager();
+                adminMethods.SetGeometryType(lc.Id, geoType);
+                lc.Type = geoType;
+            }
+            else
+            {
+                Sqltype = lc.Type.ToString();
+            }
+            lc.GeometryType = GeometryConversion.GeometryTypeHelper.ResolveGeometryName(Sqltype);
+            //Drrawing  
+            if (string.IsNullOrEmpty(lc.Drawing))
+            {
+                lc.Drawing = GetDrawingForSpecificGeometry(lc.GeometryType);
+            }
+            lc.DrawingInfo = Json.Decode(lc.Drawing);
+            if (!string.IsNullOrEmpty(lc.RelationshipsJson))
+            {
+                lc.Relationships = Json.Decode(lc.RelationshipsJson);
+            }
+
+            InitialVia(lc);
+        }
+
+        private static void InitialVia(LayerConfig lc)
+        {
+            if (lc.Extent.xmin == 0 && lc.Extent.xmax == 0 && lc.Extent.ymin == 0 && lc.Extent.ymax == 0)
+            {
+                var adminInformationMethods = new QBeoVI0638iLtpeVne3.SessionProvider();
+                var s = adminInformationMethods.OpenCatalogSession(lc);
+                var query = adminInformationMethods.CreateLayerCriteria(lc, s)
+                                 .SetProjection(Projections.ProjectionList()
+                                    .Add(Projections.Property(lc.GeoField)));
+                var Geometrys = (List<object>)query.List();
+                adminInformationMethods.Dispose();
+                var xmins = new List<double>();
+                var ymins = new List<double>();
+                var allCoordinates = Geometrys.SelectMany(g => ((IGeometry)g).Coordinates).ToList();
+                xmins = allCoordinates.Select(c => c.X).ToList();
+                ymins = allCoordinates.Select(c => c.Y).ToList(); ;
+                if (xmins.Count > 0)
+                {
+                    lc.Extent.xmin = xmins.Min(r => r);
+                    lc.Extent.xmax = xmins.Max(r => r);
+                }
+                if (ymins.Count > 0)
+                {
+                    lc.Extent.ymin = ymins.Min(r => r);
+                    lc.Extent.ymax = ymins.Max(r => r);
+                }
+            }
+        }
+
+        private static string GetDrawingForSpecificGeometry(string type)
+        {
+            string drw;
+            if (type == "polygon")
+            {
+                drw = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriSFS\",\"style\":\"esriSFSSolid\",\"color\":[115,76,0,255],\"outline\":{\"type\":\"esriSLS\",\"style\":\"esriSLSSolid\",\"color\":[110,110,110,255],\"width\":1}}},\"labelingInfo\":null}";
+            }
+            else if (type == "line")
+            {
+                drw = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriSLS\",\"style\":\"esriSLSSolid\",\"color\":[171,205,102,150],\"width\":1}},\"labelingInfo\":null}";
+            }
+            else
+            {
+                drw = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriPMS\",\"path\":\"M14.25,33.16c0,3.96-3.22,7.18-7.18,7.18s-7.18-3.22-7.18-7.18s3.22-7.18,7.18-7.18    S14.25,29.2,14.25,33.16z M13.25,20h2c0.552,0,1-0.448,1-1s-0.448-1-1-1h-2C7.943,18,3.750,13.807,3.75,8.5S7.943-1,13.25-1h12    c5.163,0,9.364,4.056,9.59,9.151H33v-2c0-0.552,0.448-1,1-1h2c3.859,0,7,3.141,7,7s-3.141,7-7,7h-2c-0.552,0-1-0.448-1-1v-2h-1.664    C33.114,23.944,28.913,28,23.75,28h-12c-0.552,0-1-0.448-1-1s0.448-1,1-1h12c3.722,0,6.75-3.028,6.75-6.75S29.472,13,25.75,13h-12    c-0.552,0-1-0.448-1-1s0.448-1,1-1h2c3.722,0,6.75-3.028,6.75-6.75S15.722-3,12-3H5.341c-0.405,4.247-3.99,7.575-8.341,7.575    c-0.552,0-1-0.448-1-1s0.448-1,1-1c3.722,0,6.75-3.028,6.75-6.75S1.722-5-2-5c-0.552,0-1-0.448-1-1s0.448-1,1-1    c4.351,0,7.936,3.328,8.341,7.575H12c5.307,0,9.5,4.193,9.5,9.5S17.307,20,12,20H5.341c-0.417,4.377-4.105,7.816-8.591,7.816    c-0.552,0-1-0.448-1-1s0.448-1,1-1c3.859,0,7-3.141,7-7s-3.141-7-7-7c-0.552,0-1-0.448-1-1s0.448-1,1-1s1,0.448,1,1    c0,3.859,3.141,7,7,7H12C17.163,20,21.364,15.944,21.59,10.849H20v2c0,0.552-0.448,1-1,1h-5.451c-0.708,1.212-2.016,2.032-3.516,2.032    c-2.232,0-4.049-1.817-4.049-4.049c0-2.232,1.817-4.049,4.049-4.049c1.5,0,2.808,0.82,3.516,2.032H25c0.552,0,1,0.448,1,1v2h7    c2.757,0,5-2.243,5-5s-2.243-5-5-5h-7v2c0,0.552-0.448,1-1,1h-5.778c-0.058,3.394-2.836,6.135-6.25,6.135c-3.452,0-6.25-2.798-6.25-6.25    s2.798-6.25,6.25-6.25c3.414,0,6.192,2.741,6.25,6.135H20c0.552,0,1,0.448,1,1v2h3.664C25.388,7.056,21.187,3,16.024,3H12    c-2.757,0-5,2.243-5,5c0,2.732,2.196,4.951,4.919,4.998c0.026-0.002,0.05-0.008,0.076-0.008h12c0.552,0,1,0.448,1,1s-0.448,1-1,1    H12.25c-2.757,0-5,2.243-5,5s2.243,5,5,5h12c5.163,0,9.364-4.056,9.59-9.151H32c-0.552,0-1-0.448-1-1v-2h-3.664    c-0.276,3.082-2.875,5.515-6.034,5.547c-0.027,0-0.052,0.006-0.079,0.006c-0.006,0-0.013-0.002-0.019-0.002    c-0.011,0-0.021,0.003-0.032,0.003h-12c-3.452,0-6.25-2.798-6.25-6.25s2.798-6.25,6.25-6.25h12c0.187,0,0.372,0.01,0.555,0.026    c2.979-0.074,5.475-2.386,5.73-5.326H8.341C7.936,8.337,4.351,11.666-0.002,11.666c-0.552,0-1-0.448-1-1s0.448-1,1-1    c3.36,0,6.094-2.517,6.503-5.742h1.5c3.543,0,6.427,2.883,6.427,6.426S18.543,15.61,15,15.61H8.503    c-0.409,3.225-3.143,5.742-6.503,5.742c-0.552,0-1-0.448-1-1s0.448-1,1-1c3.752,0,6.841-2.822,7.268-6.454c-0.012,0-0.023,0.004-0.035,0.004    h-12C0.696,14,0.35,14.081,0,14.2c2.932,0.199,5.25,2.633,5.25,5.609c0,3.107-2.525,5.633-5.633,5.633c-0.552,0-1-0.448-1-1    s0.448-1,1-1c2.005,0,3.633-1.629,3.633-3.633S2.005,16.18,0,16.098C0.691,17.789,2.357,19,4.302,19H13.25z\"}},\"labelingInfo\":null}";
+            }
+            return drw;
+        }
+
+        public static void ResetHostConfig()
+        {
+            if (CurrentConfig != null)
+            {
+                foreach (var item in CurrentConfig.ServiceConfigs)
+                {
+                    item.ReleaseAllChaceProperties();
+                }
+            }
+            CurrentConfig = new HostConfig();
+            if (GetSessionFactory() != null)
+            {
+                GetSessionFactory().Close();
+            }
+            SetSessionFactory(null);
+        }
+    }
+}
