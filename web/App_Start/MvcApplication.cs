@@ -1,0 +1,15 @@
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace CydeTia
+{
+    // The start that the first commit lacks: creates the program's own start-up classes and sets them going.
+    public class MvcApplication : HttpApplication
+    {
+        protected void Application_Start()
+        {
+            RouteTable.Routes.MapMvcAttributeRoutes();
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Inherits="CydeTia.MvcApplication" Language="C#" %>
