@@ -10,7 +10,6 @@ using OSGeo.OSR;
 using OSGeo.OGR;
 using Envelope = CydeTia.Models.Envelope;
 using NetTopologySuite.Geometries;
-using GeoAPI.Geometries;
 using Microsoft.Spatial;
 using GraphicsImplementation;
 using MapRendering;

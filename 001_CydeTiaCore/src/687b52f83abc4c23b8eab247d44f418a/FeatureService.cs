@@ -5,7 +5,7 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using DataAccess;
 using FeatureConversion;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Geometry.Mapping;
 using GeometryModel;
 using lPsHEUbJPuWFYaU6NbT;

@@ -4,7 +4,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using MySql.Data.MySqlClient;
 using CydeTia.Models.AdminViewModels;
-using GeoAPI.Geometries;
 using NetTopologySuite.Geometries;
 using Newtonsoft.Json.Linq;
 using CydeTia.Core;

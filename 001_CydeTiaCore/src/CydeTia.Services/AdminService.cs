@@ -12,8 +12,8 @@ using NetTopologySuite.Geometries;
 using NMG.Core.Domain;
 using NMG.Core.Generator;
 using NMG.Core.Reader;
-using GeoAPI.CoordinateSystems.Transformations;
-using GeoAPI.CoordinateSystems;
+using ProjNet.CoordinateSystems.Transformations;
+using ProjNet.CoordinateSystems;
 
 using System.Security.Cryptography;
 using Newtonsoft.Json;

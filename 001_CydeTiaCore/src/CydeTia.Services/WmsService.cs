@@ -2,7 +2,7 @@ using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using DataAccess;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using Geometry;
 using GeospatialServices.Ogc.Common;
 using GeospatialServices.Ogc.Wms;
@@ -159,7 +159,7 @@ namespace CydeTia.Services
                     SpatialReferenceHelper.Transform(ref minX, ref minY, transform, false);
                     SpatialReferenceHelper.Transform(ref maxX, ref maxY, transform, false);
                 }
-                GeoAPI.Geometries.Envelope pixelExtent = new GeoAPI.Geometries.Envelope(minX, maxX, minY, maxY);
+                NetTopologySuite.Geometries.Envelope pixelExtent = new NetTopologySuite.Geometries.Envelope(minX, maxX, minY, maxY);
                 Models.AdminViewModels.Popup popup = _adminService.GetPopup(layer.Id);
                 SessionManager sessionManager = new SessionManager();
                 ISession session = sessionManager.OpenSessionForLayer(layer); // get session

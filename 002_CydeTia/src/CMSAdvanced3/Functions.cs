@@ -9,7 +9,6 @@ using App.Errors;
 using CydeTia.Configs;
 using CydeTia.Models.AdminViewModels;
 using FieldAdmin;
-using GeoAPI.Geometries;
 using Hosting;
 using Licensing3;
 using NetTopologySuite.Geometries;

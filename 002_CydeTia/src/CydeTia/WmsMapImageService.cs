@@ -19,7 +19,7 @@ namespace WmsMapImaging {
   using System.ComponentModel;
   using NHibernate.Spatial.Criterion;
   using System.Web;
-  using GeoAPI.Geometries;
+  using NetTopologySuite.Geometries;
   using GeospatialServices.Ogc;
   using OSGeo.OSR;
   using Admin.Layers;
@@ -158,7 +158,7 @@ internal class WmsMapImageService :CommonMapImageService {
     CoordinateTransformFactory.TransformPoint(ref xmin, ref ymin, coordinateTransformation,false);
     CoordinateTransformFactory.TransformPoint(ref xmax, ref ymax, coordinateTransformation,false);
     string result = "";
-    var envelope = new GeoAPI.Geometries.Envelope(xmin, xmax, ymin, ymax);
+    var envelope = new NetTopologySuite.Geometries.Envelope(xmin, xmax, ymin, ymax);
     foreach (LayerConfig layerConfig in layerConfigs) {
       Popup popup = catalogManager.GetPopup(layerConfig.Id);
        SessionProvider wmsRepository = new SessionProvider();

@@ -26,6 +26,7 @@ namespace Licensing3
         private SettingsStore settingsStore;
 
         private VersionType versionType;
+        internal static VersionType DecidedVersionType;
         private readonly List<VersionType> unrestrictedVersions;
 
         public LicenseGate()
@@ -39,6 +40,7 @@ namespace Licensing3
                 VersionType.Trial
             };
             versionType = DetermineVersionType();
+            DecidedVersionType = versionType;
         }
 
         private VersionType DetermineVersionType()

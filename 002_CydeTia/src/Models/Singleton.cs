@@ -21,7 +21,8 @@ using NHibernate.Cfg;
 using Field = CydeTia.Models.AdminViewModels.Field;
 using CydeTia.Helpers;
 using NHibernate.Criterion;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace CydeTia.Models
 {

@@ -115,7 +115,7 @@ namespace CydeTia.Services
             return KmlHelper.CreateKmz(document, legendItems);
         }
 
-        internal byte[] GenerateKmlGroundOverlayKmz(byte[] bytes, GeoAPI.Geometries.Envelope envelope, int width, int height,
+        internal byte[] GenerateKmlGroundOverlayKmz(byte[] bytes, NetTopologySuite.Geometries.Envelope envelope, int width, int height,
             int wkid, ServiceConfig serviceConfig)
         {
             return GenerateKmlGroundOverlay(bytes, envelope, width, height, wkid);
@@ -154,7 +154,7 @@ namespace CydeTia.Services
         /// <param name="height">image height</param>
         /// <param name="wkid">the spatial reference id used in the image path</param>
         /// <returns></returns>
-        private byte[] GenerateKmlGroundOverlay(byte[] bytes, GeoAPI.Geometries.Envelope envelope, int width, int height,
+        private byte[] GenerateKmlGroundOverlay(byte[] bytes, NetTopologySuite.Geometries.Envelope envelope, int width, int height,
             int wkid)
         {
             var kmlDoc = new Document();

@@ -5,7 +5,7 @@ using CydeTia.Models;
 using CydeTia.Services;
 using CydeTia.Services.ArcGIS.Rest;
 using FeatureServer;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using Mapbox.Vector.Tile;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -2,7 +2,7 @@ using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using Newtonsoft.Json;
 using NMG.Core.Domain;
 using System;

@@ -1,4 +1,5 @@
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
+using ILineString = NetTopologySuite.Geometries.LineString;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

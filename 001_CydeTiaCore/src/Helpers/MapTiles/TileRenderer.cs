@@ -10,7 +10,6 @@ using CydeTia.Caching;
 using CydeTia.Configs;
 using CydeTia.Data;
 using CydeTia.Models;
-using GeoAPI.Geometries;
 using GeoCache.Caches.Disk;
 using GeoCache.Core;
 using NetTopologySuite.Geometries;

@@ -14,7 +14,7 @@ using CydeTia.Models.QueryFeature;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;
 using CydeTia.Helpers;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 
 namespace CydeTia.Services
 {
@@ -35,7 +35,7 @@ namespace CydeTia.Services
             return response;
         }
 
-        private GeoAPI.Geometries.Envelope _calculatorSearchEnvelope(IdentifyParameters parameters)
+        private NetTopologySuite.Geometries.Envelope _calculatorSearchEnvelope(IdentifyParameters parameters)
         {
             //mapExtent = xmin,ymin,xmax,ymax
             double[] mapExtent = parameters.mapExtent.Split(',').Select(c => Double.Parse(c.Trim())).ToArray();
@@ -48,23 +48,23 @@ namespace CydeTia.Services
 
             var geometry = GeometryAdapter.ParseGeometryString(parameters.geometryType, parameters.geometry);
 
-            GeoAPI.Geometries.Envelope envelope;
+            NetTopologySuite.Geometries.Envelope envelope;
             //Calculator envelope for search
             if (geometry.GetType().Name == "Point")
             {
                 var point = (Models.Point)(object)geometry;
-                envelope = new GeoAPI.Geometries.Envelope(point.x - distance, point.x + distance, point.y - distance, point.y + distance);
+                envelope = new NetTopologySuite.Geometries.Envelope(point.x - distance, point.x + distance, point.y - distance, point.y + distance);
             }
             else
             {
                 var env = (Models.Envelope)(object)geometry;
-                envelope = new GeoAPI.Geometries.Envelope(env.xmin - distance, env.xmax + distance, env.ymin - distance, env.ymax + distance);
+                envelope = new NetTopologySuite.Geometries.Envelope(env.xmin - distance, env.xmax + distance, env.ymin - distance, env.ymax + distance);
             }
 
             return envelope;
         }
 
-        private IdentifyResponse _queryResponse(IdentifyParameters parameters, GeoAPI.Geometries.Envelope searchEnvelope, List<LayerConfig> layers, ServiceConfig serviceConfig)
+        private IdentifyResponse _queryResponse(IdentifyParameters parameters, NetTopologySuite.Geometries.Envelope searchEnvelope, List<LayerConfig> layers, ServiceConfig serviceConfig)
         {
             var response = new IdentifyResponse();
             foreach (var layer in layers)

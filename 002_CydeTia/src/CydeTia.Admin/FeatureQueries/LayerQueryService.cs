@@ -371,7 +371,7 @@ namespace FeatureQueries
                 if (geometry is Envelope)
                 {
                     var extent = (Envelope)geometry;
-                    criteria.Add(SpatialRestrictions.Filter(layer.GeoField, new GeoAPI.Geometries.Envelope(extent.xmin, extent.xmax,extent.ymin,extent.ymax),102100) );
+                    criteria.Add(SpatialRestrictions.Filter(layer.GeoField, new NetTopologySuite.Geometries.Envelope(extent.xmin, extent.xmax,extent.ymin,extent.ymax),102100) );
                     return;
                 }
                 NetTopologySuite.Geometries.Geometry internalGeometry = GeometryConverter.GeometryConvertHelper(geometry).GetGeometry(geometry);

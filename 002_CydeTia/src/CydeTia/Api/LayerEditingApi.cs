@@ -14,7 +14,7 @@ namespace FeatureEditing
     using ckFZnj0BOB2Ddd2HkdH;
     using Eventing;
     using FeatureMapping;
-    using GeoAPI.Geometries;
+    using IGeometry = NetTopologySuite.Geometries.Geometry;
     using GeometryConversion;
     using Localization;
     using NetTopologySuite.Geometries;

@@ -19,7 +19,7 @@ namespace SpatialIdentify
             List<LayerConfig> layerConfigs = config.LayerConfigs;
 
             // get the search extent
-            GeoAPI.Geometries.Envelope searchExtent = GetEnvelopeFromIdentifyRequest(request);
+            NetTopologySuite.Geometries.Envelope searchExtent = GetEnvelopeFromIdentifyRequest(request);
 
             // find layers to iterate through
             List<LayerConfig> filteredLayerConfigs = GetFilteredLayerConfigs(request.layers, layerConfigs);
@@ -27,7 +27,7 @@ namespace SpatialIdentify
             return GetIdenifyResultsFromLayers(request, searchExtent, filteredLayerConfigs, config);
         }
 
-        private GeoAPI.Geometries.Envelope GetEnvelopeFromIdentifyRequest(IdentifyParameters request)
+        private NetTopologySuite.Geometries.Envelope GetEnvelopeFromIdentifyRequest(IdentifyParameters request)
         {
             // search extent is the mapExtent from the request
             double[] extentArray = request.mapExtent.Split(',').Select(c => double.Parse(c.Trim())).ToArray();
@@ -40,25 +40,25 @@ namespace SpatialIdentify
 
             var geom = GeometryFactory.ParseGeometry(request.geometryType, request.geometry);
 
-            GeoAPI.Geometries.Envelope searchExtent;
+            NetTopologySuite.Geometries.Envelope searchExtent;
 
             if (geom.GetType().Name == "CydeTia.Models.Point")
             {
                 var point = (Point) geom;
-                searchExtent = new GeoAPI.Geometries.Envelope(point.x - tolerance, point.x + tolerance, point.y - tolerance,
+                searchExtent = new NetTopologySuite.Geometries.Envelope(point.x - tolerance, point.x + tolerance, point.y - tolerance,
                     point.y + tolerance);
             }
             else
             {
                 var env = (CydeTia.Models.Envelope) geom;
-                searchExtent = new GeoAPI.Geometries.Envelope(env.xmin - tolerance, env.xmax + tolerance, env.ymin - tolerance,
+                searchExtent = new NetTopologySuite.Geometries.Envelope(env.xmin - tolerance, env.xmax + tolerance, env.ymin - tolerance,
                     env.ymax + tolerance);
             }
 
             return searchExtent;
         }
 
-        private IdentifyResponse GetIdenifyResultsFromLayers(IdentifyParameters request, GeoAPI.Geometries.Envelope searchExtent,
+        private IdentifyResponse GetIdenifyResultsFromLayers(IdentifyParameters request, NetTopologySuite.Geometries.Envelope searchExtent,
             List<LayerConfig> filteredLayerConfigs, ServiceConfig config)
         {
             IdentifyResponse result = new IdentifyResponse();

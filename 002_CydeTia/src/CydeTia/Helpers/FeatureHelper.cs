@@ -11,7 +11,7 @@ namespace CydeTia.Helpers
             Feature ff = new Feature();
             if (hashTableItem.ContainsKey(layer.GeoField))
             {
-                ff.geometry = _getGeometry(request, layer, (GeoAPI.Geometries.IGeometry)hashTableItem[layer.GeoField]);
+                ff.geometry = _getGeometry(request, layer, (NetTopologySuite.Geometries.Geometry)hashTableItem[layer.GeoField]);
 
                 // geometry field is returned separately, not as an attribute
                 hashTableItem.Remove(layer.GeoField);
@@ -19,7 +19,7 @@ namespace CydeTia.Helpers
             ff.attributes = hashTableItem;
             return ff;
         }
-        private ReturnGeometry _getGeometry(CommonQueryParrameter request, LayerConfig layer, GeoAPI.Geometries.IGeometry dbGeom)
+        private ReturnGeometry _getGeometry(CommonQueryParrameter request, LayerConfig layer, NetTopologySuite.Geometries.Geometry dbGeom)
         {
             // simplify db geom according to maxAllowableOffset first
             if (request.maxAllowableOffset != null && request.maxAllowableOffset > 0)
@@ -55,7 +55,7 @@ namespace CydeTia.Helpers
         {
 
             Feature ff = new Feature();
-            var geo = (GeoAPI.Geometries.IGeometry)hashtable[layer.GeoField];
+            var geo = (NetTopologySuite.Geometries.Geometry)hashtable[layer.GeoField];
             ff.geometry = Adapters.GeometryAdapter.ParseGeometryData(geo, null, isGeoJson, null, false);
 
             // geometry field is returned separately, not as an attribute

@@ -451,7 +451,7 @@ namespace CydeTia.Services
                     }
 
                     query.Add(SpatialRestrictions.Filter(layer.GeoField,
-                        new GeoAPI.Geometries.Envelope(xmin, xmax, ymin, ymax), 102100));
+                        new NetTopologySuite.Geometries.Envelope(xmin, xmax, ymin, ymax), 102100));
                 }
                 else
                 {

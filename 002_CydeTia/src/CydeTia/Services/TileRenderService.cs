@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Collections;
 using System.Collections.Generic;
 using GraphicsImplementation;
-using GeoAPI.Geometries;
 using NetTopologySuite.Geometries;
 using NHibernate.Criterion;
 using CydeTia.Models;

@@ -1,7 +1,6 @@
 using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models;
-using GeoAPI.Geometries;
 using GeoCache.Caches.Disk;
 using GeoCache.Core;
 using MnYpd12ZbvxL0Fr5GOc;

@@ -512,7 +512,7 @@ namespace FeatureService.Query
                         CoordinateTransformFactory.TransformPoint(ref xmax, ref ymax, transform, false);
                     }
 
-                    criteria.Add(SpatialRestrictions.Filter(layer.GeoField, new GeoAPI.Geometries.Envelope(xmin, xmax, ymin, ymax), 102100));
+                    criteria.Add(SpatialRestrictions.Filter(layer.GeoField, new NetTopologySuite.Geometries.Envelope(xmin, xmax, ymin, ymax), 102100));
                 }
                 else
                 {

@@ -17,7 +17,6 @@ using NetTopologySuite.Geometries;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;
-using GeoAPI.Geometries;
 
 namespace CydeTia.Services
 {

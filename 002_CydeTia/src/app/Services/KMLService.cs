@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using CydeTia.Configs;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,6 +1,6 @@
 using CydeTia.Helpers;
 using CydeTia.Models;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Microsoft.Spatial;
 using NetTopologySuite.Geometries;
 using OSGeo.OGR;

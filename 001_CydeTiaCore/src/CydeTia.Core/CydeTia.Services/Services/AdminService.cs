@@ -66,7 +66,7 @@ namespace CydeTia.Services
 
             Hashtable hashtableLayer = (Hashtable)FindActiveItemById("Layer", id);
             ComputeLayerExtent(id, ref extent);
-            hashtableLayer["Extent"] = new MultiPoint(new GeoAPI.Geometries.IPoint[]
+            hashtableLayer["Extent"] = new MultiPoint(new NetTopologySuite.Geometries.Point[]
             {
                 new Point(extent.xmin, extent.ymin),
                 new Point(extent.xmax, extent.ymax)

@@ -516,7 +516,7 @@ namespace CydeTia.Services
 
             if (request.distance.HasValue)
             {
-                GeoAPI.Geometries.IGeometry buffGeo = g.Buffer(request.distance.Value * 1.45);
+                NetTopologySuite.Geometries.Geometry buffGeo = g.Buffer(request.distance.Value * 1.45);
                 criteria.Add(SpatialRestrictions.Intersects(layer.GeoField, buffGeo));
                 return;
             }

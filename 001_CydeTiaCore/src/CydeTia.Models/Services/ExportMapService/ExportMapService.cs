@@ -4,7 +4,7 @@ using CydeTia.Helpers;
 using CydeTia.Helpers.MapTiles;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using GeoCache.Core;
 using GeoCache.Extensions.Base;
 using Newtonsoft.Json;

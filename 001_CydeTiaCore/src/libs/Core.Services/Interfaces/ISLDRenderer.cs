@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using CydeTia.Models;
 using NetTopologySuite.Geometries;
 using OSGeo.OSR;

@@ -452,7 +452,7 @@ namespace CydeTia.Services
 
                 var xItems = new List<double>();
                 var yItems = new List<double>();
-                var coordinates = layers.SelectMany(g => ((GeoAPI.Geometries.IGeometry)g).Coordinates).ToList();
+                var coordinates = layers.SelectMany(g => ((NetTopologySuite.Geometries.Geometry)g).Coordinates).ToList();
                 xItems = coordinates.Select(c => c.X).ToList();
                 yItems = coordinates.Select(c => c.Y).ToList();
 

@@ -13,7 +13,7 @@ using CydeTia.IO;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Services;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using Newtonsoft.Json;
 using App.Errors;
 using KmlExport3;

@@ -10,7 +10,6 @@ using Point = CydeTia.Models.Point;
 using Geometry = NetTopologySuite.Geometries.Geometry;
 using LineString = NetTopologySuite.Geometries.LineString;
 using MultiLineString = NetTopologySuite.Geometries.MultiLineString;
-using GeoAPI.Geometries;
 using NetTopologySuite.Geometries;
 using Geography = Microsoft.Spatial.Geography;
 

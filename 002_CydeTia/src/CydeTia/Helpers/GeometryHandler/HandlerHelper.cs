@@ -1,7 +1,8 @@
 using CydeTia.Models.AdminViewModels;
 using Microsoft.OData.Edm;
 using System;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace CydeTia.Helpers.GeometryHandler
 {

@@ -66,7 +66,7 @@ namespace GeometryConversion
             throw new App.Errors.UnsupportedServerException((Localization.StringResources.GetString2(39936) + geometry.GetType().Name));
         }
 
-        internal static global::GeometryWriter GetConverterForNtsGeometry(global::GeoAPI.Geometries.IGeometry geometry) {
+        internal static global::GeometryWriter GetConverterForNtsGeometry(global::NetTopologySuite.Geometries.Geometry geometry) {
             if ((geometry is global::NetTopologySuite.Geometries.Point))
                 return new global::PointAdapter();
             if ((geometry is global::NetTopologySuite.Geometries.Polygon))
@@ -127,7 +127,7 @@ namespace PolylineConverters
 
         internal global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>> ToPathCoordinates(global::System.Nullable<int> precision, global::NetTopologySuite.Geometries.LineString lineString) {
             global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>> path = new global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>();
-            foreach (global::GeoAPI.Geometries.Coordinate coordinate in lineString.Coordinates) {
+            foreach (global::NetTopologySuite.Geometries.Coordinate coordinate in lineString.Coordinates) {
                 double x = coordinate.X;
                 double y = coordinate.Y;
                 RoundCoordinate(precision, ref x, ref y);
@@ -139,9 +139,9 @@ namespace PolylineConverters
         }
 
         internal static global::NetTopologySuite.Geometries.LineString ToLineString(global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>> path) {
-            global::System.Collections.Generic.List<global::GeoAPI.Geometries.Coordinate> coordinates = new global::System.Collections.Generic.List<global::GeoAPI.Geometries.Coordinate>();
+            global::System.Collections.Generic.List<global::NetTopologySuite.Geometries.Coordinate> coordinates = new global::System.Collections.Generic.List<global::NetTopologySuite.Geometries.Coordinate>();
             foreach (global::System.Collections.Generic.List<double> point in path) {
-                coordinates.Add(new global::GeoAPI.Geometries.Coordinate(point[0], point[1]));
+                coordinates.Add(new global::NetTopologySuite.Geometries.Coordinate(point[0], point[1]));
             }
             global::NetTopologySuite.Geometries.LineString lineString = new global::NetTopologySuite.Geometries.LineString(coordinates.ToArray());
             lineString.SRID = 102100;
@@ -188,7 +188,7 @@ namespace PolylineConverters
         internal void DrawLineString(int zoom, int offsetX, int offsetY, global::NetTopologySuite.Geometries.LineString lineString, global::GraphicsImplementation.IGraphics graphics, System.Drawing.Pen pen) {
             global::NetTopologySuite.Geometries.LineString line = lineString;
             global::System.Collections.Generic.List<System.Drawing.Point> points = new global::System.Collections.Generic.List<System.Drawing.Point>();
-            foreach (global::GeoAPI.Geometries.Coordinate coordinate in line.Coordinates) {
+            foreach (global::NetTopologySuite.Geometries.Coordinate coordinate in line.Coordinates) {
                 int pixelX;
                 int pixelY;
                 global::CoordinateProjection.ToPixel(coordinate.X, coordinate.Y, zoom, out pixelX, out pixelY);
@@ -204,7 +204,7 @@ namespace PolylineConverters
         internal void DrawProjectedLine(global::NetTopologySuite.Geometries.LineString lineString, global::MapRendering.MapRenderer renderer, global::GraphicsImplementation.IGraphics graphics, System.Drawing.Pen pen) {
             global::NetTopologySuite.Geometries.LineString line = lineString;
             global::System.Collections.Generic.List<System.Drawing.PointF> points = new global::System.Collections.Generic.List<System.Drawing.PointF>();
-            foreach (global::GeoAPI.Geometries.Coordinate coordinate in line.Coordinates) {
+            foreach (global::NetTopologySuite.Geometries.Coordinate coordinate in line.Coordinates) {
                 points.Add(global::GeometryHelpers.ToScreenPoint(coordinate.X, coordinate.Y, renderer));
             }
 
@@ -224,7 +224,7 @@ namespace MultiLineConverters
 {
     internal class MultiLineStringConverter : global::PolylineConverters.PolylineConverter, global::GeometryWriter {
 
-        public global::CydeTia.Models.ReturnGeometry ToReturnGeometry(global::GeoAPI.Geometries.IGeometry geometry, global::OSGeo.OSR.CoordinateTransformation transformation, bool toGeographic, global::System.Nullable<int> precision = default, bool asJson = false) {
+        public global::CydeTia.Models.ReturnGeometry ToReturnGeometry(global::NetTopologySuite.Geometries.Geometry geometry, global::OSGeo.OSR.CoordinateTransformation transformation, bool toGeographic, global::System.Nullable<int> precision = default, bool asJson = false) {
             global::CydeTia.Models.ReturnGeometry result;
             global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> paths = GetPaths(geometry, precision);
             if ((transformation != null)) {
@@ -242,7 +242,7 @@ namespace MultiLineConverters
             return result;
         }
 
-        private global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> GetPaths(global::GeoAPI.Geometries.IGeometry geometry, global::System.Nullable<int> precision) {
+        private global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> GetPaths(global::NetTopologySuite.Geometries.Geometry geometry, global::System.Nullable<int> precision) {
             global::NetTopologySuite.Geometries.MultiLineString multiLineString = ((global::NetTopologySuite.Geometries.MultiLineString)(geometry));
             global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> paths = new global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>>();
             foreach (global::NetTopologySuite.Geometries.LineString lineString in multiLineString.Geometries) {
@@ -270,15 +270,15 @@ namespace MultiLineConverters
         public void DrawMultiLine(global::CydeTia.Models.SymbolInfo symbolInfo, int zoom, int offsetX, int offsetY, global::NetTopologySuite.Geometries.Geometry geometry, ref global::GraphicsImplementation.IGraphics graphics) {
             System.Drawing.Pen pen;
             global::PolylineConverters.PolylineConverter.GetEdgesPen(symbolInfo, out pen);
-            foreach (global::GeoAPI.Geometries.IGeometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {
+            foreach (global::NetTopologySuite.Geometries.Geometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {
                 DrawLineString(zoom, offsetX, offsetY, ((global::NetTopologySuite.Geometries.LineString)(part)), graphics, pen);
             }
         }
 
-        public void DrawProjectedMultiLine(global::CydeTia.Models.SymbolInfo symbolInfo, global::GeoAPI.Geometries.IGeometry geometry, global::MapRendering.MapRenderer renderer, ref global::GraphicsImplementation.IGraphics graphics) {
+        public void DrawProjectedMultiLine(global::CydeTia.Models.SymbolInfo symbolInfo, global::NetTopologySuite.Geometries.Geometry geometry, global::MapRendering.MapRenderer renderer, ref global::GraphicsImplementation.IGraphics graphics) {
             System.Drawing.Pen pen;
             global::PolylineConverters.PolylineConverter.GetEdgesPen(symbolInfo, out pen);
-            foreach (global::GeoAPI.Geometries.IGeometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {
+            foreach (global::NetTopologySuite.Geometries.Geometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {
                 DrawProjectedLine(((global::NetTopologySuite.Geometries.LineString)(part)), renderer, graphics, pen);
             }
         }

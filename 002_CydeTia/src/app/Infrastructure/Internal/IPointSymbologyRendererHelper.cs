@@ -1,5 +1,6 @@
 using CydeTia.Models;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
 using Rendering;
 using System.Collections.Generic;

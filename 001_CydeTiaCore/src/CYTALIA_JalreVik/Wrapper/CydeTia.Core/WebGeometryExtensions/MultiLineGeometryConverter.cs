@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data.Entity.Spatial;
 using System.Runtime.CompilerServices;
 using CydeTia.Helpers;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using GeometryModel;
 using Licensing2;
 using Microsoft.Spatial;

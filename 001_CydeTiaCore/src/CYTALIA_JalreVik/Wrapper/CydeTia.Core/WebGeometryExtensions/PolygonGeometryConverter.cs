@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using CydeTia.Helpers;
 using CydeTia.Models;
-using GeoAPI.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using Geometry.Conversion;
 using GeometryModel;
 using Licensing2;

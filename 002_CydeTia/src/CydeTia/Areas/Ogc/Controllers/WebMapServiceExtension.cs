@@ -125,7 +125,7 @@ namespace WmsServices
 
             string returnValue = "";
 
-            GeoAPI.Geometries.Envelope env = new GeoAPI.Geometries.Envelope(minqPixelX, maxqPixelX, minqPixelY, maxqPixelY);
+            NetTopologySuite.Geometries.Envelope env = new NetTopologySuite.Geometries.Envelope(minqPixelX, maxqPixelX, minqPixelY, maxqPixelY);
 
             foreach (var layerConfig in layerConfigs)
             {

@@ -8,7 +8,7 @@ using CydeTia.Configs;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Sessions;
 using DataAccess;
-using GeoAPI.Geometries;
+using IPoint = NetTopologySuite.Geometries.Point;
 using Hosting;
 using NetTopologySuite.Geometries;
 using NHibernate;

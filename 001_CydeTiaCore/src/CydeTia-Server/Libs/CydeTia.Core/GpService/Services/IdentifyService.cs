@@ -26,7 +26,7 @@ namespace CydeTia.Services
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private GeoAPI.Geometries.Envelope CalcBuffer(IdentifyParameters parameters)
+        private NetTopologySuite.Geometries.Envelope CalcBuffer(IdentifyParameters parameters)
         {
             var extArray = parameters.mapExtent.Split(',').Select(c => double.Parse(c.Trim())).ToArray();
             var resX = parameters.imageDisplay.Split(',').Select(c => int.Parse(c.Trim())).ToArray()[0] / Math.Abs(extArray[2] - extArray[0]);
@@ -36,14 +36,14 @@ namespace CydeTia.Services
             if (geometry.GetType().Name == "Point")
             {
                 var point = (Point)geometry;
-                return new GeoAPI.Geometries.Envelope(point.x - buffer, point.x + buffer, point.y - buffer, point.y + buffer);
+                return new NetTopologySuite.Geometries.Envelope(point.x - buffer, point.x + buffer, point.y - buffer, point.y + buffer);
             }
             var env = (Envelope)geometry;
-            return new GeoAPI.Geometries.Envelope(env.xmin - buffer, env.xmax + buffer, env.ymin - buffer, env.ymax + buffer);
+            return new NetTopologySuite.Geometries.Envelope(env.xmin - buffer, env.xmax + buffer, env.ymin - buffer, env.ymax + buffer);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private IdentifyResponse QueryResult(IdentifyParameters parameters, GeoAPI.Geometries.Envelope searchWindow, List<LayerConfig> layerConfigs, ServiceConfig serviceConfig)
+        private IdentifyResponse QueryResult(IdentifyParameters parameters, NetTopologySuite.Geometries.Envelope searchWindow, List<LayerConfig> layerConfigs, ServiceConfig serviceConfig)
         {
             var response = new IdentifyResponse();
 

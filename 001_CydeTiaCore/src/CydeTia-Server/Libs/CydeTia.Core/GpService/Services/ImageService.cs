@@ -52,7 +52,7 @@ namespace CydeTia.Services
                 var dbHelper = new SessionManager();
                 var session = dbHelper.OpenSessionForLayer(layer);
                 var newCriteria = dbHelper.CreateLayerCriteria(layer, session);
-                var rect = new GeoAPI.Geometries.Envelope(dData[0], dData[2], dData[1], dData[3]);
+                var rect = new NetTopologySuite.Geometries.Envelope(dData[0], dData[2], dData[1], dData[3]);
 
                 var dbConfig = MetaDataConfigHelper.FindServerConfig(layer.ServiceId, true);
                 if (bboxSrid != dbConfig.SpatialReference)

@@ -1,4 +1,5 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;

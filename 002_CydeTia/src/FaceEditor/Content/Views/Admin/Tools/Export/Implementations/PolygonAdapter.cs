@@ -6,7 +6,8 @@ using GraphicsImplementation;
 using System.Drawing;
 using Geometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using MapRendering;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
