@@ -23,6 +23,8 @@ using System.Net.Sockets;
 using NHibernate;
 using NHibernate.Transform;
 using Envelope = CydeTia.Models.Envelope;
+using Feature = OSGeo.OGR.Feature;
+using Layer = OSGeo.OGR.Layer;
 
 namespace SpatialExport
 {
@@ -185,7 +187,7 @@ namespace SpatialExport
 
         #endregion ToTable
 
-        internal List<Table> ConvertDataSourceToColontable(string featureClassPath, out List<Layer> _layers, out DataSource datasourceds)
+        internal List<Table> LoadTables(string featureClassPath, out List<Layer> _layers, out DataSource datasourceds)
         {
             Ogr.RegisterAll();
             datasourceds = Ogr.Open(featureClassPath, 0);

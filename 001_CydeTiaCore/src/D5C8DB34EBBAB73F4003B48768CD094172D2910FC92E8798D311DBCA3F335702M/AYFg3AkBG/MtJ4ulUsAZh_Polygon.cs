@@ -13,7 +13,7 @@ using NetTopologySuite.Geometries;
 using CydeTia.Models;
 using SharpKml.Dom;
 using CydeTia.Helpers;
-using uCy59DVwE8asac3Htf;
+using Tiling;
 
 namespace Geometry.Conversion
 {

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace CydeTia.Helpers
 {
-    internal static class SpatialReferenceHelper
+    internal static partial class SpatialReferenceHelper
     {
         // http://www.spatialreference.org/ref/epsg/4326/
         internal const string wkt4326 =

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using uCy59DVwE8asac3Htf;
+using Tiling;
 
 namespace PolylineInterop
 {

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Helpers;
+using Tiling;
 
 namespace CydeTia.Services
 {
