@@ -1,6 +1,5 @@
 using CydeTia.Configs;
 using CydeTia.MyWFS;
-using CoordinateSystems;
 using DataAccess;
 using Localization;
 using NHibernate;

@@ -1,5 +1,4 @@
 using CydeTia.Configs;
-using CoordinateSystems;
 using Localization;
 using OSGeo.OSR;
 using ServiceLayerManagement;

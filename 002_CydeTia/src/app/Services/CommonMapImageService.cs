@@ -9,7 +9,6 @@ using CydeTia.ExportMaps.Runtime;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using DataSessions;
-using GeoTransforms;
 using Localization;
 using MapContextLayers;
 using MapRendering;

@@ -19,7 +19,6 @@ using IdentityModel.Client;
 using Admin.Layers;
 using FeatureEditing;
 using GeometryConversion;
-using GeoTransforms;
 using Helpers2;
 using KmlExport2;
 using Localization;
@@ -28,6 +27,7 @@ using Microsoft.Owin;
 using Resources2;
 using ServiceLayerManagement;
 using UserAccountManagement;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 
 namespace KmlExport3
 {
