@@ -155,6 +155,10 @@ namespace CydeTia.Tests
             Assert.Equal(35 * 256, (int)args[3]);
             Assert.Equal(227 * 256, (int)args[4]);
 
+            int pixelX, pixelY;
+            Microsoft.MapPoint.TileSystem.MetersToPixels(envelope.MinX, envelope.MaxY, 9, out pixelX, out pixelY);
+            Assert.Equal(new[] { 35 * 256, 227 * 256 }, new[] { pixelX, pixelY });
+
             var world = new CydeTia.Models.Envelope { xmin = -20037508, ymin = -20037508, xmax = 20037508, ymax = 20037508 };
             var range = (Tuple<Tuple<int, int>, Tuple<int, int>>)Call("CoordinateProjection", "GetTileInfoByLevel", world, 2);
             Assert.Equal(Tuple.Create(Tuple.Create(0, 3), Tuple.Create(0, 3)), range);
