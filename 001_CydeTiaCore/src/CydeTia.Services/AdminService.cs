@@ -7,7 +7,7 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Models.ServerViewModels;
-using geoCache.Caches.Disk;
+using GeoCache.Caches.Disk;
 using NetTopologySuite.Geometries;
 using NMG.Core.Domain;
 using NMG.Core.Generator;

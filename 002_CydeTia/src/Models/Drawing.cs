@@ -4,10 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Drawing;
 using System.Drawing.Imaging;
-using NMG.Core.Common;
-using NMG.Core.Element;
 using Newtonsoft.Json;
-using NMG.Utility;
 using NetTopologySuite.Geometries;
 using System.Security.Principal;
 using Newtonsoft.Json.Linq;
@@ -25,7 +22,6 @@ using GeoAPI.IO.WellKnownText;
 using ProjNet.CoordinateSystems.Transformations;
 using ProjNet.CoordinateSystems;
 using GeoAPI;
-using NMG.Core.SpatialReferences;
 
 namespace CydeTia.Models
 {

@@ -15,6 +15,7 @@ using SharpKml.Base;
 using SharpKml.Dom;
 using SharpKml.Engine;
 using Style = SharpKml.Dom.Style;
+using Icon = SharpKml.Dom.Icon;
 using Feature = CydeTia.Models.Feature;
 
 namespace CydeTia.Services

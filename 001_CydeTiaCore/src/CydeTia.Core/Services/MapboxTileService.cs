@@ -12,7 +12,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using VectorTiles.Mapbox;
 
 namespace CydeTia.Core.Services
 {

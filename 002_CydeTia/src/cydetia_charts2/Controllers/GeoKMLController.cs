@@ -5,7 +5,6 @@ using System.Text;
 using System.Web.Http;
 using CydeTia.Models;
 using SharpKml.Dom;
-using SharpKml.Dom.GX;
 using SharpKml.Engine;
 using Point = SharpKml.Dom.Point;
 using LatLonAlt = SharpKml.Base.Vector;

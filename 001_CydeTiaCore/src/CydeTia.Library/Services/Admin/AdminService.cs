@@ -16,7 +16,6 @@ using NMG.Core.Domain;
 using NMG.Core.Reader;
 using Newtonsoft.Json;
 using System.Net.Http;
-using NMG.Core.SimpleMapping;
 using CydeTia.Models.Field;
 using static CydeTia.Library.Globals.SchemaGlobal;
 using NMG.Core.Generator;

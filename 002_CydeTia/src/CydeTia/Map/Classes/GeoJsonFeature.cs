@@ -3,7 +3,7 @@ using System.Data.Entity.Spatial;
 using System.Drawing;
 using System.Linq;
 using System.Web;
-using geoCache.Core;
+using GeoCache.Core;
 using CydeTia.Models;
 using OSGeo.OGR;
 namespace GeometryInterop
