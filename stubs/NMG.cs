@@ -13,6 +13,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using NMG.Core.Domain;
 using NMG.Core.TextFormatter;
 using Npgsql;
@@ -500,7 +501,14 @@ namespace NMG.Core.Generator
         /// <summary>The mapping text; also written to FolderPath\&lt;ClassName&gt;.hbm.xml when <paramref name="writeToFile"/>.</summary>
         public virtual string Generate(bool writeToFile)
         {
-            var document = CreateMappingDocument();
+            var document = XDocument.Parse(CreateMappingDocument().OuterXml);
+            // elements that AddIdGenerator overrides create without a namespace belong to the mapping too
+            XNamespace mapping = MappingNamespace;
+            foreach (var element in document.Descendants().Where(e => e.Name.Namespace == XNamespace.None).ToList())
+            {
+                element.Attributes().Where(a => a.IsNamespaceDeclaration && a.Value.Length == 0).Remove();
+                element.Name = mapping + element.Name.LocalName;
+            }
             var builder = new StringBuilder();
             var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true };
             using (var writer = XmlWriter.Create(builder, settings))
