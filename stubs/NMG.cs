@@ -495,8 +495,8 @@ namespace NMG.Core.Generator
 
         public Table Table { get; }
 
-        /// <summary>The entity name of the mapped class.</summary>
-        public string ClassName => (applicationPreferences.ClassNamePrefix ?? string.Empty) + Formatter.FormatSingular(Table.Name);
+        /// <summary>The entity name of the mapped class (class-name prefix + singular PascalCase table name).</summary>
+        public virtual string ClassName => (applicationPreferences.ClassNamePrefix ?? string.Empty) + Formatter.FormatSingular(Table.Name);
 
         /// <summary>The mapping text; also written to FolderPath\&lt;ClassName&gt;.hbm.xml when <paramref name="writeToFile"/>.</summary>
         public virtual string Generate(bool writeToFile)
