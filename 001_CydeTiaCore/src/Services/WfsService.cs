@@ -16,6 +16,7 @@ using NHibernate.Criterion;
 using System.Xml.Serialization;
 using System.Collections;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 
 #endregion
 

@@ -133,7 +133,7 @@ namespace ServiceLayerManagement
                 if (!reproject)
                     ReprojectCoordinates(coords, coordinateTransformer);
 
-                ((Geometry)((Hashtable)row)[layerConfig.GeoField]).SRID = 102100;
+                ((NetTopologySuite.Geometries.Geometry)((Hashtable)row)[layerConfig.GeoField]).SRID = 102100;
 
                 session.SaveOrUpdate(layerConfig.Name, row);
             }

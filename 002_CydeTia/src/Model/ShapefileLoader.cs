@@ -174,7 +174,7 @@ namespace SpatialExport
                 }
             }
 
-            Geometry geomref = feature.GetGeometryRef();
+            OSGeo.OGR.Geometry geomref = feature.GetGeometryRef();
             if (geomref == null) return null;
 
             var geometryBuilder = GeometryConversion.GeometryTypeHelper.CreateConverter(geomref.GetGeometryName());

@@ -63,7 +63,7 @@ namespace Hosting
                     LayerNamesCache = new Dictionary<int, string>();
 
                     var rows = CydeTia.Sessions.SessionHelper.CurrentSession()
-                                       .CreateCriteria(typeof(Geometry))
+                                       .CreateCriteria(typeof(NetTopologySuite.Geometries.Geometry))
                                        .List<Hashtable>();
 
                     foreach (var item in rows)

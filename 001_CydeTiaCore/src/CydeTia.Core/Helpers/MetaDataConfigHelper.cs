@@ -6,6 +6,7 @@ using System.Web;
 using CydeTia.Configs;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 using CydeTia.Services;
 using DataAccess;
 using Geometry.Mapping;

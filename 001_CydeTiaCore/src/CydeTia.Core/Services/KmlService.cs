@@ -13,6 +13,7 @@ using KmlExport;
 using OSGeo.OSR;
 using SharpKml.Base;
 using SharpKml.Dom;
+using Icon = SharpKml.Dom.Icon;
 using SharpKml.Engine;
 using Style = SharpKml.Dom.Style;
 using Feature = CydeTia.Models.Feature;

@@ -1,5 +1,6 @@
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 using Microsoft.OData.Edm;
 using PropertyCopying;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Web.Mvc;
-using CydeTia.Models.Field;
+using static CydeTia.Models.Field;
 using CydeTia.Configs;
 using NMG.Core.Domain;
 using CydeTia.Models.AdminViewModels;

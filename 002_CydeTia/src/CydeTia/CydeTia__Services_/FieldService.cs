@@ -3,6 +3,7 @@ using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 using NHibernate.Criterion;
 using Transaction = NHibernate.Transaction;
 using System.Collections;

@@ -20,6 +20,7 @@ using ServiceLayerManagement;
 
 namespace TileRendering
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     class TileCacheRenderer
     {
         private readonly object lockObject;

@@ -5,6 +5,7 @@ using GeoCache.Caches.Disk;
 using GeoCache.Core;
 using MnYpd12ZbvxL0Fr5GOc;
 using NetTopologySuite.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using NHibernate;
 using cbpxAfPIU5dET8Pwj8i;
 using System;

@@ -14,6 +14,7 @@ using Localization;
 using MapContextLayers;
 using MapRendering;
 using NetTopologySuite.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;
@@ -119,7 +120,7 @@ namespace CydeTia.Services
             foreach (Hashtable row in rows)
             {
                 var newRow = fDataTable.NewFeatureDataRow();
-                newRow.SetGeometry((Geometry)row[geoField]);
+                newRow.SetGeometry((NetTopologySuite.Geometries.Geometry)row[geoField]);
 
                 newRow.SetRenderValue(null);
                 if (!string.IsNullOrEmpty(renderField))

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using NetTopologySuite.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using CydeTia.Configs;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using CydeTia.Models.Field;
+using static CydeTia.Models.Field;
 using CydeTia.Services;
 using CydeTia.Core;
 using CydeTia.Core.Shared;

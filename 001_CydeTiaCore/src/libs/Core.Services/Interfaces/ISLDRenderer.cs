@@ -4,10 +4,10 @@ using CydeTia.Models;
 using NetTopologySuite.Geometries;
 using OSGeo.OSR;
 using SharpKml.Dom;
-using Geometry = NetTopologySuite.Geometries.Geometry;
 
 namespace CydeTia.Services
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal interface IGeometryConverter
     {
         GeometryBase FromOgrGeometry(OSGeo.OGR.Geometry p);

@@ -11,7 +11,7 @@ namespace Admin.Layers {
     using CydeTia.Adapters;
     using CydeTia.Configs;
     using CydeTia.Models.AdminViewModels;
-    using CydeTia.Models.Field;
+    using static CydeTia.Models.Field;
     using IdentityModel.Client;
     using NMG.Core.Domain;
     using NMG.Core.Reader;

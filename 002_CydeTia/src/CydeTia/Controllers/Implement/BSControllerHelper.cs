@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using NetTopologySuite.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;
@@ -17,12 +18,12 @@ using CydeTia.Models;
 using CydeTia.Helpers.MapTiles;
 using Newtonsoft.Json;
 using FeatureDataTable = CydeTia.ExportMaps.Runtime.FeatureDataTable;
-using Geometry = NetTopologySuite.Geometries.Geometry;
 using GeoCache.Extensions.Base;
 using CydeTia.Models.AdminViewModels;
 
 namespace TileExport
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class TileExportService
     {
         private const int WebMercator = 102100;

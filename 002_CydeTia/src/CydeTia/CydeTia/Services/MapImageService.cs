@@ -14,6 +14,7 @@ using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Services;
 using NetTopologySuite.Geometries;
+using Envelope = NetTopologySuite.Geometries.Envelope;
 using Newtonsoft.Json;
 using App.Errors;
 using KmlExport3;

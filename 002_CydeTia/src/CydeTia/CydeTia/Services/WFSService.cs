@@ -2,6 +2,7 @@ using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 using CydeTia.MyWFS;
 using GeospatialServices.Ogc.Wms.GmlSf;
 using NHibernate;

@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using Microsoft.Spatial;
 using Microsoft.MapPoint;
 using Point = CydeTia.Models.Point;
-using Geometry = NetTopologySuite.Geometries.Geometry;
 using LineString = NetTopologySuite.Geometries.LineString;
 using MultiLineString = NetTopologySuite.Geometries.MultiLineString;
 using NetTopologySuite.Geometries;
@@ -15,6 +14,7 @@ using Geography = Microsoft.Spatial.Geography;
 
 namespace CydeTia.Helpers.GeometryHandler
 {
+    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class CommonLineHandler : CommonHandler
     {
         public Geometry BsGeometryToNetTopologySuiteGeometry(Models.GeometryBase bsGeo)

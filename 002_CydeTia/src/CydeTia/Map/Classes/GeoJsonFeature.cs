@@ -15,7 +15,7 @@ namespace GeometryInterop
         /// </summary>
         /// <param name="geometry"></param>
         /// <returns></returns>
-        internal static DbGeometry ToDbGeometry(Geometry geometry)
+        internal static DbGeometry ToDbGeometry(OSGeo.OGR.Geometry geometry)
         {
             string wkt;
             geometry.ExportToWkt(out wkt);
@@ -48,7 +48,7 @@ namespace GeometryInterop
         internal static PointF ToPixelPoint(double x, double y, MapViewport m)
         {
             // http://msdn.microsoft.com/en-us/library/aa479538.aspx#Y2008
-            PointF point = new Point();
+            PointF point = new System.Drawing.Point();
             double extentHeight = m.extentWidth * m.GetRenderer().size.Height / m.GetRenderer().size.Width;
             double left = m.centerX - m.extentWidth * 0.5;
             double top = m.centerY + extentHeight * 0.5 * m.yScale;

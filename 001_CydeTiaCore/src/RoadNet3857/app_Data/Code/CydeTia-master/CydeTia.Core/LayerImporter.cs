@@ -41,7 +41,7 @@ namespace SpatialDataImport {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public LayerImporter() {
-            featureService = new FeatureService();
+            featureService = new CydeTia.Services.FeatureService();
             Gdal.SetConfigOption(StringTable.fCwWsYg3uJ(2934), (System.Web.HttpRuntime.AppDomainAppPath) + (StringTable.fCwWsYg3uJ(2956)));
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
