@@ -6,7 +6,7 @@ namespace CydeTia.EventProviders
 {
     public class SignalREvent : EventEmitter
     {
-        public void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
+        public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
         {
            GlobalHost.ConnectionManager.GetHubContext<LayerEventHub>().Clients.Group(layerId.ToString()).EmitEvent(eventName, geoJsonFeature);
         }

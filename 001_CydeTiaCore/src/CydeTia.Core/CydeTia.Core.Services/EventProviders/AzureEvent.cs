@@ -23,7 +23,7 @@ namespace CydeTia.EventProviders
             eventHubName = settings.Get("AzureNotificationHubName");
         }
 
-        public void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
+        public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
         {
             eventHubClient = EventHubClient.CreateFromConnectionString(connectionString, eventHubName);
 

@@ -20,7 +20,7 @@ namespace CydeTia.EventProviders
             pubnub = new Pubnub(pnConfiguration);
         }
 
-        public void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
+        public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
         {
             pubnub.Publish().Channel(layerId.ToString()).Message(new {eventName, geoJsonFeature}).Async(new PNPublishResultExt((result, status) => {
             }));

@@ -5,7 +5,7 @@ namespace CydeTia.EventProviders
 {
     public class SignalREvent : EventProviderBase
     {
-        public void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
+        public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
         {
             GlobalHost.ConnectionManager.GetHubContext<LayerEventHub>().Clients.Group(layerId.ToString()).eventRecieved(eventName, geoJsonFeature);
         }
