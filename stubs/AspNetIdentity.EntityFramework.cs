@@ -248,9 +248,25 @@ namespace Microsoft.AspNet.Identity.EntityFramework
 
         public Type ElementType => typeof(TUser);
 
-        public Expression Expression => Expression.Constant(this);
+        // LINQ runs over the rows read when the query is enumerated (through a plain enumerable, so that LINQ to Objects
+        // does not come back to this queryable).
+        public Expression Expression => Expression.Constant(new EnumerableQuery<TUser>(new Rows(this)));
 
-        public IQueryProvider Provider => new EnumerableQuery<TUser>(Expression);
+        public IQueryProvider Provider => new EnumerableQuery<TUser>(new Rows(this));
+
+        private sealed class Rows : IEnumerable<TUser>
+        {
+            private readonly IdentityUserSet<TUser> _set;
+
+            internal Rows(IdentityUserSet<TUser> set)
+            {
+                _set = set;
+            }
+
+            public IEnumerator<TUser> GetEnumerator() => _set.GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
 
         public ObservableCollection<TUser> Local =>
             new ObservableCollection<TUser>(_entries.Values.Where(e => e.State != State.Deleted).Select(e => e.Entity));

@@ -382,10 +382,13 @@ namespace Microsoft.AspNet.SignalR.Hosting
             context.Response.Write(json.ToString(Formatting.None));
         }
 
+        // The hub classes of the assemblies that can declare one (those that reference this one).
         private static Dictionary<string, Type> FindHubs()
         {
             var hubs = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            var stubs = typeof(IHub).Assembly.GetName().Name;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == stubs)))
             {
                 Type[] types;
                 try
@@ -396,9 +399,19 @@ namespace Microsoft.AspNet.SignalR.Hosting
                 {
                     types = e.Types.Where(t => t != null).ToArray();
                 }
-                foreach (var type in types.Where(t => typeof(IHub).IsAssignableFrom(t) && !t.IsAbstract && t.IsPublic))
+                foreach (var type in types)
                 {
-                    hubs[type.Name] = type;
+                    try
+                    {
+                        if (type.IsPublic && !type.IsAbstract && typeof(IHub).IsAssignableFrom(type))
+                        {
+                            hubs[type.Name] = type;
+                        }
+                    }
+                    catch (Exception e) when (e is TypeLoadException || e is FileNotFoundException || e is FileLoadException)
+                    {
+                        // A type whose fields need an assembly that is not here is no hub.
+                    }
                 }
             }
             return hubs;
