@@ -1,6 +1,8 @@
 using System.Web;
 using System.Web.Mvc;
+using System.Web.Optimization;
 using System.Web.Routing;
+using CydeTia.App_Start;
 
 namespace CydeTia
 {
@@ -10,6 +12,7 @@ namespace CydeTia
         protected void Application_Start()
         {
             RouteTable.Routes.MapMvcAttributeRoutes();
+            BundleConfig.RegisterBundles(BundleTable.Bundles);
         }
     }
 }
