@@ -1,6 +1,7 @@
 #!/usr/bin/env python3
 """Regenerates the second list of CompileRemove.props: builds with every first-commit file, drops the files that
 give compile errors (with the first error as the reason), and repeats until the build is clean.
+Files of src/ (code added to the trees) that wait for a first-commit file are listed there too.
 The first list (files kept out by choice, e.g. another copy of a class is built) is left as it is.
 Usage: python3 scripts/compile-remove.py [--show]   (--show: one build, list the failing files, change nothing)"""
 import html, os, re, subprocess, sys
@@ -32,7 +33,7 @@ while True:
             if ': error ' in line: own.append(line)
             continue
         p = os.path.relpath(m.group(1), root)
-        if p.startswith(('001_CydeTiaCore/', '002_CydeTia/')):
+        if p.startswith(('001_CydeTiaCore/', '002_CydeTia/', 'src/')):
             errs.setdefault(p, m.group(4) + ': ' + m.group(5)[:160])
         else:
             own.append(line)

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using CydeTia.Models.AdminViewModels;
-using Licensing3;
 
 namespace Licensing2
 {
@@ -10,9 +9,12 @@ namespace Licensing2
     // and Basic with no valid licence); a context that asks for a higher edition (its saved key) is refused.
     public class LicenseKeyProvider : LicenseProvider
     {
+        // Set by Licensing3.LicenseGate each time it decides the edition of this install.
+        internal static VersionType DecidedVersionType;
+
         public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
         {
-            VersionType installed = LicenseGate.DecidedVersionType;
+            VersionType installed = DecidedVersionType;
             VersionType wanted = VersionType.Basic;
             string savedKey = context?.GetSavedLicenseKey(type, null);
             if (!string.IsNullOrEmpty(savedKey) && !Enum.TryParse(savedKey, out wanted))

@@ -26,7 +26,6 @@ namespace Licensing3
         private SettingsStore settingsStore;
 
         private VersionType versionType;
-        internal static VersionType DecidedVersionType;
         private readonly List<VersionType> unrestrictedVersions;
 
         public LicenseGate()
@@ -40,7 +39,7 @@ namespace Licensing3
                 VersionType.Trial
             };
             versionType = DetermineVersionType();
-            DecidedVersionType = versionType;
+            Licensing2.LicenseKeyProvider.DecidedVersionType = versionType;
         }
 
         private VersionType DetermineVersionType()
