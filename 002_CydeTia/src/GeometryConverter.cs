@@ -65,7 +65,7 @@ internal class GeometryConverter : GeometryHelpers
         graphics.DrawPolygon(pen, points);
     }
 
-    public SharpKml.Dom.Geometry ToKmlPolygon(GeometryBase theGeom, CoordinateTransformation toWGS84)
+    public SharpKml.Dom.Geometry ToKmlGeometry(GeometryBase theGeom, CoordinateTransformation toWGS84)
     {
         var thePolygon = theGeom as Polygon;
         var theKmlMPolygon = new SharpKml.Dom.Polygon
@@ -167,7 +167,7 @@ internal class GeometryConverter : GeometryHelpers
         return rings;
     }
 
-    public void ProjectFeatures(ref List<FeatureVM> theFeatureVMs, CoordinateTransformation toWGS84,
+    public void TransformFeatures(ref List<FeatureVM> theFeatureVMs, CoordinateTransformation toWGS84,
         bool direction, ref Envelope theEnvelope)
     {
         var ii = 0;

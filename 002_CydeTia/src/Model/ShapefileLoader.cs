@@ -178,7 +178,7 @@ namespace SpatialExport
             if (geomref == null) return null;
 
             var geometryBuilder = GeometryConversion.GeometryTypeHelper.CreateConverter(geomref.GetGeometryName());
-            item.GeometryBase = geometryBuilder.ConvertGeometry(geomref);
+            item.GeometryBase = geometryBuilder.FromOgrGeometry(geomref);
 
             return item;
         }

@@ -500,7 +500,7 @@ namespace MapContextLayers
 				FeatureRow row = GetFeatureTable().GetRow(i);
 				GeometryWriter writer = GeometryTypeHelper.GetConverterForNtsGeometry(row.GetGeometry());
 				SymbolInfo si = GetRenderInfo().GetSymbolInfo(row.GetSymbolKey());
-				writer.Draw(si, row.GetGeometry(), renderer, ref graphics);
+				writer.DrawFill(si, row.GetGeometry(), renderer, ref graphics);
 			}
 		}
 

@@ -502,7 +502,7 @@ namespace FeatureEditing
             updateHashCloneClones.Remove(geoField);
 
             // project shape into new coordinate and spatial reference system
-            updateHashClone.Add("geometry", converter.TransformGeometry((Geometry)hash[geoField], transformto, true, null, true));
+            updateHashClone.Add("geometry", converter.FromGeometry((Geometry)hash[geoField], transformto, true, null, true));
             updateHashClone.Add("spatialReference", "GEOGCS[\"GCS_WGS_1984\",DATUM[\"WGS84 Datum\",SPHEROID[\"WGS84\",6378137,298.257223563]],PRIMEM[\"Greenwich\",0],UNIT[\"Degree\",0.017453292519943295],AUTHORITY[\"EPSG\",\"4326\"]]");
             updateHashClone.Add(StringResources.GetString2(18026), updateHashCloneClones);
 
@@ -636,7 +636,7 @@ namespace FeatureEditing
             {
                 return null;
             }
-            return GeometryTypeHelper.GetConverter(geometry).ToNTSShape(geometry);
+            return GeometryTypeHelper.GetConverter(geometry).ToNtsGeometry(geometry);
         }
     }
 }

@@ -41,14 +41,14 @@ namespace GeometryConversion
 
         public static global::GeometryWriter CreateConverter(string geometryName) {
             if ((geometryName == Localization.StringResources.GetString2(39754)))
-                return new global::PolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolygonAdapter();
             if ((geometryName == Localization.StringResources.GetString2(39772)))
-                return new global::MultiPolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.MultiPolygonAdapter();
             if (((geometryName == Localization.StringResources.GetString2(39800)) 
                         || (geometryName == Localization.StringResources.GetString2(39814))))
-                return new global::PointAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PointAdapter();
             if ((geometryName == Localization.StringResources.GetString2(39838)))
-                return new global::PolylineAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolylineAdapter();
             if ((geometryName == Localization.StringResources.GetString2(39862)))
                 return new global::MultiLineConverters.MultiLineStringConverter();
             throw new App.Errors.UnsupportedServerException((Localization.StringResources.GetString2(39896) + geometryName));
@@ -56,25 +56,25 @@ namespace GeometryConversion
 
         internal static global::GeometryWriter GetConverter(global::CydeTia.Models.GeometryBase geometry) {
             if ((geometry is global::CydeTia.Models.Point))
-                return new global::PointAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PointAdapter();
             if ((geometry is global::CydeTia.Models.Polygon))
-                return new global::PolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolygonAdapter();
             if ((geometry is global::CydeTia.Models.MultiPolygon))
-                return new global::MultiPolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.MultiPolygonAdapter();
             if ((geometry is global::CydeTia.Models.Polyline))
-                return new global::PolylineAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolylineAdapter();
             throw new App.Errors.UnsupportedServerException((Localization.StringResources.GetString2(39936) + geometry.GetType().Name));
         }
 
         internal static global::GeometryWriter GetConverterForNtsGeometry(global::NetTopologySuite.Geometries.Geometry geometry) {
             if ((geometry is global::NetTopologySuite.Geometries.Point))
-                return new global::PointAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PointAdapter();
             if ((geometry is global::NetTopologySuite.Geometries.Polygon))
-                return new global::PolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolygonAdapter();
             if ((geometry is global::NetTopologySuite.Geometries.MultiPolygon))
-                return new global::MultiPolygonAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.MultiPolygonAdapter();
             if ((geometry is global::NetTopologySuite.Geometries.LineString))
-                return new global::PolylineAdapter();
+                return new global::CydeTia.Admin.Tools.Export.Implementations.PolylineAdapter();
             if ((geometry is global::NetTopologySuite.Geometries.MultiLineString))
                 return new global::MultiLineConverters.MultiLineStringConverter();
             throw new App.Errors.UnsupportedServerException((Localization.StringResources.GetString2(39936) + geometry.GetType().Name));
@@ -224,7 +224,7 @@ namespace MultiLineConverters
 {
     internal class MultiLineStringConverter : global::PolylineConverters.PolylineConverter, global::GeometryWriter {
 
-        public global::CydeTia.Models.ReturnGeometry ToReturnGeometry(global::NetTopologySuite.Geometries.Geometry geometry, global::OSGeo.OSR.CoordinateTransformation transformation, bool toGeographic, global::System.Nullable<int> precision = default, bool asJson = false) {
+        public global::CydeTia.Models.ReturnGeometry FromGeometry(global::NetTopologySuite.Geometries.Geometry geometry, global::OSGeo.OSR.CoordinateTransformation transformation, bool toGeographic, global::System.Nullable<int> precision = default, bool asJson = false) {
             global::CydeTia.Models.ReturnGeometry result;
             global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> paths = GetPaths(geometry, precision);
             if ((transformation != null)) {
@@ -267,7 +267,7 @@ namespace MultiLineConverters
             return polyline;
         }
 
-        public void DrawMultiLine(global::CydeTia.Models.SymbolInfo symbolInfo, int zoom, int offsetX, int offsetY, global::NetTopologySuite.Geometries.Geometry geometry, ref global::GraphicsImplementation.IGraphics graphics) {
+        public void Draw(global::CydeTia.Models.SymbolInfo symbolInfo, int zoom, int offsetX, int offsetY, global::NetTopologySuite.Geometries.Geometry geometry, ref global::GraphicsImplementation.IGraphics graphics) {
             System.Drawing.Pen pen;
             global::PolylineConverters.PolylineConverter.GetEdgesPen(symbolInfo, out pen);
             foreach (global::NetTopologySuite.Geometries.Geometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {
@@ -275,7 +275,7 @@ namespace MultiLineConverters
             }
         }
 
-        public void DrawProjectedMultiLine(global::CydeTia.Models.SymbolInfo symbolInfo, global::NetTopologySuite.Geometries.Geometry geometry, global::MapRendering.MapRenderer renderer, ref global::GraphicsImplementation.IGraphics graphics) {
+        public void DrawFill(global::CydeTia.Models.SymbolInfo symbolInfo, global::NetTopologySuite.Geometries.Geometry geometry, global::MapRendering.MapRenderer renderer, ref global::GraphicsImplementation.IGraphics graphics) {
             System.Drawing.Pen pen;
             global::PolylineConverters.PolylineConverter.GetEdgesPen(symbolInfo, out pen);
             foreach (global::NetTopologySuite.Geometries.Geometry part in ((global::NetTopologySuite.Geometries.MultiLineString)(geometry)).Geometries) {

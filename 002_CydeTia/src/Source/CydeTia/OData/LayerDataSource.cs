@@ -84,7 +84,7 @@ namespace CydeTia.OData
                         || typeName == StringResources.GetString2(33210))
                     {
                         Geometry geometry = rawValue as Geometry;
-                        value = GeometryTypeHelper.GetConverterForNtsGeometry(geometry).ConvertGeometry(geometry, coordinateTransform);
+                        value = GeometryTypeHelper.GetConverterForNtsGeometry(geometry).ToSpatialGeography(geometry, coordinateTransform);
                     }
                     else
                     {

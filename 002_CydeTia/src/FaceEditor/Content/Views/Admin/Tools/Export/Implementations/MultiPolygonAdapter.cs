@@ -42,7 +42,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             }
             return result;
         }
-        public Geometry ToGeometry(GeometryBase geometryBase)
+        public Geometry ToNtsGeometry(GeometryBase geometryBase)
         {
             List<Polygon> polygons = new List<Polygon>();
             foreach (var polygon in ((CydeTia.Models.MultiPolygon)geometryBase).Polygons)

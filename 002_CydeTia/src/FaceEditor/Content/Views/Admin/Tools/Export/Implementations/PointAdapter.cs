@@ -16,7 +16,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
 {
     internal class PointAdapter : GeometryHelpers, GeometryWriter
     {
-        public SharpKml.Dom.Geometry ToKml(GeometryBase geometryBase, CoordinateTransformation xform)
+        public SharpKml.Dom.Geometry ToKmlGeometry(GeometryBase geometryBase, CoordinateTransformation xform)
         {
             var point = geometryBase as CydeTia.Models.Point;
 
@@ -53,7 +53,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             
         }
     
-        public Geometry ToGeometry(GeometryBase geometryBase)
+        public Geometry ToNtsGeometry(GeometryBase geometryBase)
         {
             var point = (CydeTia.Models.Point)geometryBase;
             bool isValid = IsFiniteCoordinate(point.x, point.y);
@@ -153,7 +153,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             
             PointAdapter.DrawPointImage(g, shape, hitSpace, symMarker);
         }
-        public void ProjectFeatures(ref List<FeatureVM> features, CoordinateTransformation xformer, bool reverseAxis, ref CydeTia.Models.Envelope extent)
+        public void TransformFeatures(ref List<FeatureVM> features, CoordinateTransformation xformer, bool reverseAxis, ref CydeTia.Models.Envelope extent)
         {
             double[] lons = new double[features.Count];
             double[] lats = new double[features.Count];

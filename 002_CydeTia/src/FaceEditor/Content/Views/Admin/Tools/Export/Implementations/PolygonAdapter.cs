@@ -31,7 +31,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
 
             return result;
         }
-        public Geometry ToGeometry(GeometryBase geometryBase)
+        public Geometry ToNtsGeometry(GeometryBase geometryBase)
         {
             return BuildPolygon(((Models.Polygon)geometryBase).rings);
         }
