@@ -278,7 +278,7 @@ namespace CydeTia.Models
                     sqlType = System.Data.SqlDbType.Int.ToString();
                 }
 
-                Field.FieldType atype = TypeAdapter.SqlTypeToArcGisType(sqlType);
+                Field.FieldType atype = TypeMapping.FieldTypeMapper.ParseSqlFieldType(sqlType);
 
                 sqlType = sqlType.ToLower();
                 if (sqlType == "nvarchar(max)")

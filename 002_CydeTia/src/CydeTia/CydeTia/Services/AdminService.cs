@@ -266,7 +266,7 @@ namespace CydeTia.Services
                     columns.Add(new Column()
                     {
                         Name = (string)field.name,
-                        DataType = TypeAdapter.ArcGisTypeToSqlType((FieldType)Enum.Parse(typeof(FieldType), pType)),
+                        DataType = TypeMapping.FieldTypeMapper.FieldTypeToSqlTypeName((FieldType)Enum.Parse(typeof(FieldType), pType)),
                         IsNullable = true
                     });
                 }
