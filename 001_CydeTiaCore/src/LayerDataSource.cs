@@ -11,7 +11,7 @@ using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Models.AdminViewModels;
 using DataAccess;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using Microsoft.OData.Edm;
 using Microsoft.OData.Edm.Library;
 using NHibernate.Criterion;

@@ -6,7 +6,7 @@ using CydeTia.Models;
 using DataAccess;
 using FeatureConversion;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using GeometryModel;
 using lPsHEUbJPuWFYaU6NbT;
 using Microsoft.AspNet.SignalR;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using MapContext;
 using CydeTia;
 
-namespace Geometry
+namespace GeometryCore
 {
 	[LicenseProvider(typeof(Licensing2.LicenseKeyProvider))]
 	class MapRenderer

@@ -3,7 +3,7 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using DataAccess;
 using NetTopologySuite.Geometries;
-using Geometry;
+using GeometryCore;
 using GeospatialServices.Ogc.Common;
 using GeospatialServices.Ogc.Wms;
 using NHibernate;

@@ -199,7 +199,7 @@ create trigger tr_" + layer.TableName + @"
             {
                 var geo = (NetTopologySuite.Geometries.Geometry)id[layer.GeoField];
 
-                var returnGeo = global::Geometry.Mapping.GeometryTypeMapper.GetHandlerForGeometry(geo).ConvertToGeoJson(geo, 4326, newTransform, true, null, true);
+                var returnGeo = global::GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(geo).ConvertToGeoJson(geo, 4326, newTransform, true, null, true);
 
                 geoms.Add((int)id[layer.IdField], (GeoJSON.Net.Geometry.IGeometryObject)returnGeo);
             }
@@ -327,7 +327,7 @@ or
             {
                 var geo = (NetTopologySuite.Geometries.Geometry)id[layer.GeoField];
 
-                var returnGeo = global::Geometry.Mapping.GeometryTypeMapper.GetHandlerForGeometry(geo).ConvertToGeoJson(geo, 4326, newTransform, true, null, true);
+                var returnGeo = global::GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(geo).ConvertToGeoJson(geo, 4326, newTransform, true, null, true);
 
                 geoms.Add((int)id[layer.IdField], (GeoJSON.Net.Geometry.IGeometryObject)returnGeo);
             }

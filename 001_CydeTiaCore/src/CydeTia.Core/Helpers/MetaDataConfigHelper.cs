@@ -8,7 +8,7 @@ using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Services;
 using DataAccess;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using NHibernate;
 using BreadcrumbItem = System.Tuple<string, CydeTia.Models.AdminViewModels.MetadataType, string>;
 using ServiceBreadcrumbItem = System.Tuple<string, CydeTia.Models.AdminViewModels.MetadataType, CydeTia.Models.AdminViewModels.ServiceType, string, bool>;

@@ -19,7 +19,7 @@ using CydeTia.Models.AdminViewModels;
 using CydeTia.Services;
 using DataAccess;
 using FieldMapping;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using NetTopologySuite.Geometries;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using NHibernate;

@@ -8,7 +8,7 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Models.RequestModel;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using KmlExport;
 using OSGeo.OSR;
 using SharpKml.Base;

@@ -18,7 +18,7 @@ using CydeTia.Helpers;
 using System.Dynamic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 
 namespace CydeTia.Core.Helpers
 {

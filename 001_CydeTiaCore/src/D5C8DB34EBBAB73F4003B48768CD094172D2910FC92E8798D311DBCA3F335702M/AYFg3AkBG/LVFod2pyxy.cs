@@ -7,7 +7,7 @@ using CydeTia.Models.AdminViewModels;
 using System.Data.Entity.Spatial;
 using Microsoft.OData.Edm;
 
-namespace Geometry.Mapping
+namespace GeometryCore.Mapping
 {
     class GeometryTypeMapper
     {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using Geometry;
+using GeometryCore;
 
 using OSGeo.OSR;
 using System.Data.Entity.Spatial;
@@ -15,7 +15,7 @@ using SharpKml.Dom;
 using CydeTia.Helpers;
 using uCy59DVwE8asac3Htf;
 
-namespace Geometry.Conversion
+namespace GeometryCore.Conversion
 {
     class GeometryConverter : SpatialInterop.SpatialConverter
     {

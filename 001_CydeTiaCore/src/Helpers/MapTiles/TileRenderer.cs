@@ -149,7 +149,7 @@ namespace CydeTia.Helpers.MapTiles
             SymbolInfo symbolInfo = ri.GetSymbolInfo(data);
             var graphics = Graphics.FromImage(tileImage);
 
-            GeometryModel.GeometryTransformer srh = Geometry.Mapping.GeometryTypeMapper.GetHandlerForGeometry(g);
+            GeometryModel.GeometryTransformer srh = GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(g);
             g = srh.CloneGetGeom(g, spatialReference, trans, trans_exist);
 
             srh.ShpToImg(symbolInfo, z, left, top, g, ref graphics);

@@ -39,7 +39,7 @@ namespace SpatialInterop
         internal static PointF ProjectToScreen(
             double x,
             double y,
-            Geometry.MapRenderer renderer,
+            GeometryCore.MapRenderer renderer,
             CoordinateTransformation geographicTransformation,
             CoordinateTransformation projectedTransformation)
         {

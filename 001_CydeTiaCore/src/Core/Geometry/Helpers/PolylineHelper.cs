@@ -203,7 +203,7 @@ namespace PolylineInterop
         }
         internal void DrawProjectedLine(
             LineString line,
-            Geometry.MapRenderer renderer,
+            GeometryCore.MapRenderer renderer,
             Graphics graphics,
             Pen pen,
             CoordinateTransformation geographicTransformation,

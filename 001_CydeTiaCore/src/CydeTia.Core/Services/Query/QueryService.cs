@@ -9,7 +9,7 @@ using CydeTia.Models.CatalogViewModels;
 using CsvHelper;
 using DataAccess;
 using FeatureConversion;
-using Geometry.Mapping;
+using GeometryCore.Mapping;
 using GeometryParsing;
 using NHibernate;
 using NHibernate.Criterion;

@@ -73,7 +73,7 @@ namespace Spatial.Converters.Lines
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry feature, global::Geometry.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
+        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry feature, global::GeometryCore.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
         {
             System.Drawing.Pen BrushPen;
             GetEdgePen(symbolInfo, out BrushPen);

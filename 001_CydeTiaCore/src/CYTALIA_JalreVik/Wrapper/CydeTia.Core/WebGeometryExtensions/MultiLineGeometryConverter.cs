@@ -45,7 +45,7 @@ namespace Spatial.Converters.MultiLines
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry multilinestring, global::Geometry.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
+        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry multilinestring, global::GeometryCore.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
         {
             System.Drawing.Pen BrushPen;
             GetEdgePen(symbolInfo, out BrushPen);

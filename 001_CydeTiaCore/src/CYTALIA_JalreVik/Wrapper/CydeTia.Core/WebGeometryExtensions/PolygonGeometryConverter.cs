@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
-using Geometry.Conversion;
+using GeometryCore.Conversion;
 using GeometryModel;
 using Licensing2;
 using Microsoft.Spatial;
@@ -116,7 +116,7 @@ namespace Spatial.Converters.Polygons
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry polygons, global::Geometry.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
+        public void RenderGeometry(SymbolInfo symbolInfo, IGeometry polygons, global::GeometryCore.MapRenderer viewExtent, ref System.Drawing.Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform)
         {
             SimpleFillSymbolInfo fillSymbol = (SimpleFillSymbolInfo)symbolInfo;
             foreach (var geo in ((MultiPolygon)polygons).Geometries)

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using CydeTia.ExportMaps.Runtime;
 using CydeTia.Helpers;
 using DataAccess;
-using Geometry;
+using GeometryCore;
 using MapContext;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;

@@ -30,7 +30,7 @@ namespace SpatialDataImport {
 
     using FieldMapping;
 
-    using Geometry.Mapping;
+    using GeometryCore.Mapping;
     [LicenseProviderAttribute(typeof(LicenseKeyProvider))]
     internal class LayerImporter
     {

@@ -9,11 +9,11 @@ using GraphicsImplementation;
 using System.Drawing;
 using OSGeo.OSR;
 using MapRendering;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 using Polygon = NetTopologySuite.Geometries.Polygon;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
 {
-    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class MultiPolygonAdapter : GeometryConverter, GeometryWriter
     {
         public Microsoft.Spatial.Geography ToSpatialGeography(Geometry shape, CoordinateTransformation xform)

@@ -6,6 +6,7 @@ using CydeTia.Models;
 using CydeTia.BusinessLayer;
 using GraphicsImplementation;
 using System.Drawing;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
 using System.Drawing.Drawing2D;
 using MapRendering;
@@ -13,7 +14,6 @@ using App.Errors;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
 {
-    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class PointAdapter : GeometryHelpers, GeometryWriter
     {
         public SharpKml.Dom.Geometry ToKmlGeometry(GeometryBase geometryBase, CoordinateTransformation xform)

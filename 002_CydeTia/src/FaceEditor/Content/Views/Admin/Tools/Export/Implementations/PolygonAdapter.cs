@@ -4,6 +4,7 @@ using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using GraphicsImplementation;
 using System.Drawing;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
 using NetTopologySuite.Geometries;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
@@ -11,7 +12,6 @@ using MapRendering;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
 {
-    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class PolygonAdapter : GeometryConverter, GeometryWriter
     {
 

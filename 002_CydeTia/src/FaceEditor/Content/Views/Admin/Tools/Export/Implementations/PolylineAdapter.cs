@@ -6,6 +6,7 @@ using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using GraphicsImplementation;
 using System.Drawing;
+using Geometry = NetTopologySuite.Geometries.Geometry;
 using LineString = NetTopologySuite.Geometries.LineString;
 using OSGeo.OSR;
 using MapRendering;
@@ -13,7 +14,6 @@ using PolylineConverters;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
 {
-    using Geometry = NetTopologySuite.Geometries.Geometry;
     internal class PolylineAdapter : PolylineConverter, GeometryWriter
     {
         public CydeTia.Models.GeometryBase FromOgrGeometry(OSGeo.OGR.Geometry geometry)
