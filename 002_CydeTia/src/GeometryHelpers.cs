@@ -13,6 +13,7 @@ using NetTopologySuite.Geometries;
 using Microsoft.Spatial;
 using GraphicsImplementation;
 using MapRendering;
+using Localization;
 
 internal class GeometryHelpers
 {

@@ -122,7 +122,7 @@ namespace PolylineConverters
                 global::CydeTia.Models.Polyline polyline = ((global::CydeTia.Models.Polyline)(feature.GeometryBase));
                 ApplyCoordinates(xArray, yArray, ref polyline, ref index);
             }
-            UpdateEnvelope(ref envelope, xArray, yArray);
+            UpdateBasedOffTransformedXY(ref envelope, xArray, yArray);
         }
 
         internal global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>> ToPathCoordinates(global::System.Nullable<int> precision, global::NetTopologySuite.Geometries.LineString lineString) {

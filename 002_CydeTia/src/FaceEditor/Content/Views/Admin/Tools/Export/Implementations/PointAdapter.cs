@@ -11,6 +11,7 @@ using OSGeo.OSR;
 using System.Drawing.Drawing2D;
 using MapRendering;
 using App.Errors;
+using Localization;
 
 namespace CydeTia.Admin.Tools.Export.Implementations
 {
@@ -170,7 +171,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
                 point.x = lons[i];
                 point.y = lats[i];
             }
-            CalculateExtent(ref extent, lons, lats);
+            UpdateBasedOffTransformedXY(ref extent, lons, lats);
         }
         public Microsoft.Spatial.Geography ToSpatialGeography(Geometry shape, CoordinateTransformation xform)
         {
