@@ -1,0 +1,21 @@
+using System.Drawing;
+using CydeTia.Models;
+using OSGeo.OSR;
+
+namespace GeometryModel
+{
+    // The geometry converters of the older (001) layer (Spatial.Converters.*: lines, multi-lines, polygons): what
+    // they all do for their kind of geometry. (GeometryWriter is the same job for the 002 geometry adapters.)
+    internal interface GeometryTransformer
+    {
+        GeometryBase FromOgrGeometry(OSGeo.OGR.Geometry geometry);
+
+        ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false);
+
+        void DrawGeometry(SymbolInfo symbolInfo, int width, int height, int srid, NetTopologySuite.Geometries.Geometry feature, ref Graphics image);
+
+        void RenderGeometry(SymbolInfo symbolInfo, NetTopologySuite.Geometries.Geometry feature, GeometryCore.MapRenderer viewExtent, ref Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform);
+
+        Microsoft.Spatial.Geography ToSpatialGeography(NetTopologySuite.Geometries.Geometry feature, CoordinateTransformation transformation);
+    }
+}
