@@ -42,7 +42,7 @@ namespace SpatialIdentify
 
             NetTopologySuite.Geometries.Envelope searchExtent;
 
-            if (geom.GetType().Name == "CydeTia.Models.Point")
+            if (geom.GetType().FullName == "CydeTia.Models.Point")
             {
                 var point = (Point) geom;
                 searchExtent = new NetTopologySuite.Geometries.Envelope(point.x - tolerance, point.x + tolerance, point.y - tolerance,
