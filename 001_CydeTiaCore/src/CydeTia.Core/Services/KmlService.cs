@@ -16,7 +16,6 @@ using SharpKml.Dom;
 using Icon = SharpKml.Dom.Icon;
 using SharpKml.Engine;
 using Style = SharpKml.Dom.Style;
-using Icon = SharpKml.Dom.Icon;
 using Feature = CydeTia.Models.Feature;
 
 namespace CydeTia.Services

@@ -23,7 +23,6 @@ using Localization;
 using ServiceLayerManagement;
 using TileRendering;
 using Tile = GeoCache.Extensions.Base.Tile;
-using Envelope = NetTopologySuite.Geometries.Envelope;
 
 namespace App.Tiles
 {
