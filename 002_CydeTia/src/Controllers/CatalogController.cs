@@ -2,7 +2,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using CydeTia.Configs;
-using CydeTia.Factories;
 using CydeTia.Filters;
 using CydeTia.Helpers;
 using CydeTia.Models;
@@ -35,7 +34,7 @@ namespace CydeTia.Controllers
         [Route("{folder}")]
         public object Folder(string folder, Format parameter)
         {
-            var catalog = CatalogFactory.BuildCatalog(folder);
+            var catalog = CatalogHelper.GetCatalog(folder);
 
             if (!string.IsNullOrEmpty(folder))
             {
@@ -56,7 +55,7 @@ namespace CydeTia.Controllers
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))
             {
-                return Content(JsonConvert.SerializeObject(catalog, ServiceMapper.GetSettings(parameter.responseFormat)), "application/json");
+                return Content(JsonConvert.SerializeObject(catalog, ServiceMapper.GetJsonFormatting(parameter.responseFormat)), "application/json");
             }
             else
             {
@@ -92,7 +91,7 @@ namespace CydeTia.Controllers
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))
             {
-                var text = JsonConvert.SerializeObject(new LayerLegendResult<IEnumerable<FeatureLayerInfo>>(serviceLayersInfo), ServiceMapper.GetSettings(parameter.responseFormat));
+                var text = JsonConvert.SerializeObject(new LayerLegendResult<IEnumerable<FeatureLayerInfo>>(serviceLayersInfo), ServiceMapper.GetJsonFormatting(parameter.responseFormat));
                 return Content(ApplyCallback(parameter, text), "application/json");
             }
             else
@@ -111,7 +110,7 @@ namespace CydeTia.Controllers
             ServerHelper.CheckServerType(serverType);
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, serverType);
 
-            if (ServiceLayerHelpers.IsAccessDenied(serviceConfig))
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
             {
                 return AccessDenied();
             }
@@ -122,7 +121,7 @@ namespace CydeTia.Controllers
             {
                 if (parameter.responseFormat.ToLower().Contains("json"))
                 {
-                    var text = JsonConvert.SerializeObject(serviceInfo, ServiceMapper.GetSettings(parameter.responseFormat));
+                    var text = JsonConvert.SerializeObject(serviceInfo, ServiceMapper.GetJsonFormatting(parameter.responseFormat));
                     text = ApplyCallback(parameter, text);
                     return Content(text, "application/json");
                 }
@@ -153,7 +152,7 @@ namespace CydeTia.Controllers
             ServerHelper.CheckServerType(serverType);
 
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, serverType);
-            if (ServiceLayerHelpers.IsAccessDenied(serviceConfig))
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
             {
                 return AccessDenied();
             }
@@ -175,7 +174,7 @@ namespace CydeTia.Controllers
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))
             {
-                string text = JsonConvert.SerializeObject(featureLayerInfo, ServiceMapper.GetSettings(parameter.responseFormat));
+                string text = JsonConvert.SerializeObject(featureLayerInfo, ServiceMapper.GetJsonFormatting(parameter.responseFormat));
                 text = ApplyCallback(parameter, text);
                 return Content(text, "application/json");
             }

@@ -24,7 +24,7 @@ namespace DoW7egPryeLpvhI43NF
         internal static ServiceBase ToServiceJs(this ServiceConfig serviceConfig)
         {
             CydeTia.Models.ServiceBase service;
-            if (serviceConfig.ServiceType == ServiceType.MapServer)
+            if (serviceConfig.ServiceType == CydeTia.Models.AdminViewModels.ServiceType.MapServer)
             {
                 service = new CydeTia.Models.MapService();
 

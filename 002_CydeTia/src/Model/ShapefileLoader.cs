@@ -40,7 +40,7 @@ namespace SpatialExport
         {
             List<FeatureVM> features = new List<FeatureVM>();
 
-            SpatialReference spatialReference = layer.GetSpatialRef();
+            OSGeo.OSR.SpatialReference spatialReference = layer.GetSpatialRef();
             string spatialReferenceWkt = "";
             if (spatialReference != null)
             {

@@ -184,7 +184,7 @@ create trigger tr_" + layer.TableName + @"
                       " from " + layer.TableName +
                       " where rec_created_on<='" + date.ToString("yyyy-MM-dd H:mm:ss") + "' and "+ layer.IdField +" not in (select row_id from portal.edit_history where edit_type='INSERT')";
 
-            var idList = session.CreateSQLQuery(sql).AddScalar(layer.IdField, NHibernateUtil.GuessType(typeof(Int32))).AddScalar(layer.GeoField, NHibernateUtil.GuessType(typeof(GeometryType))).SetResultTransformer(new HashtableResultTransformer(new string[] { layer.IdField, layer.GeoField })).List();
+            var idList = session.CreateSQLQuery(sql).AddScalar(layer.IdField, NHibernateUtil.GuessType(typeof(Int32))).AddScalar(layer.GeoField, NHibernateUtil.GuessType(typeof(NHibernate.Spatial.Type.GeometryType))).SetResultTransformer(new HashtableResultTransformer(new string[] { layer.IdField, layer.GeoField })).List();
 
 
             OSGeo.OSR.CoordinateTransformation newTransform = null;
@@ -312,7 +312,7 @@ or
 
             var sql = CreateHistorySelectQuery( fromDate,  toDate,  ids, orderBy, layer, String.Join(",", queryFields.Select(q=>"a."+q)));
 
-            var idList = session.CreateSQLQuery(sql).AddScalar(layer.IdField, NHibernateUtil.GuessType(typeof(Int32))).AddScalar(layer.GeoField, NHibernateUtil.GuessType(typeof(GeometryType))).SetResultTransformer(new HashtableResultTransformer(new string[] { layer.IdField, layer.GeoField })).List();
+            var idList = session.CreateSQLQuery(sql).AddScalar(layer.IdField, NHibernateUtil.GuessType(typeof(Int32))).AddScalar(layer.GeoField, NHibernateUtil.GuessType(typeof(NHibernate.Spatial.Type.GeometryType))).SetResultTransformer(new HashtableResultTransformer(new string[] { layer.IdField, layer.GeoField })).List();
 
 
             OSGeo.OSR.CoordinateTransformation newTransform = null;

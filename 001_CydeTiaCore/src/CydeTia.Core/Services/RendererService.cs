@@ -23,7 +23,7 @@ namespace CydeTia.Services {
         public void SaveDrawing(string drawing, Hashtable layer, int layerVisibleRange) {
             layer["drawing"] = drawing;
             layer["layerVisibleRange"] = layerVisibleRange;
-            ContextPerRequest.GetCurrentSession().SaveOrUpdate(nameof(Models.Layer), layer);
+            ContextPerRequest.GetCurrentSession().SaveOrUpdate(nameof(Layer), layer);
             ContextPerRequest.GetCurrentSession().Flush();
             MetaDataConfigHelper.UpdateLayer(new AdminService()._hashtableToLayer(layer));
         }

@@ -35,7 +35,7 @@ namespace CydeTia.Services
                 _generateFileName(Path.GetFileName(postedFile.FileName), out fileName, out filePath);
                 postedFile.SaveAs(filePath);
 
-                var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer, layerUiId);
+                var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer.ToString(), layerUiId);
 
                 var layerId = layerConfig.Id;
 
@@ -80,7 +80,7 @@ namespace CydeTia.Services
 
                 _writeFileFromStream(attachment.InputStream, filePath);
 
-                var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer, layerUiId);
+                var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer.ToString(), layerUiId);
 
                 var layerId = layerConfig.Id;
 
@@ -115,7 +115,7 @@ namespace CydeTia.Services
 
         public object DeleteAttachments(string folder, string serviceName, int layerUiId, int featureId, string attachmentIds)
         {
-            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer, layerUiId);
+            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer.ToString(), layerUiId);
 
             var layerId = layerConfig.Id;
             var arrayOfAttachmentId = attachmentIds.Split(',').Select(i => int.Parse(i.Trim())).ToArray();
@@ -148,7 +148,7 @@ namespace CydeTia.Services
 
         public Attachment AttachmentDetail(string folder, string serviceName, int layerUiId, int featureId, int attachmentId)
         {
-            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer, layerUiId);
+            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer.ToString(), layerUiId);
 
             var layerId = layerConfig.Id;
             var objects = ContextPerRequest.GetCurrentSession().CreateCriteria("attachment")
@@ -169,7 +169,7 @@ namespace CydeTia.Services
 
         public object Attachments(string folder, string serviceName, int layerUiId, int featureId)
         {
-            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer, layerUiId);
+            var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, ServiceType.FeatureServer.ToString(), layerUiId);
 
             var layerId = layerConfig.Id;
 

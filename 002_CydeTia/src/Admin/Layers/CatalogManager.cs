@@ -74,7 +74,7 @@ namespace Admin.Layers
             {
                 int[] batch = allObjectIds.Skip(i * outfield).Take(outfield).ToArray();
 
-                LayerConfig config = ServiceLayerHelpers.GetLayerConfig(layerModel.Id);
+                LayerConfig config = ServiceLayerHelpers.GetLayerConfigById(layerModel.Id);
                 List<CydeTia.Models.FeatureVM> queryResponseObject = JsonConvert.DeserializeObject<CydeTia.Models.QueryResponseObject>(httpClient.GetAsync(finalCacheDirPath + string.Format("?f=json&outFields=*&returnGeometry=true&where= {0} >= {1} and {2} <= {3}", config.IdField, batch[0], config.IdField, batch[batch.Length - 1])).Result.Content.ReadAsStringAsync().Result).features;
                 expander.AddFeatures(config, queryResponseObject, null);
                 hub.Records(batch.Length);

@@ -65,7 +65,7 @@ namespace CydeTia.Controllers
                 List<TableInfo> tableInfos = DataService.GetTables(layerId);
                 List<TableInfo> relationshipTableInfos = new List<TableInfo>();
 
-                var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+                var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
 
                 if (layerConfig.Relationships != null)
                 {
@@ -636,13 +636,13 @@ namespace CydeTia.Controllers
         {
             try
             {
-                var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+                var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
                 if(layerConfig == null)
                 {
                     return Json(new { IsError = true }, JsonRequestBehavior.AllowGet);  
                 }
 
-                var popupTypes = EnumLister.GetEnumObjects<PopupType>();
+                var popupTypes = EnumLister.GetEnumList<PopupType>();
 
                 Popup popup = DataService.GetPopup(layerId);
                 var hardCodedRelationships = DataService.GetLayerChoices(layerId);
@@ -689,7 +689,7 @@ namespace CydeTia.Controllers
         {
             try
             {
-                var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+                var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
                 var serviceConfig = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId);
                 var layerSetting = new LayerSetting()
                 {
@@ -755,7 +755,7 @@ namespace CydeTia.Controllers
         {
             try
             {
-                var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+                var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
                 var layerEventSetting = new LayerEventSetting()
                 {
                     Id = layerId,

@@ -60,7 +60,7 @@ namespace CydeTia.Controllers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IHttpActionResult Attachments(string folder, string serviceName, int layerId, int featureId, [FromUri]Format format)
 		{
-			var result = JsonConvert.SerializeObject(_attachmentService.ListAttachments(folder, serviceName, layerId, featureId), ServiceMapper.GetSerializerSettings(format.responseFormat));
+			var result = JsonConvert.SerializeObject(_attachmentService.ListAttachments(folder, serviceName, layerId, featureId), ServiceMapper.GetJsonFormatting(format.responseFormat));
 			result = ApplyCallback(format, result);
 			
 			return new PlainTextResult(result);

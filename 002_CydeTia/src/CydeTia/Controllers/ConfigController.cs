@@ -156,7 +156,7 @@ namespace Admin.Layers
             string hrefContent = "<div><a class=\"clickable-attachment-icon\" href=\"/Upload/image.jpg\"></a><div>";
             string imgAttachment = "";
 
-            LayerConfig layer = ServiceLayerHelpers.GetLayerConfig(layer_id);
+            LayerConfig layer = ServiceLayerHelpers.GetLayerConfigById(layer_id);
             string spanWithID = string.Format("<span style='font-weight: bold;'>id：</span><span style='font-weight: bold;'>{{= {0} }}</span><br/>", layer.IdField, layer.IdField);
 
             foreach (var line in layer.Fields.Select((field, index) => new { field, index }).ToList())

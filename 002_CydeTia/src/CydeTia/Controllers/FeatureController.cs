@@ -228,7 +228,7 @@ namespace CydeTia.Controllers
 
             var feature = this.featureRepository.GetFeature(folder, serviceName, serverType, layerId, featureId, removeNullFields);
 
-            var result = new PlainTextResult(JsonConvert.SerializeObject(feature, ServiceMapper.GetFormatting(format.responseFormat)));
+            var result = new PlainTextResult(JsonConvert.SerializeObject(feature, ServiceMapper.GetJsonFormatting(format.responseFormat)));
             return result;
         }
 

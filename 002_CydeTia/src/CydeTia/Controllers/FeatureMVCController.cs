@@ -61,7 +61,7 @@ namespace CydeTia.Controllers
                                         type = popup.PopupType.ToString(),
                                         content = popup.PopupContent
                                     };
-                return this.Content(JsonConvert.SerializeObject(result, ServiceMapper.GetFormatting(format.responseFormat)), "application/json");
+                return this.Content(JsonConvert.SerializeObject(result, ServiceMapper.GetJsonFormatting(format.responseFormat)), "application/json");
             }
 
             // Return HTML View

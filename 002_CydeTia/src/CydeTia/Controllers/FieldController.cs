@@ -46,13 +46,13 @@ namespace CydeTia.Controllers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetFields(int layerId)
 		{
-			var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+			var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
 			if (layerConfig == null)
 			{
 				return JsonConvert.SerializeObject(new LayerNotFoundResult<bool>(true));
 			}
-			var fields = _lFieldService.GetFields(layerId);
-			var fieldTypes = _supportTypeService.GetEnumObjects<FieldType>();
+			var fields = _lFieldService.GetFieldsByLayerId(layerId);
+			var fieldTypes = _supportTypeService.GetEnumList<FieldType>();
 			var connection = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId).Connection;
 			return JsonConvert.SerializeObject(new LayerFieldsResponse<List<Field>, List<EnumObject>, LayerConfig, Connection>(fields, fieldTypes, layerConfig, connection));
 		}
@@ -103,7 +103,7 @@ namespace CydeTia.Controllers
 		{
 			try
 			{
-				var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+				var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
 				var serviceConfig = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId);
 
 				Configuration nhCfg = new NHibernate.Cfg.Configuration();

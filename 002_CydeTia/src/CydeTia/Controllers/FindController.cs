@@ -64,7 +64,7 @@ namespace CydeTia.Controllers
             {
                 var serviceConfig = ServiceLayerHelpers.GetServiceConfig(folder, serviceName, "MapServer");
 
-                var result = new PlainTextResult(JsonConvert.SerializeObject(this.findRepository.Identify(parameters, serviceConfig), ServiceMapper.GetFormatting(parameters.ResponseFormat)));
+                var result = new PlainTextResult(JsonConvert.SerializeObject(this.findRepository.Identify(parameters, serviceConfig), ServiceMapper.GetJsonFormatting(parameters.ResponseFormat)));
                 return result;
             }
             catch (UnsupportedServerException ex)

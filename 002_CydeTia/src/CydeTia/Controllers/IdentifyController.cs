@@ -60,7 +60,7 @@ namespace CydeTia.Controllers
         {
             var serviceConfig = ServiceLayerHelpers.GetServiceConfig(folder, serviceName, "MapServer");
 
-            var result = new PlainTextResult(JsonConvert.SerializeObject(this.identifyRepository.Identify(parameters, serviceConfig), ServiceMapper.GetFormatting(parameters.Format)));
+            var result = new PlainTextResult(JsonConvert.SerializeObject(this.identifyRepository.Identify(parameters, serviceConfig), ServiceMapper.GetJsonFormatting(parameters.Format)));
             return result;
         }
 

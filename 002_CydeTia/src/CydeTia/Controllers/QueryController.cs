@@ -154,7 +154,7 @@ namespace CydeTia.Controllers
             ServerHelper.ValidateServerType(serverType);
             var layerConfig = ServiceLayerHelpers.GetLayerConfig(folder, serviceName, serverType, id);
 
-            return new PlainTextResult(JsonConvert.SerializeObject(this.queryRepository.QueryRelatedRecords(layerConfig, uriRequest), ServiceMapper.GetFormatting(uriRequest.Where)));
+            return new PlainTextResult(JsonConvert.SerializeObject(this.queryRepository.QueryRelatedRecords(layerConfig, uriRequest), ServiceMapper.GetJsonFormatting(uriRequest.Where)));
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace CydeTia.Controllers
                 }
             }
 
-            var queryResult = JsonConvert.SerializeObject(queryResultObj, ServiceMapper.GetFormatting(uriRequest.Where));
+            var queryResult = JsonConvert.SerializeObject(queryResultObj, ServiceMapper.GetJsonFormatting(uriRequest.Where));
             if (!string.IsNullOrEmpty(uriRequest.callback))
             {
                 queryResult = string.Format("{0}({1})", uriRequest.callback, queryResult);

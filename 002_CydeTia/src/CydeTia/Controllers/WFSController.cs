@@ -46,7 +46,7 @@ namespace CydeTia.Controllers
                     StreamReader xmlReader = new StreamReader(stream, Encoding.UTF8);
                     XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
                     ServiceConfig serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, StringResources.GetString2(12554));
-                    if (ServiceLayerHelpers.RequiresAuthentication(serviceConfig))
+                    if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
                     {
                         HttpResponseMessage unauthorized = Request.CreateResponse(HttpStatusCode.Unauthorized);
                         unauthorized.Headers.Add(StringResources.GetString2(40714), StringResources.GetString2(40750));
@@ -102,7 +102,7 @@ namespace CydeTia.Controllers
             }
 
             ServiceConfig serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, StringResources.GetString2(12554));
-            if (ServiceLayerHelpers.RequiresAuthentication(serviceConfig))
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
             {
                 HttpResponseMessage unauthorized = Request.CreateResponse(HttpStatusCode.Unauthorized);
                 unauthorized.Headers.Add(StringResources.GetString2(40714), StringResources.GetString2(40750));

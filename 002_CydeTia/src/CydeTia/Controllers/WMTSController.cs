@@ -13,6 +13,7 @@ using System.Web.Http.Routing;
 using CydeTia.Configs;
 using GeoJSON.Net.Feature;
 using ServiceLayerManagement;
+using ServiceCapabilities;
 using App.Errors;
 using App.Tiles;
 
@@ -43,7 +44,7 @@ namespace CydeTia.Controllers
             HttpResponseMessage response = new HttpResponseMessage();
 
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, JPConstant.ServiceType.WMTS);
-            if (ServiceLayerHelpers.IsPrivateService(serviceConfig))
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
             {
                 response = NeedAuthorized();
                 return response as HttpResponseMessage;
@@ -101,7 +102,7 @@ namespace CydeTia.Controllers
             HttpResponseMessage response;
 
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, JPConstant.ServiceType.WMTS);
-            if (ServiceLayerHelpers.IsPrivateService(serviceConfig))
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
             {
                 response = NeedAuthorized();
                 return response as HttpResponseMessage;

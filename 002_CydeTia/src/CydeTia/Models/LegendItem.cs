@@ -2,7 +2,6 @@ using System.Web;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CydeTia.Utilities;
 
 namespace CydeTia.Models
 {

@@ -3,7 +3,6 @@ using System.Web;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CydeTia.Utilities;
 using CydeTia.Imaging;
 
 namespace CydeTia.Models

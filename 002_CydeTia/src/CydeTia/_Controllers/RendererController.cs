@@ -62,10 +62,10 @@ namespace CydeTia.Controllers
         {
             try
             {
-                var DrawingStyleList = _enumHelper.GetEnumObjects<DrawingStyle>();
-                var SimpleMarkerSymbolStyleList = _enumHelper.GetEnumObjects<SimpleMarkerSymbolStyle>();
-                var PatternList = _enumHelper.GetEnumObjects<Pattern>();
-                var SymbolTypeList = _enumHelper.GetEnumObjects<SymbolType>();
+                var DrawingStyleList = _enumHelper.GetEnumList<DrawingStyle>();
+                var SimpleMarkerSymbolStyleList = _enumHelper.GetEnumList<SimpleMarkerSymbolStyle>();
+                var PatternList = _enumHelper.GetEnumList<Pattern>();
+                var SymbolTypeList = _enumHelper.GetEnumList<SymbolType>();
                 SymbolTypeList.ForEach(r =>
                 {
                     r.Name = r.Name.Replace(" Symbol", "");

@@ -1,7 +1,7 @@
 namespace CydeTia.Enums
 {
-    public enum SimpleMarkeSymbolStyle
+    public enum SimpleMarkerSymbolStyle
     {
-        esriSMSCircle, esriSMSCross, esriSMSDiamond, esriSMSSquare, esriSMSX
+        esriSMSCircle, esriSMSCross, esriSMSDiamond, esriSMSSquare, esriSMSTriangle, esriSMSX
     }
 }

@@ -121,7 +121,7 @@ namespace App.Layers
                         ServiceId = serviceId,
                         IsODataEnabled = isODataEnabled
                     });
-                    var layerConfig = ServiceLayerHelpers.GetLayerConfig(layer.Id);
+                    var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layer.Id);
                     var extent = new Envelope();
                     shapefileLoader.ExportLayer(layers[index], layerConfig, ref extent, spatialReference);
                     layer.Extent = extent;

@@ -73,7 +73,7 @@ namespace Admin.Layers
 
         internal List<TableInfo> GetTables(int serviceId)
         {
-            var layerConfig = ServiceLayerHelpers.GetLayerConfig(serviceId);
+            var layerConfig = ServiceLayerHelpers.GetLayerConfigById(serviceId);
             
             var session = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId).SessionFactory().OpenSession();
 
@@ -123,7 +123,7 @@ namespace Admin.Layers
 
             ServiceLayerHelpers.UpdateLayer(ToLayer(layesHashtable));
 
-            var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+            var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
 
             var Relationships = layerConfig.Relationships;
             var connectionInfo = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId).Connection;

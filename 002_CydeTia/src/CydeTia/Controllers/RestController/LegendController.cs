@@ -31,7 +31,7 @@ namespace CydeTia.Controllers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IHttpActionResult Legend(string folder, string serviceName, string serverType, [FromUri]Format format)
 		{
-			return new PlainTextResult(JsonConvert.SerializeObject(_restDataService.GetLayerLegends(folder, serviceName, serverType, null), ServiceMapper.GetSerializerSettings(format.responseFormat)));
+			return new PlainTextResult(JsonConvert.SerializeObject(_restDataService.GetLayerLegends(folder, serviceName, serverType, null), ServiceMapper.GetJsonFormatting(format.responseFormat)));
 		}
 
 		[Route("cydetia/rest/services/{folder}/{serviceName}/{serverType}/{id}/legend")]
@@ -39,7 +39,7 @@ namespace CydeTia.Controllers
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IHttpActionResult Legend(string folder, string serviceName, string serverType, int? id, [FromUri]Format format)
 		{
-			return new PlainTextResult(JsonConvert.SerializeObject(_restDataService.GetLayerLegends(folder, serviceName, serverType, id), ServiceMapper.GetSerializerSettings(format.responseFormat)));
+			return new PlainTextResult(JsonConvert.SerializeObject(_restDataService.GetLayerLegends(folder, serviceName, serverType, id), ServiceMapper.GetJsonFormatting(format.responseFormat)));
 		}
 	}
 }

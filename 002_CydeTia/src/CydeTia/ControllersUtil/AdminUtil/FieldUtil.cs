@@ -150,7 +150,7 @@ namespace FieldAdmin
 
             if (isChanged)
             {
-                var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
+                var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layerId);
 
                 NMG.Core.Domain.Table table = ServiceMapper.BuildTable(layerConfig);
 

@@ -40,7 +40,7 @@ namespace CydeTia.Controllers
             result.authInfo.isTokenBasedSecurity = true;
             result.authInfo.tokenServicesUrl = new Uri(Request.Url, Url.Content("~/")) + "arcgis/tokens";
             result.authInfo.shortLivedTokenValidity = 60;
-            return Content(JsonConvert.SerializeObject(result, ServiceMapper.GetSettings(format.responseFormat)), "application/json");
+            return Content(JsonConvert.SerializeObject(result, ServiceMapper.GetJsonFormatting(format.responseFormat)), "application/json");
         }
 
         [RequestHeaderFilter]

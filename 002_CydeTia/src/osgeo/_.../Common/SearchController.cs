@@ -100,7 +100,7 @@ namespace Admin.Layers
         private string CreateLayerTable(int layerId,
             string tableName)
         {
-            CydeTia.Configs.LayerConfig config = ServiceLayerHelpers.GetLayerConfig(layerId);
+            CydeTia.Configs.LayerConfig config = ServiceLayerHelpers.GetLayerConfigById(layerId);
             config.TableName = tableName;
             config.Name = tableName;
             Table table = ServiceMapper.BuildTable(config);
@@ -180,7 +180,7 @@ private void EnsureUniqueServiceName(CydeTia.Models.AdminViewModels.Service serv
         internal void SetTimeField(int layerId,
             int timeFieldId)
         {
-            CydeTia.Models.AdminViewModels.Field field = ServiceLayerHelpers.GetLayerConfig(layerId).Fields.FirstOrDefault(delegate(CydeTia.Models.AdminViewModels.Field candidate)
+            CydeTia.Models.AdminViewModels.Field field = ServiceLayerHelpers.GetLayerConfigById(layerId).Fields.FirstOrDefault(delegate(CydeTia.Models.AdminViewModels.Field candidate)
             { return candidate.Id == timeFieldId; });
             if (field == null)
             {

@@ -13,7 +13,7 @@ using Microsoft.Owin.Security;
 using System.Threading.Tasks;
 using CydeTia.Models.AccountViewModels;
 using CydeTia.Models.AdminViewModels;
-using CydeTia.Security;
+using Resources;
 using CydeTia.Helpers;
 using App.Errors;
 using EnumDescriptions;
@@ -105,7 +105,7 @@ namespace CydeTia.Controllers
         public ActionResult GetUsers()
         {
             List<UserViewModel> users = _userHelper.GetUserViewModels();
-            List<EnumObject> roles = _enumHelper.GetEnumObjects<Role>();
+            List<EnumObject> roles = _enumHelper.GetEnumList<Role>();
             List<ServiceViewModel> services = _userHelper.GetServiceViewModels();
             return Json(new { users = users, roles = roles, services = services } , JsonRequestBehavior.AllowGet);
         }

@@ -1,5 +1,5 @@
 using Licensing2;
-using Resources;
+using Localization;
 
 namespace GeospatialServices.Ogc.Common
 {

@@ -1,0 +1,10 @@
+namespace CydeTia.Enums
+{
+    // ArcGIS renderer "type" of a layer's drawingInfo.
+    public enum RenderType
+    {
+        simple,
+        uniqueValue,
+        classBreaks
+    }
+}

@@ -1,0 +1,11 @@
+namespace CydeTia.Models.AdminViewModels
+{
+    // Kind of a catalog record (admin tree, breadcrumbs, removal).
+    public enum MetadataType
+    {
+        Folder,
+        Service,
+        Layer,
+        OriginDomain
+    }
+}

@@ -1,0 +1,7 @@
+namespace CydeTia.Models
+{
+    public static class CydeTiaConstant
+    {
+        public const string ImagePngContentType = "image/png";
+    }
+}

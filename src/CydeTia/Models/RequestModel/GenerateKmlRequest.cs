@@ -1,0 +1,8 @@
+namespace CydeTia.Models.RequestModel
+{
+    // Query parameters of the KML export.
+    public class GenerateKmlRequest
+    {
+        public string docName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CydeTia.Models
+{
+    // ArcGIS JSON "spatialReference".
+    public abstract class SpatialReference
+    {
+    }
+}
