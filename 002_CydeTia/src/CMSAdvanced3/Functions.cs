@@ -14,7 +14,7 @@ using Licensing3;
 using NetTopologySuite.Geometries;
 using NHibernate;
 using OSGeo.OSR;
-using StringResourceHelper;
+using Localization;
 
 namespace ServiceLayerManagement
 {

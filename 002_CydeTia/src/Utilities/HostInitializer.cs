@@ -54,21 +54,20 @@ namespace Hosting
             }
         }
 
-        public static Dictionary<int, string> LayerNames
+        public static Dictionary<int, string> LayerNames()
         {
-            get
             {
                 if (LayerNamesCache == null)
                 {
                     LayerNamesCache = new Dictionary<int, string>();
 
                     var rows = CydeTia.Sessions.SessionHelper.CurrentSession()
-                                       .CreateCriteria(typeof(Geometry))
+                                       .CreateCriteria("SR")
                                        .List<Hashtable>();
 
                     foreach (var item in rows)
                     {
-                        LayerNamesCache.Add((int)item["Id"], (string)item["Name"]);
+                        LayerNamesCache.Add((int)item["Id"], (string)item["Wkt"]);
                     }
                 }
                 return LayerNamesCache;
@@ -92,9 +91,7 @@ namespace Hosting
                 var cfg = new NHibernate.Cfg.Configuration();
                 cfg.Configure();
                 cfg.SetProperty("command_timeout", 1000.ToString());
-                var c = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["MyGeoLocalserverconn"].ConnectionString);
-
-                var conn = string.Format("Server={0};Database={1};User ID={2};Password={3};Trusted_Connection=False;MultipleActiveResultSets=true", c.DataSource, c.InitialCatalog, c.UserID, c.Password);
+                var conn = ConfigurationManager.ConnectionStrings["MyGeoLocalserverconn"].ConnectionString;
                 cfg.SetProperty("connection.connection_string", conn);
                 var di = new DirectoryInfo(string.Format("{0}{1}", HttpRuntime.AppDomainAppPath, "XHjcC96vpPGLkbwX3Nx.4.0.0.0"));
                 var files = di.GetFiles("*.hbm.xml").Select(f => f.FullName).ToList();
@@ -312,19 +309,19 @@ namespace Hosting
             doc.LoadXml(xmlString);
 
             XmlNode node = doc.DocumentElement.ChildNodes[0];
-            var tableName = node.Attributes["TableName"].Value.Trim('`');
+            var tableName = node.Attributes["table"].Value.Trim('`');
             foreach (XmlNode item in node.ChildNodes)
             {
-                var textInnerColumn = item.Attributes["ColumnName"].Value;
-                var textInnerColumnAlia = item.Attributes["ColumnAlias"]?.Value;
-                var isNullableInner = item.ChildNodes[0]?.Attributes["IsNullable"]?.Value;
+                var textInnerColumn = item.Attributes["name"].Value;
+                var textInnerColumnAlia = item.Attributes["column"]?.Value;
+                var isNullableInner = item.ChildNodes[0]?.Attributes["not-null"]?.Value;
                 var isNullable = false;
 
                 if (!string.IsNullOrEmpty(isNullableInner))
                 {
                     isNullable = !bool.Parse(isNullableInner);
                 }
-                var columnColumnType = item.ChildNodes[0]?.Attributes["DataSqlType"]?.Value;
+                var columnColumnType = item.ChildNodes[0]?.Attributes["sql-type"]?.Value;
 
                 if (string.IsNullOrEmpty(columnColumnType))
                 {

@@ -14,19 +14,21 @@ namespace CydeTia.Helpers
             LicenseManager.Validate(typeof(ContextPerRequest));
         }
 
+        internal static ISession Session => GetCurrentSession();
+
         internal static ISession GetCurrentSession()
         {
-            if (!CurrentSessionContext.HasBind(Singleton.SessionFactory))
-                if (Singleton.SessionFactory != null)
+            if (!CurrentSessionContext.HasBind(Hosting.HostConfigLoader.CreateSessionFactory()))
+                if (Hosting.HostConfigLoader.CreateSessionFactory() != null)
                 {
-                    CurrentSessionContext.Bind(Singleton.SessionFactory.OpenSession());
+                    CurrentSessionContext.Bind(Hosting.HostConfigLoader.CreateSessionFactory().OpenSession());
                 }
-            return Singleton.SessionFactory.GetCurrentSession();
+            return Hosting.HostConfigLoader.CreateSessionFactory().GetCurrentSession();
         }
 
         public static void DisposeDbContextPerRequest()
         {
-            ISession session = CurrentSessionContext.Unbind(Singleton.SessionFactory);
+            ISession session = CurrentSessionContext.Unbind(Hosting.HostConfigLoader.CreateSessionFactory());
             if (session != null)
             {
                 session.Close();
