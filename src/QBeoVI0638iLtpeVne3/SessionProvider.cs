@@ -9,6 +9,7 @@ using Hosting;
 using NHibernate;
 using NHibernate.Cfg;
 using NHibernate.Criterion;
+using NHibernate.Mapping;
 using Npgsql;
 
 namespace QBeoVI0638iLtpeVne3
@@ -91,6 +92,9 @@ namespace QBeoVI0638iLtpeVne3
             cfg.SetProperty("adonet.batch_size", 1000.ToString());
             foreach (string xmlMapping in xmlMappings.Where(m => m != null))
                 cfg.AddXmlString(xmlMapping);
+            // the code reads the layer rows as Hashtables (see HashtableEntityTuplizer)
+            foreach (PersistentClass mapping in cfg.ClassMappings)
+                mapping.AddTuplizer(EntityMode.Map, typeof(HashtableEntityTuplizer).AssemblyQualifiedName);
             return cfg.BuildSessionFactory();
         }
 
