@@ -61,6 +61,12 @@ namespace ServiceLayerManagement
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static LayerConfig GetLayerConfig(int id)
+        {
+            return GetLayerConfigById(id);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal static List<LayerConfig> GetAllLayers()
         {
             List<LayerConfig> list = HostConfigLoader.GetHostConfig().ServiceConfigs.SelectMany(s => s.LayerConfigs).Distinct().ToList();

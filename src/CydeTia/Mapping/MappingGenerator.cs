@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using App.Errors;
@@ -22,24 +22,25 @@ namespace CydeTia.Mapping
         {
         }
 
-        /// <summary>The mapping of the table. isExisting: the layer is already in the catalog (else its name must be free);
-        /// requiredGeometry: the table must have a geometry column; layerName: another entity name than the table's.</summary>
+        /// <summary>The mapping of the table (entityName: the table name). isExisting: the layer is already in the catalog
+        /// (else its name must be free); requiredGeometry: the table must have a geometry column; identityKeyColumnName: the
+        /// column to map as id when it is not the table's primary key.</summary>
         internal string GenerateMapping(int serviceId, out string entityName, bool isGenerateFromTable = true, bool isExisting = false,
-            bool requiredGeometry = true, string layerName = null, bool isLayer = true)
+            bool requiredGeometry = true, string identityKeyColumnName = null, bool isLayer = true)
         {
-            return CreateMapping(out entityName, isExisting, requiredGeometry, layerName);
+            return CreateMapping(out entityName, isExisting, requiredGeometry, identityKeyColumnName);
         }
 
         internal string GenerateXML(int serviceId, out string entityName, bool isGenerateFromTable = true, bool isExisting = false,
-            bool requiredGeometry = true, string layerName = null, bool isLayer = true)
+            bool requiredGeometry = true, string identityKeyColumnName = null, bool isLayer = true)
         {
-            return CreateMapping(out entityName, isExisting, requiredGeometry, layerName);
+            return CreateMapping(out entityName, isExisting, requiredGeometry, identityKeyColumnName);
         }
 
         internal string GenerateMappingXml(int serviceId, out string entityName, bool isGenerateFromTable = true, bool isExisting = false,
-            bool requiredGeometry = true, string layerName = null, bool isLayer = true)
+            bool requiredGeometry = true, string identityKeyColumnName = null, bool isLayer = true)
         {
-            return CreateMapping(out entityName, isExisting, requiredGeometry, layerName);
+            return CreateMapping(out entityName, isExisting, requiredGeometry, identityKeyColumnName);
         }
 
         /// <summary>The mapping of a table; the mapping of a related table (isSource false) gets no name check.</summary>
@@ -49,9 +50,15 @@ namespace CydeTia.Mapping
             return CreateMapping(out entityName, isSource, requiredGeometry, null);
         }
 
-        private string CreateMapping(out string entityName, bool isExisting, bool requiredGeometry, string layerName)
+        private string CreateMapping(out string entityName, bool isExisting, bool requiredGeometry, string identityKeyColumnName)
         {
-            entityName = string.IsNullOrEmpty(layerName) ? Table.Name : layerName;
+            entityName = Table.Name;
+            Column identityKey = (Table.Columns ?? new Column[0]).FirstOrDefault(c => c.Name == identityKeyColumnName);
+            if (identityKey != null)
+            {
+                identityKey.IsIdentity = true;
+                Table.PrimaryKey = new PrimaryKey { Columns = new List<Column> { identityKey } };
+            }
             if (requiredGeometry && !(Table.Columns ?? new Column[0]).Any(c => IsGeometry(c.DataType)))
                 throw new UnsupportedServerException("The table you are adding does not contain a geometry column.");
             if (!isExisting && LayerExists(entityName))

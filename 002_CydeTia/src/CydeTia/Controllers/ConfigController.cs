@@ -66,7 +66,7 @@ namespace Admin.Layers
         internal List<TableInfo> ListTables(ConnectionInfo conn_str)
         {
             List<TableInfo> temp_tables = new List<TableInfo>();
-            using (SqlConnection conn = new SqlConnection(ConnectionStringAdapter.ToConnectionString(conn_str)))
+            using (var conn = CydeTia.Core.ConnectionFactory.Create(ConnectionStringAdapter.BuildConnectionString(conn_str)))
             {
                 conn.Open();
                 DataTable t = conn.GetSchema("tables");

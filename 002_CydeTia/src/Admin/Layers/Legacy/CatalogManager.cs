@@ -11,7 +11,7 @@ namespace Admin.Layers {
     using CydeTia.Adapters;
     using CydeTia.Configs;
     using CydeTia.Models.AdminViewModels;
-    using CydeTia.Models.Field;
+    using static CydeTia.Models.Field;
     using IdentityModel.Client;
     using NMG.Core.Domain;
     using NMG.Core.Reader;
@@ -160,13 +160,13 @@ namespace Admin.Layers {
 		{
 			ConnectionHolder connectionHolder = new ConnectionHolder();
 			connectionHolder.connectionInfo = connectionInfo;
-			global::System.String connectionString = global::CydeTia.Adapters.ConnectionStringAdapter.sWH4PMk2G5(connectionHolder.connectionInfo);
+			global::System.String connectionString = global::CydeTia.Adapters.ConnectionStringAdapter.BuildConnectionString(connectionHolder.connectionInfo);
 			global::NMG.Core.Reader.SqlServerMetadataReader databaseRpc = new global::NMG.Core.Reader.SqlServerMetadataReader(connectionString);
 			Table xjat = databaseRpc.GetTables("ST_GEOMETRY").Single<global::NMG.Core.Domain.Table>(new global::System.Func<global::NMG.Core.Domain.Table, global::System.Boolean>(connectionHolder.MatchesTable));
 			databaseRpc.GetTableDetails(xjat, "ST_GEOMETRY");
 			global::CydeTia.Mapping.MappingGenerator layerDefinitionWriter = new global::CydeTia.Mapping.MappingGenerator(this.schemaBuilder.CreatePreferences(connectionString, xjat), xjat);
 			String layerName;
-			global::System.String dirtyXmlMapping = layerDefinitionWriter.nMB3xrnTb(serviceId, out layerName, true, true, true, identityKeyColumnName, true);
+			global::System.String dirtyXmlMapping = layerDefinitionWriter.GenerateMapping(serviceId, out layerName, true, true, true, identityKeyColumnName, true);
 			global::CydeTia.Models.AdminViewModels.Layer gme = new global::CydeTia.Models.AdminViewModels.Layer() {
 				Name = layerName,
 				XmlMapping = dirtyXmlMapping,

@@ -44,7 +44,7 @@ namespace Admin.Layers
         {
             var databaseInfos = new List<DatabaseInfo>();
 
-            using (var conn = new SqlConnection(ConnectionStringAdapter.GetConnectionString(connection)))
+            using (var conn = CydeTia.Core.ConnectionFactory.Create(ConnectionStringAdapter.BuildConnectionString(connection)))
             {
                 conn.Open();
 
@@ -133,7 +133,7 @@ namespace Admin.Layers
                 foreach (var relationship in Relationships)
                 {
                     //The is the sql connection string used to open the connection to the database
-                    var connectionString = ConnectionStringAdapter.GetConnectionString(new ConnectionInfo
+                    var connectionString = ConnectionStringAdapter.BuildConnectionString(new ConnectionInfo
                     {
                         DatabaseName = connectionInfo.DatabaseName,
                         ServerName = connectionInfo.Name,

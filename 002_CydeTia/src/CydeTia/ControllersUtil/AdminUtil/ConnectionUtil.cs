@@ -50,14 +50,14 @@ namespace ConnectionAdmin
                 return;
             }
 
-            var sqlConnectionStringBuilder = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["BSpatialEntities"].ConnectionString);
+            var sqlConnectionStringBuilder = new Npgsql.NpgsqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["BSpatialEntities"].ConnectionString);
 
             var connection = new Connection()
             {
-                Name = sqlConnectionStringBuilder.DataSource,
-                DatabaseName = sqlConnectionStringBuilder.InitialCatalog,
+                Name = sqlConnectionStringBuilder.Host + ":" + sqlConnectionStringBuilder.Port,
+                DatabaseName = sqlConnectionStringBuilder.Database,
                 Password = sqlConnectionStringBuilder.Password,
-                UserName = sqlConnectionStringBuilder.UserID,
+                UserName = sqlConnectionStringBuilder.Username,
                 IsDefault = true
             };
 
@@ -160,7 +160,7 @@ namespace ConnectionAdmin
             connectionInfo.UserName = connection.UserName;
             connectionInfo.Password = connection.Password;
 
-            using (SqlConnection sqlConnection = new SqlConnection(ConnectionStringAdapter.Get(connectionInfo)))
+            using (var sqlConnection = CydeTia.Core.ConnectionFactory.Create(ConnectionStringAdapter.BuildConnectionString(connectionInfo)))
             {
                 sqlConnection.Open();
                 sqlConnection.Close();
