@@ -60,7 +60,7 @@ namespace Admin.Layers
         [LicenseProvider(typeof(LicenseKeyProvider))]
         private sealed class ColumnNameMatcher
         {
-            public object layerMetaData;
+            public dynamic layerMetaData;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public ColumnNameMatcher()

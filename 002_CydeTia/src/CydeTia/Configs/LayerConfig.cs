@@ -5,6 +5,7 @@ using PropertyCopying;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using Field = CydeTia.Models.AdminViewModels.Field;
 
 namespace CydeTia.Configs
 {

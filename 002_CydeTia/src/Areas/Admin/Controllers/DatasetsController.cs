@@ -125,7 +125,7 @@ namespace Admin.Layers
 
             var layerConfig = ServiceLayerHelpers.GetLayerConfig(layerId);
 
-            var Relationships = layerConfig.Relationships;
+            dynamic Relationships = layerConfig.Relationships;
             var connectionInfo = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId).Connection;
             //Ignore if there are null as there are no relationships to save
             if (Relationships != null)

@@ -7,7 +7,7 @@ using CydeTia;
 using CydeTia.Configs;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Sessions;
-using DataAccess;
+using QBeoVI0638iLtpeVne3;
 using IPoint = NetTopologySuite.Geometries.Point;
 using Hosting;
 using NetTopologySuite.Geometries;
