@@ -149,7 +149,7 @@ namespace Admin.Layers
                 var xList = new List<double>(); 
                 var yList = new List<double>(); 
 
-                var geoList = list.SelectMany(k => (Coordinate[])k).ToList();
+                var geoList = list.SelectMany(k => ((Geometry)k).Coordinates).ToList();
 
                 xList = geoList.Select(k => k.X).ToList();
                 yList = geoList.Select(k => k.Y).ToList();
