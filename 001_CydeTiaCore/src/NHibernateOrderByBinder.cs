@@ -1,8 +1,8 @@
 using System.Text;
-using Microsoft.OData.Core;
-using Microsoft.OData.Core.UriParser;
+using Microsoft.OData;
+using Microsoft.OData.UriParser;
 using Microsoft.OData.Edm;
-using System.Web.OData.Query;
+using Microsoft.AspNet.OData.Query;
 
 namespace CydeTia.OData
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
-using System.Web.OData.NHibernate;
-using System.Web.OData.Query;
+using Microsoft.AspNet.OData.Query;
 using NHibernate;
 
 namespace CydeTia.OData
@@ -12,7 +11,7 @@ namespace CydeTia.OData
     {
         public static IQuery ApplyTo(this ODataQueryOptions query, ISession session, string layerName, string filterExpression)
         {
-            string selectTemplate = "SELECT * from " + layerName + " WITH (NOLOCK)" + Environment.NewLine;
+            string selectTemplate = "from " + layerName + Environment.NewLine;
 
             var where = query.Filter.BindFilterQueryOption();
             var orderby = query.OrderBy.BindOrderByQueryOption();

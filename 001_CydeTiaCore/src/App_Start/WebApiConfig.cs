@@ -6,7 +6,7 @@ using System.Net.Http.Extensions.Compression.Core.Interfaces;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using System.Web.Http.ExceptionHandling;
-using System.Web.OData.Extensions;
+using Microsoft.AspNet.OData.Extensions;
 using Elmah.Contrib.WebApi;
 using Microsoft.AspNet.WebApi.Extensions.Compression.Server;
 using WebApiFileUpload.Utils;

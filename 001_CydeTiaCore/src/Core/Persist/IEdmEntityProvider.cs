@@ -1,6 +1,6 @@
-using System.Web.OData;
-using System.Web.OData.Query;
-using Microsoft.OData.Edm.Library;
+using Microsoft.AspNet.OData;
+using Microsoft.AspNet.OData.Query;
+using Microsoft.OData.Edm;
 
 namespace ODataEntityModel
 {

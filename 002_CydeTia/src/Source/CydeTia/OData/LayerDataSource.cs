@@ -2,11 +2,12 @@ namespace CydeTia.OData
 {
     using System;
     using System.Collections;
-    using System.Web.OData;
-    using System.Web.OData.NHibernate;
-    using System.Web.OData.Query;
+    using Microsoft.AspNet.OData;
+    using Microsoft.AspNet.OData.Query;
     using Microsoft.OData.Edm;
-    using Microsoft.OData.Edm.Library;
+    using Localization;
+    using ODataEntityModel;
+    using QBeoVI0638iLtpeVne3;
     using NHibernate;
     using NHibernate.Criterion;
     using NetTopologySuite.Geometries;
@@ -18,7 +19,7 @@ namespace CydeTia.OData
     using Hosting;
     using ServiceLayerManagement;
 
-    public class LayerDataSource : EntityDataSourceBase
+    public class LayerDataSource : EntityDataSourceBase, IEdmEntityProvider
     {
         private CoordinateTransformation coordinateTransform;
 
