@@ -10,16 +10,18 @@ namespace CydeTia.Helpers
         {
             get
             {
-                if (!CurrentSessionContext.HasBind(Singleton.SessionFactory))
-                    CurrentSessionContext.Bind(Singleton.SessionFactory.OpenSession());
+                if (!CurrentSessionContext.HasBind(Hosting.HostConfigLoader.CreateSessionFactory()))
+                    CurrentSessionContext.Bind(Hosting.HostConfigLoader.CreateSessionFactory().OpenSession());
 
-                return Singleton.SessionFactory.GetCurrentSession();
+                return Hosting.HostConfigLoader.CreateSessionFactory().GetCurrentSession();
             }
         }
 
+        internal static ISession GetCurrentSession() => Session;
+
         internal static void DisposeDbContextPerRequest()
         {
-            ISession session = CurrentSessionContext.Unbind(Singleton.SessionFactory);
+            ISession session = CurrentSessionContext.Unbind(Hosting.HostConfigLoader.CreateSessionFactory());
 
             if (session != null)
             {

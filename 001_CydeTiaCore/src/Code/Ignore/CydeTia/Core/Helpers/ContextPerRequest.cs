@@ -14,21 +14,19 @@ namespace CydeTia.Helpers
             LicenseManager.Validate(typeof(ContextPerRequest));
         }
 
-        internal static ISession Session => GetCurrentSession();
-
         internal static ISession GetCurrentSession()
         {
-            if (!CurrentSessionContext.HasBind(Hosting.HostConfigLoader.CreateSessionFactory()))
-                if (Hosting.HostConfigLoader.CreateSessionFactory() != null)
+            if (!CurrentSessionContext.HasBind(Singleton.SessionFactory))
+                if (Singleton.SessionFactory != null)
                 {
-                    CurrentSessionContext.Bind(Hosting.HostConfigLoader.CreateSessionFactory().OpenSession());
+                    CurrentSessionContext.Bind(Singleton.SessionFactory.OpenSession());
                 }
-            return Hosting.HostConfigLoader.CreateSessionFactory().GetCurrentSession();
+            return Singleton.SessionFactory.GetCurrentSession();
         }
 
         public static void DisposeDbContextPerRequest()
         {
-            ISession session = CurrentSessionContext.Unbind(Hosting.HostConfigLoader.CreateSessionFactory());
+            ISession session = CurrentSessionContext.Unbind(Singleton.SessionFactory);
             if (session != null)
             {
                 session.Close();

@@ -9,7 +9,7 @@ namespace CydeTia.OData
 {
     // The reads of the OData feed (DataSourceRoutingConvention): an entity set with the query options, one entity by key,
     // one property of an entity, from the data source of the request (DynamicModelHelper).
-    public class ODataSourceController : ODataController
+    public class EdmEntityController : ODataController
     {
         public IHttpActionResult Get()
         {
