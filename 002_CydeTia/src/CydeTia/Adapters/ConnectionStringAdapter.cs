@@ -11,13 +11,13 @@ namespace CydeTia.Adapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static System.String BuildConnectionString(global::CydeTia.Models.AdminViewModels.ConnectionInfo connection)
         {
-            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = connection.ServerName;
-            builder.UserID = connection.UserName;
+            Npgsql.NpgsqlConnectionStringBuilder builder = new Npgsql.NpgsqlConnectionStringBuilder();
+            builder.Host = connection.ServerName;
+            builder.Username = connection.UserName;
             builder.Password = connection.Password;
             if (!System.String.IsNullOrEmpty(connection.DatabaseName))
             {
-                builder.InitialCatalog = connection.DatabaseName;
+                builder.Database = connection.DatabaseName;
             }
 
             return builder.ConnectionString;
