@@ -70,6 +70,7 @@ namespace CydeTia.Models.AdminViewModels
         public string Name { get; set; }
         public State State { get; set; }
         public bool IsDisabled { get; set; }
+        public bool IsDeleted { get; set; }
     }
 
     public class Folder : MetaDataBase
