@@ -36,7 +36,7 @@ namespace CydeTia.OData
             object value = DynamicModelHelper.GetDataSource(Request).GetProperty(property, entity);
             if (value == null)
                 return StatusCode(System.Net.HttpStatusCode.NoContent);
-            return Ok(value);
+            return Ok((dynamic)value); // written as its own (primitive) type, not as object
         }
     }
 }
