@@ -1,11 +1,11 @@
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
+using Field = CydeTia.Models.AdminViewModels.Field;
 using Microsoft.OData.Edm;
 using PropertyCopying;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Field = CydeTia.Models.AdminViewModels.Field;
 
 namespace CydeTia.Configs
 {
