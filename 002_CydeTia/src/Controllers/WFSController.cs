@@ -1,7 +1,7 @@
 using CydeTia.Configs;
 using CydeTia.MyWFS;
 using CoordinateSystems;
-using DataAccess;
+using QBeoVI0638iLtpeVne3;
 using Localization;
 using NHibernate;
 using ServiceLayerManagement;

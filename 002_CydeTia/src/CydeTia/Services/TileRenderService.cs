@@ -17,6 +17,7 @@ using CydeTia.Helpers;
 using CydeTia.IO;
 using GeometryConversion;
 using ServiceLayerManagement;
+using QBeoVI0638iLtpeVne3;
 
 namespace TileRendering
 {

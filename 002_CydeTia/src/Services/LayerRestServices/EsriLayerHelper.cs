@@ -24,6 +24,7 @@ using KmlExport3;
 using PreferenceFactories;
 using ServiceLayerManagement;
 using SettingsAccess;
+using QBeoVI0638iLtpeVne3;
 
 namespace FeatureService.Query
 {
