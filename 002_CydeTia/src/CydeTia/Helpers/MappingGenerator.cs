@@ -14,7 +14,7 @@ namespace CydeTia.Helpers
             var folderPath = "";
             return new ApplicationPreferences
             {
-                ServerType = ServerType.SqlServer,
+                ServerType = ServerType.PostgreSQL,
                 FolderPath = folderPath,
                 DomainFolderPath = folderPath,
                 TableName = table.Name,
