@@ -46,7 +46,7 @@ namespace CydeTia.Models.AdminViewModels
                 var connectionString =
                     String.Format(ServerHelper.ConnectionString, Connection.Name, Connection.DatabaseName,
                         Connection.UserName,
-                        Connection.GetDecryptedPassword());
+                        Connection.GetNotHashPassword());
                 cfg.SetProperty("connection.connection_string", connectionString);
                 cfg.ConfigureDatabase();
                 cfg.SetProperty("adonet.batch_size", 1000.ToString());
