@@ -33,6 +33,8 @@ namespace CydeTia.Models.AdminViewModels
             return _passwordDctypted;
         }
 
+        internal string GetNotHashPassword() => GetDecryptedPassword();
+
         internal void ClearDecryptedPassword()
         {
             _passwordDctypted = "";
