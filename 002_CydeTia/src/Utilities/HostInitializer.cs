@@ -491,7 +491,7 @@ namespace Hosting
             {
                 foreach (var item in CurrentConfig.ServiceConfigs)
                 {
-                    item.ReleaseAllChaceProperties();
+                    item.CloseSessionFactory();
                 }
             }
             CurrentConfig = new HostConfig();
