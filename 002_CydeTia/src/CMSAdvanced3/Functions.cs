@@ -62,12 +62,6 @@ namespace ServiceLayerManagement
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static LayerConfig GetLayerConfig(int id)
-        {
-            return GetLayerConfigById(id);
-        }
-
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         internal static List<LayerConfig> GetAllLayers()
         {
             List<LayerConfig> list = HostConfigLoader.GetHostConfig().ServiceConfigs.SelectMany(s => s.LayerConfigs).Distinct().ToList();

@@ -188,7 +188,7 @@ namespace Admin.Layers {
 				}
 				throw ex;
 			}
-			return global::ServiceLayerManagement.ServiceLayerHelpers.GetLayerConfig(gme.Id);
+			return global::ServiceLayerManagement.ServiceLayerHelpers.GetLayerConfigById(gme.Id);
 		}
 	}
 }
