@@ -14,7 +14,8 @@ using Licensing3;
 using NetTopologySuite.Geometries;
 using NHibernate;
 using OSGeo.OSR;
-using StringResourceHelper;
+using QBeoVI0638iLtpeVne3;
+using Localization;
 
 namespace ServiceLayerManagement
 {

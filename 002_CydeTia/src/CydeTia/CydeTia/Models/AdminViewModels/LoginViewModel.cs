@@ -33,6 +33,8 @@ namespace CydeTia.Models.AdminViewModels
             return _passwordDctypted;
         }
 
+        internal string GetNotHashPassword() => GetDecryptedPassword();
+
         internal void ClearDecryptedPassword()
         {
             _passwordDctypted = "";
@@ -70,6 +72,7 @@ namespace CydeTia.Models.AdminViewModels
         public string Name { get; set; }
         public State State { get; set; }
         public bool IsDisabled { get; set; }
+        public bool IsDeleted { get; set; }
     }
 
     public class Folder : MetaDataBase
