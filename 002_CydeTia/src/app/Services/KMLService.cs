@@ -28,7 +28,6 @@ using Microsoft.Owin;
 using Resources2;
 using ServiceLayerManagement;
 using UserAccountManagement;
-using Envelope = NetTopologySuite.Geometries.Envelope;
 
 namespace KmlExport3
 {
