@@ -30,7 +30,6 @@ namespace WmsMapImaging {
   using ServiceLayerManagement;
   using ResourceHelpers;
   using QBeoVI0638iLtpeVne3;
-  using ckFZnj0BOB2Ddd2HkdH;
       using CydeTia.Services;
   [System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.LicenseKeyProvider))]
 #pragma warning disable

@@ -12,8 +12,6 @@ using CydeTia.Helpers;
 
 using CydeTia.Models;
 using CydeTia.Configs;
-using CydeTia.ConstValues;
-using CydeTia.Logics;
 using System.Data;
 using NHibernate.Util;
 using NHibernate.SqlCommand;

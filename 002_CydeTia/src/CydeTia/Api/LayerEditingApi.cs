@@ -11,7 +11,6 @@ namespace FeatureEditing
     using CydeTia.Configs;
     using CydeTia.EventProviders;
     using CydeTia.Models;
-    using ckFZnj0BOB2Ddd2HkdH;
     using Eventing;
     using FeatureMapping;
     using IGeometry = NetTopologySuite.Geometries.Geometry;

@@ -20,7 +20,6 @@ using Licensing3;
 
 using Newtonsoft.Json;
 
-using Projections;
 
 using ServiceLayerManagement;
 

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
 using System.IO;
-using CydeTia.Infrastructures;
 using CydeTia.Models;
 using System.Web.Http.Routing;
 using CydeTia.Configs;

@@ -14,7 +14,6 @@ using NetTopologySuite.Geometries;
 using NHibernate.Criterion;
 using CydeTia.Models;
 using CydeTia.Helpers;
-using CydeTia.IO;
 using GeometryConversion;
 using ServiceLayerManagement;
 using QBeoVI0638iLtpeVne3;

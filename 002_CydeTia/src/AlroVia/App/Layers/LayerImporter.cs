@@ -8,7 +8,7 @@ using System.Web;
 using Admin.Layers;
 using App.Errors;
 using CydeTia.Configs;
-using CydeTia.IO;
+using CydeTia.Helpers;
 using CydeTia.Mapping;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;

@@ -9,7 +9,6 @@ using CydeTia;
 using CydeTia.Configs;
 using CydeTia.Helpers;
 using CydeTia.Helpers.MapTiles;
-using CydeTia.IO;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Services;

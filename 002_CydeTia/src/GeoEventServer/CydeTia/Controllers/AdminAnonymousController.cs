@@ -11,7 +11,6 @@ using Admin.Layers;
 using App.Errors;
 using App.Layers;
 using CydeTia.Helpers;
-using CydeTia.IO;
 using ConnectionAdmin;
 using EnumDescriptions;
 using Hosting;
