@@ -22,7 +22,7 @@ namespace ExternalGraphics {
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         internal bool ColorReplacementsSpecified;
 
-        private System.Collections.Generic.List<Se.Symbology.Recoding.Recode> colorReplacementsField;
+        private System.Collections.Generic.List<SeRecodes.Recode> colorReplacementsField;
         
         [System.Xml.Serialization.XmlElementAttribute(Type=typeof(OnlineResources.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace="http://www.opengis.net/se")]
         internal OnlineResources.OnlineResource2 OnlineResource {
@@ -70,12 +70,12 @@ namespace ExternalGraphics {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(Se.Symbology.Recoding.Recode), ElementName="ColorReplacement", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
-        internal System.Collections.Generic.List<Se.Symbology.Recoding.Recode> ColorReplacements {
+        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(SeRecodes.Recode), ElementName="ColorReplacement", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
+        internal System.Collections.Generic.List<SeRecodes.Recode> ColorReplacements {
              [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
                 if ((this.colorReplacementsField == null)) {
-                    this.colorReplacementsField = new System.Collections.Generic.List<Se.Symbology.Recoding.Recode>();
+                    this.colorReplacementsField = new System.Collections.Generic.List<SeRecodes.Recode>();
                     this.ColorReplacementsSpecified = true;
                 }
                 return this.colorReplacementsField;
@@ -399,7 +399,7 @@ namespace OgcFilters {
         
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         [System.Runtime.Serialization.DataMemberAttribute()]
-        internal noB6BnCEtaoKnACEU1x.ResourceId ResourceId;
+        internal noB6BnCEtaoKnACEU1x.ResourceId FilterType;
         
         private FilterOperators.BaseComparisonOps filterExpressionField;
 

@@ -7,7 +7,7 @@ using System.IO;
 using System.Text;
 using System.Web;
 
-namespace ServiceCapabilities
+namespace CydeTia.Infrastructures
 {
     [System.ComponentModel.LicenseProvider(typeof(Licensing2.LicenseKeyProvider))]
     internal class CapabilitiesBuilder

@@ -1,9 +1,11 @@
+using ComparisonOperatorBase = FilterOperators.BaseComparisonOps;
+using ExpressionValue = Filtering.Expressions.Literal;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
-namespace LikeFilters
+namespace Ogc.Filters.Like
 {
 	/// <summary>
 	/// PropertyIsLike's concrete encoding.

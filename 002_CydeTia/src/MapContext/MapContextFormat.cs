@@ -1,3 +1,4 @@
+using OnlineResourceLink = OnlineResources.OnlineResource2;
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;

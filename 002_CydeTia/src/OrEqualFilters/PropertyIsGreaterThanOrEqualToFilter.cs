@@ -1,3 +1,5 @@
+using ComparisonOperatorBase = FilterOperators.BaseComparisonOps;
+using ExpressionValue = Filtering.Expressions.Literal;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;

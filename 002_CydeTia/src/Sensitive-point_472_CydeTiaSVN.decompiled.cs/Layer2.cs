@@ -34,6 +34,7 @@ using noB6BnCEtaoKnACEU1x;
 
 namespace MapContextLayers
 {
+	using MapContextFormat = MapContextFormats.MapContextFormat;
 	[Serializable]
 	[XmlType(TypeName = "Layer", Namespace = "http://tempuri.org/mapcontext")]
 	[LicenseProvider(typeof(LicenseKeyProvider))]

@@ -1,3 +1,7 @@
+using LocalizedText = DescriptionModel.Description;
+using NamedFeatureType = FeatureTypeConstraints.FeatureTypeConstraint;
+using RemoteOwsService = SldRemoteOws.RemoteOws;
+using UserStyle = UserStyleModel.UserStyle;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using NAavXYEvX0DM0LvaXlk = FilterIdentifiers;
 namespace Ogc.Filtering
 {
     /// <summary>

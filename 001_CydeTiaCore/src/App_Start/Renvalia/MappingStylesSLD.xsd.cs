@@ -22,7 +22,7 @@ namespace StyleModel
 
         private string nameField;
 
-        private ID8q0GEbZuwbLvNn2mO.StyleSld sldField;
+        private ID8q0GEbZuwbLvNn2mO.MapContextSld sldField;
 
         private string titleField;
 
@@ -110,14 +110,14 @@ namespace StyleModel
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Type = typeof(ID8q0GEbZuwbLvNn2mO.StyleSld), ElementName = "SLD", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace = "http://tempuri.org/mapcontext")]
-        internal ID8q0GEbZuwbLvNn2mO.StyleSld Sld
+        [System.Xml.Serialization.XmlElementAttribute(Type = typeof(ID8q0GEbZuwbLvNn2mO.MapContextSld), ElementName = "SLD", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace = "http://tempuri.org/mapcontext")]
+        internal ID8q0GEbZuwbLvNn2mO.MapContextSld Sld
         {
             get
             {
                 if (this.sldField == null)
                 {
-                    this.sldField = new ID8q0GEbZuwbLvNn2mO.StyleSld();
+                    this.sldField = new ID8q0GEbZuwbLvNn2mO.MapContextSld();
                     this.SldModified = true;
                 }
                 return this.sldField;

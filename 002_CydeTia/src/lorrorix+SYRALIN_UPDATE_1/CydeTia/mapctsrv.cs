@@ -166,7 +166,7 @@ namespace MapRendering
 			}
 
 			var box =
-				new global::hAMrorxqAv5iTD3eXD.BoundingBox2(
+				new global::BoundingBoxModel.BoundingBox2(
 					parameters[global::Localization.StringResources.GetString2(11274)],
 					102100);
 			this.SetExtent(box.GetWidth());

@@ -40,7 +40,7 @@ namespace SldRules {
         internal bool MinScaleDenominatorChanged;
 
         [System.Xml.Serialization.XmlIgnoreAttribute()]
-        internal cv7ICeENxhYAhexdEqr.RuleExtension[] extraItems;
+        internal MapContext.Extension.Extension2[] extraItems;
         
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         internal bool SymbolizersChanged;

@@ -1,3 +1,7 @@
+using FeatureConstraint = FeatureTypeConstraints.FeatureTypeConstraint;
+using LocalizedText = DescriptionModel.Description;
+using RemoteOwsService = SldRemoteOws.RemoteOws;
+using UserStyle = UserStyleModel.UserStyle;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

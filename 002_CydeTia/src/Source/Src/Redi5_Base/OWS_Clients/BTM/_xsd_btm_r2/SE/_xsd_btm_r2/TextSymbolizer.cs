@@ -1,3 +1,4 @@
+using Extensions = ExtensionModel;
 namespace MapContextServer {
     using System.Xml.Serialization;
     
@@ -295,7 +296,7 @@ namespace SymbologyRules {
         /// geometry properties.
         /// </summary>
         [System.Xml.Serialization.XmlElementAttribute(Type=typeof(Styling.Lines.LineSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="LineSymbolizer", IsNullable=false)]
-        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(Se.Symbology.Raster.RasterSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="RasterSymbolizer", IsNullable=false)]
+        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(SeRasterSymbolizers.RasterSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="RasterSymbolizer", IsNullable=false)]
         [System.Xml.Serialization.XmlElementAttribute(Type=typeof(Styling.Polygons.PolygonSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="PolygonSymbolizer", IsNullable=false)]
         [System.Xml.Serialization.XmlElementAttribute(Type=typeof(Symbology.Symbolizers.PointSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="PointSymbolizer", IsNullable=false)]
         [System.Xml.Serialization.XmlElementAttribute(Type=typeof(SymbolizerModel.TextSymbolizer), Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se", ElementName="TextSymbolizer", IsNullable=false)]

@@ -1,0 +1,16 @@
+// xlink:actuate values of OnlineResources.OnlineResource2.Actuate (the 001 copy names it lS0oxNEUicAcpptd9hu.ActuateMode).
+namespace NTvNjJCSLw0oqyGqvJu
+{
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/1999/xlink")]
+    public enum XlinkActuate
+    {
+        onLoad,
+
+        onRequest,
+
+        other,
+
+        none
+    }
+}

@@ -1,0 +1,16 @@
+// SE OverlapBehavior element of SeRasterSymbolizers.RasterSymbolizer.
+namespace ast94GEuUZWYUk9fU2H
+{
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/se")]
+    public enum OverlapBehavior
+    {
+        LATEST_ON_TOP,
+
+        EARLIEST_ON_TOP,
+
+        AVERAGE,
+
+        RANDOM
+    }
+}

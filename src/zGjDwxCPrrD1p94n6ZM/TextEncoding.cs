@@ -1,0 +1,12 @@
+// SE InlineContent encoding attribute of Styling.Content.InlineContent (the 001 copy names it ContentEncodings.ContentEncoding).
+namespace zGjDwxCPrrD1p94n6ZM
+{
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/se")]
+    public enum TextEncoding
+    {
+        xml,
+
+        base64
+    }
+}
