@@ -13,6 +13,8 @@ namespace WmsMapImaging {
   using NHibernate;
   using NHibernate.Criterion;
   using GeospatialServices.Ogc.Wms;
+  using Dimension = GeospatialServices.Ogc.Wms.Dimension;
+  using Layer = GeospatialServices.Ogc.Wms.Layer;
   using CydeTia.Configs;
   using CydeTia.Models;
   using CydeTia.Models.AdminViewModels;

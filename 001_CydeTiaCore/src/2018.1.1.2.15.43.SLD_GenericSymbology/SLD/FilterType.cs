@@ -53,17 +53,17 @@ namespace Ogc.Filtering
             set
             {
                 this.m_FilterExpression = value;
-                this.expressionSet = true;
+                this.FilterExpressionSpecified = true;
             }
         }
         
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        internal bool expressionSet;
+        internal bool FilterExpressionSpecified;
         
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        internal NAavXYEvX0DM0LvaXlk.FilterIdentifier filterIdentifier;
+        internal NAavXYEvX0DM0LvaXlk.FilterIdentifier FilterType;
 
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal Filter2()
