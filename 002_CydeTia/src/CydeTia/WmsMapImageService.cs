@@ -13,7 +13,6 @@ namespace WmsMapImaging {
   using NHibernate;
   using NHibernate.Criterion;
   using GeospatialServices.Ogc.Wms;
-  using Dimension = GeospatialServices.Ogc.Wms.Dimension;
   using Layer = GeospatialServices.Ogc.Wms.Layer;
   using CydeTia.Configs;
   using CydeTia.Models;
@@ -33,6 +32,7 @@ namespace WmsMapImaging {
   using QBeoVI0638iLtpeVne3;
   using ckFZnj0BOB2Ddd2HkdH;
       using CydeTia.Services;
+  using Dimension = GeospatialServices.Ogc.Wms.Dimension;
   [System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.LicenseKeyProvider))]
 #pragma warning disable
 internal class WmsMapImageService :CommonMapImageService {
