@@ -28,8 +28,6 @@ using Ogc.Filters.NotEqual;
 using Ogc.Filters.Null;
 using OpenGis.MapContext.Styles;
 using SymbologyRules;
-using SwDIqP0l99rlAeVaLXc;
-using a2ywZD08oMTqLJsHoCI;
 using noB6BnCEtaoKnACEU1x;
 
 namespace MapContextLayers

@@ -8,7 +8,7 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using BetweenComparison;
 using EqualComparison;
-using FeatureRecords;
+using FeatureRecord = CydeTia.ExportMaps.Runtime.FeatureRow;
 using FilterIdentifiers;
 using Geometry;
 using Geometry.Mapping;
@@ -88,7 +88,7 @@ namespace MapContext
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal void Render(System.Drawing.Graphics graphics, MapRenderer renderContext)
 		{
-			var fcCount = this.GetFeatureTable().FeatureCount;
+			var fcCount = this.GetFeatureTable().RowCount;
 			CoordinateTransformation fromAndToTrans = null;
 			if (this.SpatialReference != 4326)
 			{
@@ -107,7 +107,7 @@ namespace MapContext
 
 			for (var i = 0; i < fcCount; i++)
 			{
-				var row = this.GetFeatureTable().GetFeature(i);
+				var row = this.GetFeatureTable().GetRow(i);
 				var factory = GeometryTypeMapper.GetHandlerForGeometry(row.GetGeometry());
 				var symbol = this.GetRenderInfo().GetSymbolInfo(row.GetSymbolKey());
 				factory.Draw(symbol, row.GetGeometry(), renderContext, ref graphics, fromAndToTrans, wmTrans);
