@@ -7,7 +7,7 @@ using System.IO;
 using System.Text;
 using System.Web;
 
-namespace CydeTia.Infrastructures
+namespace ServiceCapabilities
 {
     [System.ComponentModel.LicenseProvider(typeof(Licensing2.LicenseKeyProvider))]
     internal class CapabilitiesBuilder

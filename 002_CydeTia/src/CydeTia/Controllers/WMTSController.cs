@@ -7,12 +7,12 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
 using System.IO;
-using CydeTia.Infrastructures;
 using CydeTia.Models;
 using System.Web.Http.Routing;
 using CydeTia.Configs;
 using GeoJSON.Net.Feature;
 using ServiceLayerManagement;
+using ServiceCapabilities;
 using App.Errors;
 using App.Tiles;
 

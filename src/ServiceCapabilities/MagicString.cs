@@ -1,4 +1,4 @@
-namespace CydeTia.Infrastructures
+namespace ServiceCapabilities
 {
     // WMTS key-value-pair parameter names, the values the endpoint accepts, and the OWS exception codes it reports
     // (CapabilitiesBuilder.BuildServiceDocument(code, parameter name)).

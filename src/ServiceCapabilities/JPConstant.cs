@@ -1,4 +1,4 @@
-namespace CydeTia.Infrastructures
+namespace ServiceCapabilities
 {
     // Names the WMTS endpoint works with.
     public static class JPConstant
