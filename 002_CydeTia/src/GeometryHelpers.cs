@@ -49,7 +49,7 @@ internal class GeometryHelpers
         }
         else
         {
-            var units = theInfo.GetExtent() * theInfo.GetSettings().Bounds.xwidth / theInfo.GetSettings().Bounds.imageWidth;
+            var units = theInfo.GetExtent() * theInfo.GetSettings().Window.Height / theInfo.GetSettings().Window.Width;
             var left = theInfo.minX - theInfo.GetExtent() * 0.5; // X
             var right = theInfo.minY + units * 0.5 * theInfo.Scale;// Y
             theOrigin.X = (float)((x - left) / theInfo.GetUnitsPerPixel());

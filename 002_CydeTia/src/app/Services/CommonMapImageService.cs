@@ -85,8 +85,8 @@ namespace CydeTia.Services
         internal void InitializeRenderContext(int imageWidth, int imageHeight, string bbox, int bboxSr, out MapRenderer mapImage, out double[] dataExtentNorthWest)
         {
             mapImage = new MapRenderer();
-            mapImage.GetSettings().ImageSize.Width = imageWidth;
-            mapImage.GetSettings().ImageSize.Height = imageHeight;
+            mapImage.GetSettings().Window.Width = imageWidth;
+            mapImage.GetSettings().Window.Height = imageHeight;
             dataExtentNorthWest = bbox.Split(',').Select(o => double.Parse(o.Trim())).ToArray();
 
             mapImage.SetScaleFactor((dataExtentNorthWest[2] - dataExtentNorthWest[0]) / (imageHeight * 1.0));
