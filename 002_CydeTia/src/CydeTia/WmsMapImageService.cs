@@ -31,6 +31,7 @@ namespace WmsMapImaging {
   using ResourceHelpers;
   using QBeoVI0638iLtpeVne3;
       using CydeTia.Services;
+  using Dimension = GeospatialServices.Ogc.Wms.Dimension;
   [System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.LicenseKeyProvider))]
 #pragma warning disable
 internal class WmsMapImageService :CommonMapImageService {
