@@ -8,6 +8,7 @@ rm -rf "$SITE"; mkdir -p "$SITE/bin"
 cp -r web/. "$SITE/"
 find "$SITE" -name '*.cs' -delete
 find "$SITE" -type d -empty -delete
+[ "$PGPORT" = 5432 ] || sed -i "s/Port=5432/Port=$PGPORT/g" "$SITE/Web.config"
 mkdir -p "$SITE/bin"
 cp bin/Release/net48/*.dll "$SITE/bin/"
 cp bin/Release/net48/*.pdb "$SITE/bin/" 2>/dev/null || true
