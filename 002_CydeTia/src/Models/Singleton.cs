@@ -48,6 +48,8 @@ namespace CydeTia.Models
             }
         }
 
+        public static Dictionary<int, string> Lookup => SRs;
+
         public static ISessionFactory _sessionFactory { get; set; }
 
         public static ISessionFactory SessionFactory
@@ -56,7 +58,7 @@ namespace CydeTia.Models
             {
                 if (_sessionFactory == null)
                 {
-                    var configuration = new Configuration();
+                    var configuration = new NHibernate.Cfg.Configuration();
                     configuration.Configure();
 
                     configuration.SetProperty("adonet.batch_size", 1000.ToString());
@@ -188,7 +190,7 @@ namespace CydeTia.Models
             };
         }
 
-        private static List<LayerConfig> _generateLayerConfigs(List<Layer> layers, List<Field> fields, AdminService _adminService)
+        private static List<LayerConfig> _generateLayerConfigs(List<Layer> layers, List<AdminViewModels.Field> fields, AdminService _adminService)
         {
             FieldService _fieldService = new FieldService();
 
@@ -204,7 +206,7 @@ namespace CydeTia.Models
             return result;
         }
 
-        public static LayerConfig ToLayerConfigAtFirstTime(AdminService _adminService, FieldService _fieldService, Layer layer, List<Field> fieldsOfThisLayer)
+        public static LayerConfig ToLayerConfigAtFirstTime(AdminService _adminService, FieldService _fieldService, Layer layer, List<AdminViewModels.Field> fieldsOfThisLayer)
         {
             fieldsOfThisLayer = InsertFieldOfLayer(_adminService, _fieldService, layer, fieldsOfThisLayer);
 
@@ -216,7 +218,7 @@ namespace CydeTia.Models
             return ToLayerConfig(fieldsOfThisLayer, idField, geomtryField, layer);
         }
 
-        private static List<Field> InsertFieldOfLayer(AdminService _adminService, FieldService _fieldService, Layer layer, List<Field> fieldsOfThisLayer)
+        private static List<AdminViewModels.Field> InsertFieldOfLayer(AdminService _adminService, FieldService _fieldService, Layer layer, List<AdminViewModels.Field> fieldsOfThisLayer)
         {
             if (fieldsOfThisLayer.Count == 0)
             {
@@ -236,7 +238,7 @@ namespace CydeTia.Models
             return fieldsOfThisLayer;
         }
 
-        public static LayerConfig ToLayerConfig(List<Field> fieldsOfThisLayer, string idField, string geomtryField, Layer layer)
+        public static LayerConfig ToLayerConfig(List<AdminViewModels.Field> fieldsOfThisLayer, string idField, string geomtryField, Layer layer)
         {
             var layerConfig = new LayerConfig(layer);
             layerConfig.Fields = fieldsOfThisLayer;
@@ -254,7 +256,7 @@ namespace CydeTia.Models
             return layerConfig;
         }
 
-        public static string GenerateField(string xmlMapping, int layerId, ref List<Field> fieldsOfThisLayer)
+        public static string GenerateField(string xmlMapping, int layerId, ref List<AdminViewModels.Field> fieldsOfThisLayer)
         {
             XmlDocument oDoc = new XmlDocument();
             oDoc.LoadXml(xmlMapping);
@@ -291,7 +293,7 @@ namespace CydeTia.Models
                     atype = Field.FieldType.Geometry;
                 }
 
-                fieldsOfThisLayer.Add(new Field
+                fieldsOfThisLayer.Add(new AdminViewModels.Field
                 {
                     LayerId = layerId,
                     Name = name,
@@ -445,7 +447,7 @@ namespace CydeTia.Models
             {
                 foreach (var serviceConfig in _hostConfig.ServiceConfigs)
                 {
-                    serviceConfig.DisposeFactory();
+                    serviceConfig.CloseSessionFactory();
                 }
             }
             _hostConfig = new HostConfig();

@@ -53,7 +53,7 @@ internal List<UserViewModel> GetUserViewModels()
                 
                 Password = u.PasswordHash,
 
-                Role = u.Claims.FirstOrDefault(c => c.ClaimType == "https://identity.example/identity/claims/role")?.ClaimValue,
+                Role = u.Claims.FirstOrDefault(c => c.ClaimType == "role")?.ClaimValue,
 
                 Services = ParseServiceIds(u.Claims.FirstOrDefault(c => c.ClaimType == "https://identity.example/identity/claims/services")?.ClaimValue),
 
@@ -98,7 +98,7 @@ internal async Task<UserViewModel> CreateUserAsync(UserViewModel user)
                 dbUser.Claims.Add(new IdentityUserClaim
                 {
                     UserId = dbUser.Id,
-                    ClaimType = "https://identity.example/identity/claims/role",
+                    ClaimType = "role",
                     ClaimValue = user.Role
                 });
 
@@ -130,7 +130,7 @@ internal async Task<UserViewModel> UpdateUserAsync(UserViewModel user)
                 await store.SetPasswordHashAsync(dbUser, hashedNewPassword);
             }
 
-            dbUser.Claims.Single(c => c.ClaimType == "https://identity.example/identity/claims/role").ClaimValue = user.Role;
+            dbUser.Claims.Single(c => c.ClaimType == "role").ClaimValue = user.Role;
 
             dbUser.Claims.Single(c => c.ClaimType == "https://identity.example/identity/claims/services").ClaimValue = GetServiceFolderIDText(user.Services);
             

@@ -198,13 +198,13 @@ namespace Hosting
             var claims = (ClaimsPrincipal)Thread.CurrentPrincipal;
 
             //returns all Avaliable services
-            if (claims.Claims.Where(c => c.Type == ClaimTypes.Role).Select(c => c.Value).FirstOrDefault() == Role.Admin.ToString())
+            if (claims.Claims.Where(c => c.Type == "role").Select(c => c.Value).FirstOrDefault() == Role.Admin.ToString())
             {
                 return CurrentConfig;
             }
 
             //returns authorized services
-            var servicesId = claims.Claims.Where(c => c.Type == "ServicesId").Select(c => c.Value).SingleOrDefault();
+            var servicesId = claims.Claims.Where(c => c.Type == "https://identity.example/identity/claims/services").Select(c => c.Value).SingleOrDefault();
             var idToArray = UserAccountManagement.UserAccountService.ParseServiceIds(servicesId);
             return LoadAnonymousConfigs(CurrentConfig.ServiceConfigs.Where(s => idToArray.Contains(s.Id) || s.IsAllowAnonymous).ToList());
 

@@ -129,7 +129,7 @@ namespace CydeTia.Helpers
 
             foreach (var serviceConfig in Singleton.GetHostConfig().ServiceConfigs.Where(s => s.Connection.Id == connection.Id).ToList())
             {
-                serviceConfig.Connection.ClearCachedPassword();
+                serviceConfig.Connection.ClearDecryptedPassword();
                 serviceConfig.Connection.UserName = connection.UserName;
                 serviceConfig.Connection.Password = connection.Password;
             }
@@ -359,5 +359,23 @@ namespace CydeTia.Helpers
                 second.Add(config);
             }
         }
+
+        // The names the 002 copies of the older services (AdminService, ConnectionService, RendererService, ...) give these members.
+        internal static ServiceConfig FindServerCongfig(int serviceId, bool includeStopped = false) => FindServerConfig(serviceId, includeStopped);
+        internal static ServiceConfig GetServerCongfig(string folder, string serviceName, string serverType) => GetServerConfig(folder, serviceName, serverType);
+        internal static List<LayerConfig> GetLayers(List<int> layerIds) => GetLayersByIds(layerIds);
+        internal static void UpdateConnection(Connection connection) => UpdateServiceConnections(connection);
+        internal static void Update(Folder folder) => UpdateFolder(folder);
+        internal static void Update(Service service) => UpdateService(service);
+        internal static void Update(Layer layer) => UpdateLayer(layer);
+        internal static void Insert(Folder folder) => AddFolder(folder);
+        internal static void Insert(Service service) => CreateService(service);
+        internal static void Insert(AdminService adminService, Layer layer) => AddLayer(adminService, layer);
+        internal static void RemoveFolder(int id) => DeleteFolder(id);
+        internal static void RemoveService(int id) => DeleteService(id);
+
+        // A layer made from a database table: its data brought into its service's spatial reference (as the other
+        // AdminService version does after CreateLayer with ReprojectLayerData).
+        internal static void CheckAndUpdateSpatialReference(int layerId) => ReprojectLayerData(layerId, FindServerConfig(FindLayerById(layerId).ServiceId, true).SpatialReference);
     }
 }

@@ -28,8 +28,8 @@ namespace CydeTia.Services
 
         internal TokenResponse GenerateAPIAccessToken(string clientId, string clientSecret)
         {
-            var tokenClient = new TokenClient(CommonFunctions.CurrentHost + "/connect/token", clientId, clientSecret);
-            var apiAccessToken = tokenClient.RequestClientCredentialsAsync("api1").Result;
+            var tokenClient = new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = CommonFunctions.CurrentHost + "/connect/token", ClientId = clientId, ClientSecret = clientSecret, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
+            var apiAccessToken = tokenClient.RequestClientCredentialsTokenAsync("api1").Result;
             return apiAccessToken;
         }
 
@@ -47,8 +47,8 @@ namespace CydeTia.Services
                 catch { }
             }
 
-            var tokenClient = new TokenClient(CommonFunctions.CurrentHost + "/connect/token", "carbon", "YOUR_CLIENT_SECRET");
-            var apiAccessToken = tokenClient.RequestResourceOwnerPasswordAsync(userName, realPassword, "api1").Result;
+            var tokenClient = new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = CommonFunctions.CurrentHost + "/connect/token", ClientId = "carbon", ClientSecret = "YOUR_CLIENT_SECRET", ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
+            var apiAccessToken = tokenClient.RequestPasswordTokenAsync(userName, realPassword, "api1").Result;
             return apiAccessToken;
         }
 

@@ -111,7 +111,7 @@ namespace CydeTia.Services
             connectionInfo.DatabaseName = connection.DatabaseName;
             connectionInfo.UserName = connection.UserName;
             connectionInfo.Password = connection.Password;
-            var connectionString = ConnectionStringAdapter.GetConnectionString(connectionInfo);
+            var connectionString = ConnectionStringAdapter.BuildConnectionString(connectionInfo);
             using (var sqlConnection = new SqlConnection(connectionString))
             {
                 sqlConnection.Open();

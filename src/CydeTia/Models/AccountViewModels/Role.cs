@@ -1,6 +1,6 @@
 namespace CydeTia.Models.AccountViewModels
 {
-    // Value of a user's "Role" claim.
+    // Value of a user's "role" claim.
     public enum Role
     {
         Admin,

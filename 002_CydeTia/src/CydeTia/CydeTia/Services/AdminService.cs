@@ -39,7 +39,7 @@ namespace CydeTia.Services
         internal List<DatabaseInfo> ListDatabases(ConnectionInfo connectionInfo)
         {
             var result = new List<DatabaseInfo>();
-            using (var connection = new SqlConnection(ConnectionStringAdapter.GetConnectionString(connectionInfo)))
+            using (var connection = new SqlConnection(ConnectionStringAdapter.BuildConnectionString(connectionInfo)))
             {
                 connection.Open();
                 var listDatabaseSchema = connection.GetSchema("Databases");
@@ -95,7 +95,7 @@ namespace CydeTia.Services
             {
                 foreach (var relationship in relationships)
                 {
-                    var connectionString = ConnectionStringAdapter.GetConnectionString(new ConnectionInfo
+                    var connectionString = ConnectionStringAdapter.BuildConnectionString(new ConnectionInfo
                     {
                         DatabaseName = connection.DatabaseName,
                         ServerName = connection.Name,
@@ -224,7 +224,7 @@ namespace CydeTia.Services
                 var layerConfig = MetaDataConfigHelper.FindLayerById(myLayer.Id);
                 var getFeatureResponse = client.GetAsync(layerUrl + string.Format("/query?where={0}>={1} and {2}<={3} &outFields=*&outSR=102100&f=json", layerConfig.IdField, takeIds[0], layerConfig.IdField, takeIds[takeIds.Length - 1])).Result.Content.ReadAsStringAsync().Result;
                 var features = JsonConvert.DeserializeObject<QueryResponseObject>(getFeatureResponse).features;
-                featureService.AddFeaturesFromFile(layerConfig, features);
+                featureService.InsertFeaturesForHub(layerConfig, features, null);
                 currentHub.updateProgressValue(takeIds.Length);
             }
         }
@@ -338,7 +338,7 @@ namespace CydeTia.Services
         }
         internal LayerConfig AddLayerFromDatabase(ConnectionInfo connectionInfo, int serviceId, string layerName, bool isODataEnabled)
         {
-            string connection = ConnectionStringAdapter.GetConnectionString(connectionInfo);
+            string connection = ConnectionStringAdapter.BuildConnectionString(connectionInfo);
             var reader = new SqlServerMetadataReader(connection);
             var table = reader.GetTables("dbo").Single(t => t.Name == connectionInfo.TableName);
             reader.GetTableDetails(table, "dbo");
@@ -485,7 +485,7 @@ namespace CydeTia.Services
             {
                 service.Connection = connections.Single(c => c.Id == service.ConnectionId);
             }
-            _licenseService.DisableService(result);
+            _licenseService.DisableRestrictedServices(result);
             return result;
         }
         internal object Layers()
@@ -504,7 +504,7 @@ namespace CydeTia.Services
             }
             var services = ListServices();
 
-            _licenseService.DisableLayers(result, services);
+            _licenseService.EnableLayersWithinLimit(result, services);
             return result;
         }
 
@@ -768,7 +768,7 @@ namespace CydeTia.Services
 
         internal Service UpdateService(Service service)
         {
-            _licenseService.ValidateServiceEnableState(service.Id);
+            _licenseService.ValidateServiceEnabled(service.Id);
             _licenseService.ValidateService(service);
             _validateExistService(service);
             var hashtable = (Hashtable)FindActiveItemById("Service", service.Id);
@@ -858,12 +858,12 @@ namespace CydeTia.Services
         internal void ClearTileCache(int serviceId)
         {
             string folderName = "S" + serviceId;
-            _tileRenderer.ClearCache(folderName);
+            _tileRenderer.DeleteTileDirectory(folderName);
         }
 
         private void _deleteLayer(Hashtable hashtableLayer)
         {
-            _tileRenderer.ClearCache("S" + hashtableLayer["ServiceId"]);
+            _tileRenderer.DeleteTileDirectory("S" + hashtableLayer["ServiceId"]);
         }
 
         internal void UpdateLayerBoolField(string fieldName, int layerId, bool boolValue)
@@ -941,7 +941,7 @@ namespace CydeTia.Services
         internal List<TableInfo> ListTables(ConnectionInfo connectionInfo)
         {
             var result = new List<TableInfo>();
-            using (var connection = new SqlConnection(ConnectionStringAdapter.GetConnectionString(connectionInfo)))
+            using (var connection = new SqlConnection(ConnectionStringAdapter.BuildConnectionString(connectionInfo)))
             {
                 connection.Open();
                 var listDatabaseSchema = connection.GetSchema("Tables");

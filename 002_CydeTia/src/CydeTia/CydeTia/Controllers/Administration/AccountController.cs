@@ -91,7 +91,7 @@ namespace CydeTia.Controllers
                     return Json(new { failure = true, message = Resource.LoginFailureIncorrectPassword });
                 }
             }
-            var roleClaim = user.Claims.Single(c => c.ClaimType == "Role");
+            var roleClaim = user.Claims.Single(c => c.ClaimType == "role");
             var ctx = System.Web.HttpContext.Current.GetOwinContext();
             var authenticationManager = ctx.Authentication;
             authenticationManager.SignOut();
@@ -219,7 +219,7 @@ namespace CydeTia.Controllers
 
         private void AddAdminToClaim(IdentityUser newUser)
         {
-            newUser.Claims.Add(new IdentityUserClaim() { UserId = newUser.Id, ClaimType = "Role", ClaimValue = Role.Admin.ToString() });
+            newUser.Claims.Add(new IdentityUserClaim() { UserId = newUser.Id, ClaimType = "role", ClaimValue = Role.Admin.ToString() });
             newUser.Claims.Add(new IdentityUserClaim() { UserId = newUser.Id, ClaimType = "Service", ClaimValue = "" });
             _db.SaveChanges();
         }

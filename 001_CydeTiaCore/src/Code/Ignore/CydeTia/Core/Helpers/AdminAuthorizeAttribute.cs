@@ -23,7 +23,7 @@ namespace CydeTia.Helpers
         {
             bool isAuthorized = base.AuthorizeCore(httpContext);
             string role = (Thread.CurrentPrincipal as ClaimsPrincipal).Claims
-                .Where(c => c.Type == "UserRole")
+                .Where(c => c.Type == "role")
                 .Select(c => c.Value).SingleOrDefault();
             if (isAuthorized && role == Role.Admin.ToString())
             {
