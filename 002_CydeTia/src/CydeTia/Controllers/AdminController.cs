@@ -772,14 +772,14 @@ namespace CydeTia.Controllers
 
                 var pubNubSetting = new PubNubSetting()
                 {
-                    PublishKey = Settings.GetSetting("PublishKey"),
-                    SubscribeKey = Settings.GetSetting("SubscribeKey")
+                    PublishKey = Settings.GetSetting("PubnubPublishKey"),
+                    SubscribeKey = Settings.GetSetting("PubnubSubscribeKey")
                 };
 
                 var azureSetting = new AzureSetting()
                 {
-                    EventHubName = Settings.GetSetting("EventHubName"),
-                    ConnectionString = Settings.GetSetting("ConnectionString")
+                    EventHubName = Settings.GetSetting("AzureEventHubName"),
+                    ConnectionString = Settings.GetSetting("AzureConnectionString")
                 };
 
                 return Json(new { LayerEventSetting = layerEventSetting, PubNubSetting = pubNubSetting, AzureSetting = azureSetting }, JsonRequestBehavior.AllowGet);

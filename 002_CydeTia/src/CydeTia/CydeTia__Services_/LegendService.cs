@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using CydeTia.Helpers;
 using CydeTia.Models;
-using CydeTia.Helpers.Symbols;
 
 namespace CydeTia.Services
 {

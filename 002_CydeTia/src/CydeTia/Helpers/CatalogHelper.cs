@@ -15,7 +15,7 @@ namespace CydeTia.Helpers
                 catalog.folders = hostConfig.Folders.Select(f => f.Name).ToList();
             }
             var ss = hostConfig.ServiceConfigs.Where(sc => sc.Folder.ToUpper() == folderName.ToUpper());
-            catalog.services = Adapter.ToServices(ss);
+            catalog.services = Adapter.ToServiceJsList(ss);
             return catalog;
         }
     }

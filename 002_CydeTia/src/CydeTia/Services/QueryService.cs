@@ -100,12 +100,12 @@ namespace CydeTia.Services
 
             List<Feature> features = rows.Select(s => featureHelper.ToFeature((Hashtable)s, request, layer)).ToList();
             List<Field> displayFields = fields.Where(f => f.name != layer.GeoField).ToList();
-            Dictionary<string, string> fieldAliases = Adapter.ConvertFieldsToFieldAlias(displayFields);
+            Dictionary<string, string> fieldAliases = Adapter.BuildFieldAliasMap(displayFields);
 
             switch (request.f)
             {
                 case "kmz":
-                    return _kmlService.GetKmlResult(request, layer, features, fieldAliases);
+                    return _kmlService.GetFeaturesAsKml(request, layer, features, fieldAliases);
                 case "json":
                 default:
                     return new QueryJsonResponse
@@ -414,7 +414,7 @@ namespace CydeTia.Services
         private static List<Field> _makeFields(LayerConfig layer, List<string> selects)
         {
             List<Field> fields = Adapter.ConvertFields(layer.Fields);
-            fields.AddRange(Adapter.AddIdAndGeomField(layer));
+            fields.AddRange(Adapter.BuildIdAndGeometryFields(layer));
 
             return fields.Where(f => selects.Contains(f.name)).ToList();
         }

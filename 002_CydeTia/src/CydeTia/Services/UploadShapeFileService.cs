@@ -10,6 +10,7 @@ using NMG.Core.Domain;
 using CydeTia.Models.AdminViewModels;
 using System.Web;
 using System.IO.Compression;
+using OGRInfo = SpatialExport.ShapefileLoader;
 
 namespace CydeTia.Services
 {
@@ -94,7 +95,7 @@ namespace CydeTia.Services
 
                 List<OSGeo.OGR.Layer> ogrLayers;
                 OSGeo.OGR.DataSource dataSource = null;
-                var shapeLayerAsTables = this._oGRInfo.ReadShapeFile(shapeFilePath, out ogrLayers, out dataSource);
+                var shapeLayerAsTables = this._oGRInfo.LoadTables(shapeFilePath, out ogrLayers, out dataSource);
 
                 for (int i = 0; i < shapeLayerAsTables.Count; i++)
                 {
@@ -125,7 +126,7 @@ namespace CydeTia.Services
 
                     var envelop = new Envelope();
 
-                    this._oGRInfo.ReadAndInsertFeatures(ogrLayers[i], layerConfig, ref envelop, connectionHubId);
+                    this._oGRInfo.ExportLayer(ogrLayers[i], layerConfig, ref envelop, connectionHubId);
 
                     layerResult.Extent = envelop;
                     this._adminService.UpdateLayerExtent(layerResult.Id, layerResult.Extent);

@@ -20,7 +20,7 @@ namespace CydeTia.EventProviders
         {
             SettingService settings = new SettingService();
             connectionString = settings.Get("AzureConnectionString");
-            eventHubName = settings.Get("AzureNotificationHubName");
+            eventHubName = settings.Get("AzureEventHubName");
         }
 
         public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)

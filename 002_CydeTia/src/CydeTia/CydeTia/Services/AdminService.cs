@@ -647,8 +647,8 @@ namespace CydeTia.Services
 
             if (pubNubSetting.PublishKey == null) { pubNubSetting.PublishKey = ""; }
             if (pubNubSetting.SubscribeKey == null) { pubNubSetting.SubscribeKey = ""; }
-            _settingService.Set("PubNubPushlishKey", pubNubSetting.PublishKey);
-            _settingService.Set("PubNubSubscribeKey", pubNubSetting.SubscribeKey);
+            _settingService.Set("PubnubPublishKey", pubNubSetting.PublishKey);
+            _settingService.Set("PubnubSubscribeKey", pubNubSetting.SubscribeKey);
             if (azureSetting.ConnectionString == null) { azureSetting.ConnectionString = ""; }
             if (azureSetting.EventHubName == null) { azureSetting.EventHubName = ""; }
             _settingService.Set("AzureEventHubName", azureSetting.EventHubName);
