@@ -39,3 +39,21 @@ namespace LicenseValidation
         }
     }
 }
+
+namespace LicenseApi
+{
+    // The same licensing library under the names the older licence service (CydeTia.Services.LicenseService) calls it by.
+    // Everything goes to LicenseValidator, so it refuses in the same way.
+    public static class NMGLicense
+    {
+        public static void LoadFromFile(string licensePath) => LicenseValidation.LicenseValidator.LoadLicense(licensePath);
+        public static bool IsRegistered() => LicenseValidation.LicenseValidator.IsLicenseValid();
+        public static bool IsTrail() => LicenseValidation.LicenseValidator.IsTrial();
+        public static int GetRemainedTrialDay() => LicenseValidation.LicenseValidator.GetCurrentEvaluationDay();
+        public static int TrialLimit() => LicenseValidation.LicenseValidator.GetTotalEvaluationDays();
+        public static int GetLicenseType() => LicenseValidation.LicenseValidator.GetLicenseType();
+        public static string GetComputerId() => LicenseValidation.LicenseValidator.GetHardwareId();
+        public static bool IsExpried() => LicenseValidation.LicenseValidator.HasExpiration();
+        public static System.DateTime? GetExpiredDate() => LicenseValidation.LicenseValidator.GetExpirationDate();
+    }
+}

@@ -159,7 +159,7 @@ namespace CydeTia.Services
         {
             if (IsPremiumVersion() &&
                 _versionType == VersionType.Basic &&
-                !(bool)((Hashtable)_connectionService.FindSingleRecord("Connection", servcie.ConnectionId))[ConstInternal.LAYER_POSTGIS_DEFAULT])
+                !(bool)((Hashtable)_connectionService._findActiveItemById("Connection", servcie.ConnectionId))[ConstInternal.LAYER_POSTGIS_DEFAULT])
             {
                 throw new CustomException(Messages.LicenseService_ValidateServiceConnection_Multiple_database_connections_are_not_available_with_the_BASIC_version);
             }

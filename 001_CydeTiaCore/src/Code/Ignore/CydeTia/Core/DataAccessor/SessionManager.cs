@@ -49,8 +49,8 @@ namespace DataAccess
             CydeTia.Models.AdminViewModels.Connection connection = null;
             if (CydeTia.Models.Singleton._hostConfig.ServiceConfigs.Count == 0 && CydeTia.Models.Singleton._hostConfig.Folders.Count == 0) {
                 CydeTia.Services.AdminService service = new CydeTia.Services.AdminService();
-                Hashtable serviceHt = (Hashtable)service.FindActiveItemById(Messages.Service, layerConfig.ServiceId);
-                Hashtable serverHt = (Hashtable)service.FindActiveItemById(Messages.Server, (int)serviceHt[Messages.ConnectionId]);
+                Hashtable serviceHt = (Hashtable)service.FindActiveItemById("Service", layerConfig.ServiceId);
+                Hashtable serverHt = (Hashtable)service.FindActiveItemById("Connection", (int)serviceHt["ConnectionId"]);
                 var mapper = new CydeTia.Adapters.HashtableAdapter();
                 connection = mapper.HashtableToObject<CydeTia.Models.AdminViewModels.Connection>(serverHt);
             }
