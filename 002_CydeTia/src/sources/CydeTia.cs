@@ -21,15 +21,15 @@ using System.IO;
 using System.Collections;
 using System.Data.SqlClient;
 using System.Configuration;
-using ConfigLoaders;
-using ConnectionData;
 using DataAccess;
-using FieldData;
-using GeometryMapping;
-using ParsingUtilities;
-using PathHelpers;
-using QuerySupport;
 using TypeMapping;
+using AdminDataLoader = Admin.Layers.CatalogManager;
+using FieldLoader = FieldAdmin.FieldManager;
+using ConnectionLoader = ConnectionAdmin.ConnectionManager2;
+using CriteriaSession = QBeoVI0638iLtpeVne3.SessionProvider;
+using GeometryTypeMapper = CydeTia.Helpers.GeometryHandler.HandlerHelper;
+using SqlTypeResolver = TypeMapping.FieldTypeMapper;
+using esriGeometryType = CydeTia.GlobalConstant;
 
 namespace HostConfigLoading
 {
@@ -46,7 +46,7 @@ namespace HostConfigLoading
 	        {
 				folders = new Dictionary<int, string>();
 
-		        IList fs = CacheInvalidator.OpenSession()
+		        IList fs = CydeTia.Sessions.SessionHelper.CurrentSession()
 			        .CreateCriteria("CydeTia.Models.AdminViewModels.Folder")
 			        .List();
 
@@ -128,9 +128,9 @@ namespace HostConfigLoading
 
 		        List<Layer> layers = loader.GetLayers();
 
-		        List<Connection> connections = cr.GetList();
+		        List<Connection> connections = cr.LoadConnections();
 
-		        List<Field> fields = fi.GetList(true);
+		        List<Field> fields = fi.LoadFields(true);
 
 		        List<LayerConfig> layerConfigs = GetLayersConfig(layers, fields, loader);
 
@@ -185,7 +185,7 @@ namespace HostConfigLoading
 			        .Select(c => c.Value)
 			        .SingleOrDefault();
 
-	        List<int> servicesId = serviceId.ToIntList();
+	        List<int> servicesId = UserAccountManagement.UserAccountService.ParseServiceIds(serviceId);
 
 	        return OutPutConfig(_config.ServiceConfigs.Where(s => servicesId.Contains(s.Id) || s.IsAllowAnonymous == true).ToList());
         }
@@ -219,8 +219,8 @@ namespace HostConfigLoading
 				{
 					string oldExtent= ReadLayerFields(layer.Name, layer.Id, ref layerFields);
 
-					loader.AddOldExtent(layer.Id, oldExtent);
-					layerFields = fieldLoader.AddMetadata(layerFields);
+					loader.SetTableName(layer.Id, oldExtent);
+					layerFields = fieldLoader.SaveFields(layerFields);
 				}
 
 				layerConfig.IdField = layerFields[0].Name;
@@ -268,7 +268,7 @@ namespace HostConfigLoading
 
 					if (string.IsNullOrEmpty(sqlType)) sqlType = System.Data.SqlDbType.Int.ToString();
 
-					FieldType type = SqlTypeResolver.ToFieldType(sqlType);
+					FieldType type = SqlTypeResolver.ParseSqlFieldType(sqlType);
 
 					sqlType = sqlType.ToLower();
 
@@ -336,9 +336,9 @@ namespace HostConfigLoading
 	                CriteriaSession connectionService =new CriteriaSession();
 
 	                ISession session =
-		                connectionService.OpenConnection(layer.Name, connection, false);
+		                connectionService.OpenCatalogSession(layer);
 
-	                IList temp = connectionService.GetCriteria(layer, session).SetProjection(new[] {Projections.ProjectionList().Add(Projections.Property(layer.GeoField))})
+	                IList temp = connectionService.CreateLayerCriteria(layer, session).SetProjection(new[] {Projections.ProjectionList().Add(Projections.Property(layer.GeoField))})
 		                .SetMaxResults(1).List();
 
 	                connectionService.Dispose();
@@ -350,11 +350,11 @@ namespace HostConfigLoading
 
                     layerType = temp[0].GetType().Name;
                     
-                    GeometryType type = GeometryTypeMapper.ToGeometryType(layerType);
+                    GeometryType type = GeometryTypeMapper.GetType(layerType);
 
                     AdminDataLoader lr = new AdminDataLoader();
 
-                    lr.UpdateLayerType(layer.Id, type);
+                    lr.SetGeometryType(layer.Id, type);
 
                     layer.Type = type;
                 }
@@ -364,7 +364,7 @@ namespace HostConfigLoading
                     layerType = layer.Type.ToString();
                 }
 
-                layer.GeometryType = GeometryTypeMapper.ToEsriGeometryType(layerType);
+                layer.GeometryType = GeometryTypeMapper.GetEsriGeometryType(layerType);
 
                 if (string.IsNullOrEmpty(layer.Drawing))
                 {
@@ -388,10 +388,10 @@ namespace HostConfigLoading
             {
                 CriteriaSession connectionService = new CriteriaSession();
 
-                ISession session = connectionService.OpenConnection(layer.Name, connection, false);
+                ISession session = connectionService.OpenCatalogSession(layer);
 
                 List<object> list =
-                    (List<object>)connectionService.GetCriteria(layer, session)
+                    (List<object>)connectionService.CreateLayerCriteria(layer, session)
                         .SetProjection(new[] { Projections.ProjectionList().Add(Projections.Property(layer.GeoField)) })
                         .List();
 
@@ -449,7 +449,7 @@ namespace HostConfigLoading
             {
                 foreach (ServiceConfig config in _config.ServiceConfigs)
                 {
-	                config.RefreshCache();
+	                config.CloseSessionFactory();
                 }
             }
 

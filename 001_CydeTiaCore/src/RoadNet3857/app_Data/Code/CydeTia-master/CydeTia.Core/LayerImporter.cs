@@ -28,7 +28,7 @@ namespace SpatialDataImport {
 
     using GeometryModel;
 
-    using FieldMapping;
+    using TypeMapping;
 
     using GeometryCore.Mapping;
     [LicenseProviderAttribute(typeof(LicenseKeyProvider))]
@@ -170,7 +170,7 @@ namespace SpatialDataImport {
                 OSGeo.OGR.Geometry geometryRef = feature.GetGeometryRef();
                 if (geometryRef == null) { return null; }
                 GeometryTransformer transformer = GeometryTypeMapper.CreateHandlerByName(geometryRef.GetGeometryName());
-                featureVM.GeometryBase = transformer.cvljCAomCFP(geometryRef);
+                featureVM.GeometryBase = transformer.FromOgrGeometry(geometryRef);
             }
             if (featureVM.GeometryBase == null) {
                 return null;
@@ -224,7 +224,7 @@ namespace SpatialDataImport {
                     NMG.Core.Domain.Column column = new NMG.Core.Domain.Column {
                         Name = nameRef,
                         IsNullable = true,
-                        DataType = FieldTypeMapper.qEHWmDcKbP(fieldDefn.GetFieldType())
+                        DataType = FieldTypeMapper.OgrTypeToSqlTypeName(fieldDefn.GetFieldType())
                     };
                     table.Columns.Add(column);
                 }
