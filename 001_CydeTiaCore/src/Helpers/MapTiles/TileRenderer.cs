@@ -6,9 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Threading.Tasks;
-using CydeTia.Caching;
 using CydeTia.Configs;
-using CydeTia.Data;
 using CydeTia.Models;
 using GeoCache.Caches.Disk;
 using GeoCache.Core;
@@ -152,7 +150,7 @@ namespace CydeTia.Helpers.MapTiles
             GeometryModel.GeometryTransformer srh = GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(g);
             g = srh.CloneGetGeom(g, spatialReference, trans, trans_exist);
 
-            srh.ShpToImg(symbolInfo, z, left, top, g, ref graphics);
+            srh.DrawGeometry(symbolInfo, z, left, top, g, ref graphics);
         }
 
         internal void DeleteTileDirectory(string layerName)
