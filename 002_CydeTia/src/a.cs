@@ -113,7 +113,7 @@ namespace GeometryConversion
 				{
 					return PointFromOgr(geometry.GetGeometryRef(0));
 				}
-				throw new ConversionException(Resources.GetString(25082));
+				throw new ConversionException(Localization.StringResources.GetString2(25082));
 			}
 			return PointFromOgr(geometry);
 		}
@@ -145,7 +145,7 @@ namespace GeometryConversion
 			Point point = new Point();
 			if (geometry.GetPointCount() != 1)
 			{
-				throw new ConversionException(Resources.GetString(25126));
+				throw new ConversionException(Localization.StringResources.GetString2(25126));
 			}
 			point.x = geometry.GetX(0);
 			point.y = geometry.GetY(0);

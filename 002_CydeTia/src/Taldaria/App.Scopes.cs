@@ -11,11 +11,11 @@ namespace App.Scopes
 			{
 				new IdentityServer3.Core.Models.Scope
 				{
-					Name = TNoGtrg6UY85g3p5Xba.sTXy2Mgw3Qqxxrp8TuZ.dKpZJNxyLy(5770),
+					Name = Localization.StringResources.GetString2(6058),
 					Claims = new System.Collections.Generic.List<IdentityServer3.Core.Models.ScopeClaim>
 					{
-						new IdentityServer3.Core.Models.ScopeClaim(TNoGtrg6UY85g3p5Xba.sTXy2Mgw3Qqxxrp8TuZ.dKpZJNxyLy(5946), true),
-						new IdentityServer3.Core.Models.ScopeClaim(TNoGtrg6UY85g3p5Xba.sTXy2Mgw3Qqxxrp8TuZ.dKpZJNxyLy(5984), true),
+						new IdentityServer3.Core.Models.ScopeClaim(Localization.StringResources.GetString2(6234), true),
+						new IdentityServer3.Core.Models.ScopeClaim(Localization.StringResources.GetString2(6272), true),
 					},
 				},
 			};
