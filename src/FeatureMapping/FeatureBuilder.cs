@@ -86,7 +86,7 @@ namespace FeatureMapping
             bool toGeographic = false;
             if (request.outSR != 0 && request.outSR != 102100)
             {
-                string wkt = HostConfigLoader.LayerNames[request.outSR];
+                string wkt = HostConfigLoader.LayerNames()[request.outSR];
                 transformation = CoordinateTransformFactory.CreateTransform("EPSG:3857", wkt);
                 toGeographic = wkt.StartsWith("GEOGCS[");
             }

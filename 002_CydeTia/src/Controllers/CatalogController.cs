@@ -50,7 +50,8 @@ namespace CydeTia.Controllers
 
             if (!string.IsNullOrEmpty(folder))
             {
-                MvcSiteMapProvider.SiteMaps.Current.CurrentNode.Title = folder;
+                // the breadcrumb (MvcSiteMapProvider nodes, not served): titles from the folder down to this page
+                ViewBag.Breadcrumb = new[] { folder };
             }
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))
@@ -82,9 +83,7 @@ namespace CydeTia.Controllers
         [Route("{folder}/{serviceName}/{serverType}/Layers")]
         public object Layers(string folder, string serviceName, string serverType, Format parameter)
         {
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.Title = "Layers";
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.ParentNode.Title = serverType;
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.ParentNode.ParentNode.Title = folder;
+            ViewBag.Breadcrumb = new[] { folder, serverType, "Layers" };
 
             ServerHelper.CheckServerType(serverType);
             var serviceLayersInfo = ServiceLayerHelpers.GetServiceConfig(folder, serviceName, serverType).LayerConfigs.Select(l => ServiceMapper.ToFeatureLayerInfo(l, serverType));
@@ -104,8 +103,7 @@ namespace CydeTia.Controllers
         [Route("{folder}/{serviceName}/{serverType}")]
         public object FeatureOrMapServer(string folder, string serviceName, string serverType, Format parameter)
         {
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.Title = serverType;
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.ParentNode.Title = folder;
+            ViewBag.Breadcrumb = new[] { folder, serverType };
 
             ServerHelper.CheckServerType(serverType);
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, serverType);
@@ -144,8 +142,7 @@ namespace CydeTia.Controllers
         [Route("{folder}/{serviceName}/{serverType}/{layer:int}/Legend")]
         public object Layer(string folder, string serviceName, string serverType, int layer, Format parameter)
         {
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.ParentNode.Title = serverType;
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.ParentNode.ParentNode.Title = folder;
+            ViewBag.Breadcrumb = new[] { folder, serverType, null };
 
             ServerHelper.CheckServerType(serverType);
             serverType = serverType.ToLower();
@@ -170,7 +167,7 @@ namespace CydeTia.Controllers
 
             var featureLayerInfo = ServiceMapper.ToFeatureLayerInfo(layerConfig, serverType);
 
-            MvcSiteMapProvider.SiteMaps.Current.CurrentNode.Title = layerConfig.Name;
+            ViewBag.Breadcrumb[2] = layerConfig.Name;
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))
             {

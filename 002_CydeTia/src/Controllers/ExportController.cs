@@ -57,7 +57,7 @@ namespace CydeTia.Controllers
         [AcceptVerbs("GET", "POST")]
         public HttpResponseMessage KmzTile(string folder, string serviceName)
         {
-            var blob = _exportManager.GetKmzTile(folder, serviceName, "google");
+            var blob = _exportManager.ExportTileKml(folder, serviceName, "MapServer");
             var result = new HttpResponseMessage(HttpStatusCode.OK);
             result.Content = new ByteArrayContent(blob);
             result.Content.Headers.ContentType = new MediaTypeHeaderValue("application/vnd.google-earth.kmz");

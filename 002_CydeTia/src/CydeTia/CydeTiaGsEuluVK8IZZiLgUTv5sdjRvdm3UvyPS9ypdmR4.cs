@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using CydeTia.Helpers;
 using CydeTia.Models;
+using ServiceLayerManagement;
 
 namespace LayerLegendExport {
     internal class LayerLegendService {
         private RendererHelper _rendererHelper;
 
         internal object BuildLayerLegends(string sRole, string user_id, string applicationId) {
-            var rel = LayerConfigProvider.GetConfig(sRole, user_id, applicationId);
+            var rel = ServiceLayerHelpers.GetServiceConfig(sRole, user_id, applicationId);
             var layerConfigs = rel.LayerConfigs;
             List<LayerWithLegendJs> list = new List<LayerWithLegendJs>();
             foreach (var t in layerConfigs) {

@@ -518,7 +518,7 @@ namespace FeatureService.Query
                 else
                 {
                     var ntsGeometry = GeometryTypeHelper.GetConverter(geometry).ToNtsGeometry(geometry);
-                    if (request.spatialRel == GlobalConstant.InternalLabel)
+                    if (request.spatialRel == GlobalConstant.esriSpatialRelIntersects)
                     {
                         criteria.Add(SpatialRestrictions.Intersects(layer.GeoField, ntsGeometry));
                     }

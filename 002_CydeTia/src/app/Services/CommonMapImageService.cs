@@ -90,7 +90,7 @@ namespace CydeTia.Services
             dataExtentNorthWest = bbox.Split(',').Select(o => double.Parse(o.Trim())).ToArray();
 
             mapImage.SetScaleFactor((dataExtentNorthWest[2] - dataExtentNorthWest[0]) / (imageHeight * 1.0));
-            mapImage.SetVerticalScale((dataExtentNorthWest[3] - dataExtentNorthWest[1]) / (imageWidth * 1.0));
+            mapImage.SetScaleDenominator((dataExtentNorthWest[3] - dataExtentNorthWest[1]) / (imageWidth * 1.0));
 
             mapImage.SetScreenDistance(dataExtentNorthWest[2] / mapImage.GetScaleFactor());
             mapImage.SetResolution(dataExtentNorthWest[1] / mapImage.GetScaleDenominator());

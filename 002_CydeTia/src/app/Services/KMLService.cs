@@ -3,6 +3,7 @@ using SharpKml.Dom;
 using SharpKml.Engine;
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
@@ -237,8 +238,8 @@ namespace IdentityAuth
 
         internal TokenResponse RequestClientToken(string clientId, string clientSecret)
         {
-            return new TokenClient(ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), clientId, clientSecret, AuthenticationStyle.BasicAuthentication)
-                .RequestClientCredentialsAsync(StringResources.GetString2(6058)).Result;
+            return new TokenClient(new HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = clientId, ClientSecret = clientSecret, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
+                .RequestClientCredentialsTokenAsync(StringResources.GetString2(6058)).Result;
         }
 
         internal async Task<TokenResponse> RequestTokenAsync(string un, string pw)
@@ -260,8 +261,8 @@ namespace IdentityAuth
                 }
             }
 
-            return new TokenClient(ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), StringResources.GetString2(6142), StringResources.GetString2(6158), AuthenticationStyle.BasicAuthentication)
-                .RequestResourceOwnerPasswordAsync(un, audience, StringResources.GetString2(6058)).Result;
+            return new TokenClient(new HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = StringResources.GetString2(6142), ClientSecret = StringResources.GetString2(6158), ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
+                .RequestPasswordTokenAsync(un, audience, StringResources.GetString2(6058)).Result;
         }
     }
 }

@@ -98,7 +98,7 @@ namespace App.Tiles
             var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serverName, serviceType);
             var tile = new Tile(new WmsLayer(string.Format(StringResources.GetString2(14572), StringResources.GetString2(17604), serviceConfig.Id)), column, row, level);
             Envelope envelope = CoordinateProjection.GetTileEnvelope((int)tile.X, (int)tile.Y, tile.Z, ref offsetX, ref offsetY, 0);
-            return new KmlExportService().ExportTile(tileBytes, envelope, column, row, level, serviceConfig);
+            return new KmlExportService().GenerateAcetateImageKmlOverlay(tileBytes, envelope, column, row, level, serviceConfig);
         }
 
         internal async Task BuildTilesAsync(BuildTilesRequest buildTilesRequest)
@@ -198,7 +198,7 @@ namespace App.Tiles
             {
                 tilesCreated = Directory.GetFiles(targetDirectory, "*.jpeg", SearchOption.AllDirectories).Length;
                 DirectoryInfo di = new DirectoryInfo(targetDirectory);
-                fileSizes = DirectoryHelper.ComputeDirectorySize(di);
+                fileSizes = DirectoryHelper.DirectorySize(di);
             }
         }
 

@@ -150,14 +150,14 @@ namespace CydeTia.Helpers.GeometryHandler
             g.DrawLines(edgesPen, outPoints.ToArray());
         }
 
-        internal void _drawLine(LineString geometry, GeospatialServices.Ogc.Wmc.ViewContext context, GraphicsImplementation.IGraphics g, Pen edgesPen)
+        internal void _drawLine(LineString geometry, MapRendering.MapRenderer context, GraphicsImplementation.IGraphics g, Pen edgesPen)
         {
             var lineString = geometry;
             var path = new GraphicsPath();
             var outPoints = new List<System.Drawing.PointF>();
             foreach (var vertex in lineString.Coordinates)
             {
-                outPoints.Add(_worldtoMap(vertex.X, vertex.Y, context));
+                outPoints.Add(ToScreenPoint(vertex.X, vertex.Y, context));
             }
 
             g.SmoothingMode = SmoothingMode.AntiAlias;
