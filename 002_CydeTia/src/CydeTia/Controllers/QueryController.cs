@@ -153,7 +153,7 @@ namespace CydeTia.Controllers
             ServerHelper.ValidateServerType(serverType);
             var layerConfig = ServiceLayerHelpers.GetLayerConfig(folder, serviceName, serverType, id);
 
-            return new PlainTextResult(JsonConvert.SerializeObject(this.queryRepository.QueryRelatedRecords(layerConfig, uriRequest), ServiceMapper.GetJsonFormatting(uriRequest.Where)));
+            return new PlainTextResult(JsonConvert.SerializeObject(this.queryRepository.QueryRelatedRecords(layerConfig, uriRequest), ServiceMapper.GetJsonFormatting(uriRequest.f)));
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace CydeTia.Controllers
                 }
             }
 
-            var queryResult = JsonConvert.SerializeObject(queryResultObj, ServiceMapper.GetJsonFormatting(uriRequest.Where));
+            var queryResult = JsonConvert.SerializeObject(queryResultObj, ServiceMapper.GetJsonFormatting(uriRequest.f));
             if (!string.IsNullOrEmpty(uriRequest.callback))
             {
                 queryResult = string.Format("{0}({1})", uriRequest.callback, queryResult);

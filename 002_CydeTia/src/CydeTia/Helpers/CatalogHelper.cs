@@ -1,7 +1,6 @@
 using System.Linq;
 using CydeTia.Adapters;
 using CydeTia.Models;
-using CydeTia.Publishing;
 
 namespace CydeTia.Helpers
 {
@@ -16,7 +15,7 @@ namespace CydeTia.Helpers
                 catalog.folders = hostConfig.Folders.Select(f => f.Name).ToList();
             }
             var ss = hostConfig.ServiceConfigs.Where(sc => sc.Folder.ToUpper() == folderName.ToUpper());
-            catalog.services = ServiceMapper.ToServiceJsList(ss);
+            catalog.services = Adapter.ToServiceJsList(ss);
             return catalog;
         }
     }

@@ -3,7 +3,6 @@ using SharpKml.Dom;
 using SharpKml.Engine;
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
@@ -238,7 +237,7 @@ namespace IdentityAuth
 
         internal TokenResponse RequestClientToken(string clientId, string clientSecret)
         {
-            return new TokenClient(new HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = clientId, ClientSecret = clientSecret, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
+            return new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = clientId, ClientSecret = clientSecret, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
                 .RequestClientCredentialsTokenAsync(StringResources.GetString2(6058)).Result;
         }
 
@@ -261,7 +260,7 @@ namespace IdentityAuth
                 }
             }
 
-            return new TokenClient(new HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = StringResources.GetString2(6142), ClientSecret = StringResources.GetString2(6158), ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
+            return new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = StringResources.GetString2(6142), ClientSecret = StringResources.GetString2(6158), ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
                 .RequestPasswordTokenAsync(un, audience, StringResources.GetString2(6058)).Result;
         }
     }

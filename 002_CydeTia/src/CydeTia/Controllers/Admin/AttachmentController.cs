@@ -64,7 +64,7 @@ namespace Attachments
 			{
 				Directory.CreateDirectory(destinationPath);
 			}
-			filePath = string.Format("{0}\\{1}", destinationPath, uploadFileName);
+			filePath = string.Format("{0}/{1}", destinationPath, uploadFileName);
 		}
 
 		internal object ReplaceAttachment(string siteName,

@@ -82,7 +82,7 @@ namespace App.Tiles
             dc.Add("version", "1.3.0");
             dc.Add("crs", "EPSG:102100");
             dc.Add(StringResources.GetString2(11362), StringResources.GetString2(17576));
-            dc.Add("bboxSR", bbox);
+            dc.Add("bbox", bbox);
 
             return RenderMapImage(layerConfigs, dc, size[0], size[1], bbox, 102100);
         }
