@@ -1,6 +1,7 @@
 using System.Linq;
 using CydeTia.Adapters;
 using CydeTia.Models;
+using CydeTia.Publishing;
 
 namespace CydeTia.Helpers
 {
@@ -15,7 +16,7 @@ namespace CydeTia.Helpers
                 catalog.folders = hostConfig.Folders.Select(f => f.Name).ToList();
             }
             var ss = hostConfig.ServiceConfigs.Where(sc => sc.Folder.ToUpper() == folderName.ToUpper());
-            catalog.services = Adapter.ToServiceJsList(ss);
+            catalog.services = ServiceMapper.ToServiceJsList(ss);
             return catalog;
         }
     }
