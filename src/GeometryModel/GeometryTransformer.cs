@@ -4,8 +4,8 @@ using OSGeo.OSR;
 
 namespace GeometryModel
 {
-    // The geometry converters of the older (001) layer (Spatial.Converters.*: lines, multi-lines, polygons): what
-    // they all do for their kind of geometry. (GeometryWriter is the same job for the 002 geometry adapters.)
+    // The geometry converters of the older (001) layer (Spatial.Converters.*: lines, multi-lines, multi-polygons;
+    // SpatialConverters: points; DbSpatialConverters: polygons): what they all do for their kind of geometry. (GeometryWriter is the same job for the 002 geometry adapters.)
     internal interface GeometryTransformer
     {
         GeometryBase FromOgrGeometry(OSGeo.OGR.Geometry geometry);
@@ -17,5 +17,9 @@ namespace GeometryModel
         void RenderGeometry(SymbolInfo symbolInfo, NetTopologySuite.Geometries.Geometry feature, GeometryCore.MapRenderer viewExtent, ref Graphics image, CoordinateTransformation preTransform, CoordinateTransformation postTransform);
 
         Microsoft.Spatial.Geography ToSpatialGeography(NetTopologySuite.Geometries.Geometry feature, CoordinateTransformation transformation);
+
+        // The geometry carried through the transformation (none: as it is), given the srid; the flag as
+        // SpatialReferenceHelper takes it (true: to geographic coordinates).
+        NetTopologySuite.Geometries.Geometry ReprojectGeometry(NetTopologySuite.Geometries.Geometry feature, int srid, CoordinateTransformation transformation, bool toGeographic);
     }
 }

@@ -174,7 +174,7 @@ namespace CydeTia.Helpers
                     var geometry1 = (NetTopologySuite.Geometries.Geometry)((Hashtable)feature)[layerConfig.GeoField];
 
                     if (transformer != null)
-                        geometry1 = transformer.ProjectTo(geometry1, serviceConfig.SpatialReference, trans, epsg4326);
+                        geometry1 = transformer.ReprojectGeometry(geometry1, serviceConfig.SpatialReference, trans, epsg4326);
 
                     ((Hashtable)feature)[layerConfig.GeoField] = geometry1;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NetTopologySuite.Geometries;
+using IGeometry = NetTopologySuite.Geometries.Geometry;
 using CydeTia;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;

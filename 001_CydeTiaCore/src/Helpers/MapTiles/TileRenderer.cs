@@ -148,7 +148,7 @@ namespace CydeTia.Helpers.MapTiles
             var graphics = Graphics.FromImage(tileImage);
 
             GeometryModel.GeometryTransformer srh = GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(g);
-            g = srh.CloneGetGeom(g, spatialReference, trans, trans_exist);
+            g = srh.ReprojectGeometry(g, spatialReference, trans, trans_exist);
 
             srh.DrawGeometry(symbolInfo, z, left, top, g, ref graphics);
         }

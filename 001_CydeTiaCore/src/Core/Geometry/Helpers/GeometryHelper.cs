@@ -57,9 +57,9 @@ namespace SpatialInterop
                 if (projectedTransformation != null)
                     CydeTia.Helpers.SpatialReferenceHelper.Transform(ref x, ref y, projectedTransformation, false);
 
-                var scaleDenom = renderer.GetEasting() * renderer.GetRenderContext().systemOfMeasurement.scaleDenomPixelDistance / renderer.GetRenderContext().systemOfMeasurement.pixelDistance;
-                var mapMinX = renderer.CenterX - renderer.GetEasting() * 0.5;
-                var mapMinY = (renderer.CenterY + (scaleDenom * 0.5) * renderer.MapScale);
+                var scaleDenom = renderer.GetEasting() * renderer.GetRenderContext().Window.Height / renderer.GetRenderContext().Window.Width;
+                var mapMinX = renderer.OriginX - renderer.GetEasting() * 0.5;
+                var mapMinY = (renderer.OriginY + (scaleDenom * 0.5) * renderer.MapScale);
                 location.X = (float)((x - mapMinX) / renderer.GetNorthing());
                 location.Y = (float)((mapMinY - y) / renderer.GetResolution());
             }

@@ -23,6 +23,7 @@ namespace Spatial.Converters.Polygons
 {
     using Geometry = NetTopologySuite.Geometries.Geometry;
     using MultiPolygon = NetTopologySuite.Geometries.MultiPolygon;
+    using GeometryConverter = GeometryCore.Conversion.GeometryConverter;
 
     /// <summary>
     /// This class provides the translation between application models and other spatial data libraries.
@@ -77,12 +78,12 @@ namespace Spatial.Converters.Polygons
                 SRID = srid
             };
 
-            var Tgeom = TransformGeometry(_multiPolygon, srid, postTransform, transform);
+            var Tgeom = ReprojectGeometry(_multiPolygon, srid, postTransform, transform);
             return Tgeom;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Geometry TransformGeometry(Geometry feature, int srid, CoordinateTransformation transformation, bool transform)
+        public Geometry ReprojectGeometry(Geometry feature, int srid, CoordinateTransformation transformation, bool transform)
         {
             if (transformation == null)
                 return feature;
