@@ -22,6 +22,12 @@ namespace DbSpatialConverters
             return CreatePolygon(ExtractRings(shape, null, false));
         }
 
+        public NetTopologySuite.Geometries.Geometry ToGeometry(GeometryBase geoms, int srid, CoordinateTransformation postTransform = null, bool transform = false)
+        {
+            var polygon = BuildPolygon(((CydeTia.Models.Polygon)geoms).rings, srid);
+            return ReprojectGeometry(polygon, srid, postTransform, transform);
+        }
+
         public ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false)
         {
             var rings = ExtractRings(feature, sr, transform, zoomLevel);

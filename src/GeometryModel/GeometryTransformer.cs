@@ -10,6 +10,10 @@ namespace GeometryModel
     {
         GeometryBase FromOgrGeometry(OSGeo.OGR.Geometry geometry);
 
+        // The model geometry as a NetTopologySuite geometry of the given srid, carried through the transformation if
+        // one is given (transform: the flag of ReprojectGeometry).
+        NetTopologySuite.Geometries.Geometry ToGeometry(GeometryBase geoms, int srid, CoordinateTransformation postTransform = null, bool transform = false);
+
         ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false);
 
         void DrawGeometry(SymbolInfo symbolInfo, int width, int height, int srid, NetTopologySuite.Geometries.Geometry feature, ref Graphics image);

@@ -43,6 +43,13 @@ namespace SpatialConverters
             return new CydeTia.Models.Point { x = geometry.GetX(0), y = geometry.GetY(0) };
         }
 
+        public NetTopologySuite.Geometries.Geometry ToGeometry(GeometryBase geoms, int srid, CoordinateTransformation postTransform = null, bool transform = false)
+        {
+            var point = (CydeTia.Models.Point)geoms;
+            var geometry = new NetTopologySuite.Geometries.Point(point.x, point.y) { SRID = srid };
+            return ReprojectGeometry(geometry, srid, postTransform, transform);
+        }
+
         public ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false)
         {
             double x = feature.Coordinate.X, y = feature.Coordinate.Y;

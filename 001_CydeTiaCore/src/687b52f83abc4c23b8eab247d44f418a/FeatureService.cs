@@ -1,8 +1,9 @@
 using CydeTia.Configs;
-using CydeTia.Context;
 using CydeTia.EventProviders;
 using CydeTia.Helpers;
 using CydeTia.Models;
+using AdminViewModels = CydeTia.Models.AdminViewModels;
+using FeatureBuilder = CydeTia.Helpers.FeatureHelper;
 using DataAccess;
 using FeatureConversion;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
@@ -111,18 +112,18 @@ namespace CydeTia.Services
                 var userId = claims.FirstOrDefault(c => c.Type == "https://cydetia.io/user_id")?.Value;
                 if (userId != null)
                 {
-                    userName = accountService.GetUserName(userId);
+                    userName = accountService.Users().Single(u => u.Id == userId).UserName;
                 }
             }
             var editHistory = new AdminViewModels.EditHistory();
             Hashtable logData = new Hashtable();
-            logData[nameof(editHistory.Email)] = userName;
-            logData[nameof(editHistory.Layer)] = layerId;
-            logData[nameof(editHistory.Ids)] = string.Join<int>(",", addIds);
-            logData[nameof(editHistory.NewIds)] = string.Join<int>(",", updateIds);
-            logData[nameof(editHistory.DeletedIds)] = string.Join<int>(",", deleteIds);
-            logData[nameof(editHistory.EditDate)] = DateTime.UtcNow;
-            logData[nameof(editHistory.RollbackDate)] = rollbackDate;
+            logData[nameof(editHistory.UserName)] = userName;
+            logData[nameof(editHistory.LayerId)] = layerId;
+            logData[nameof(editHistory.Adds)] = string.Join<int>(",", addIds);
+            logData[nameof(editHistory.Updates)] = string.Join<int>(",", updateIds);
+            logData[nameof(editHistory.Deletes)] = string.Join<int>(",", deleteIds);
+            logData[nameof(editHistory.CreatedAt)] = DateTime.UtcNow;
+            logData[nameof(editHistory.RollbackTime)] = rollbackDate;
 
             ContextPerRequest.GetCurrentSession().Save("EditHistory", logData);
             ContextPerRequest.GetCurrentSession().Flush();
@@ -251,7 +252,7 @@ namespace CydeTia.Services
             var feature = GetFeatureData(folder, serviceName, serverType, layerId, featureId);
             if (feature != null)
             {
-                return new SuccessResult<Feature>(geoJSONConvert.BuildProjectedFeature(feature, layerConfig, isGeoJson));
+                return new SuccessResult<Feature>(geoJSONConvert.ToFeature(feature, layerConfig, isGeoJson));
             }
             return new FailureResult<StatusMessage<int, string>>(new StatusMessage<int, string>(400, Core.resources.Messages.FeatureService_GetFeature_Unable_to_find_feature));
         }
@@ -417,7 +418,7 @@ namespace CydeTia.Services
             if (needUpdate)
             {
                 adminService.UpdateLayerExtent(layerConfig.Id, layerConfig.Extent);
-                ServiceConfig service = MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId, withServer: false);
+                ServiceConfig service = MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId, includeStopped: false);
                 if (layerConfig.UIId == 0) service.InitialExtent = layerConfig.Extent;
                 if (layerConfig.Extent.xmin < service.FullExtent.xmin) service.FullExtent.xmin = layerConfig.Extent.xmin;
                 if (layerConfig.Extent.xmax > service.FullExtent.xmax) service.FullExtent.xmax = layerConfig.Extent.xmax;
@@ -432,7 +433,7 @@ namespace CydeTia.Services
             Hashtable result = new Hashtable();
             Hashtable attributes = (Hashtable)item.Clone();
             attributes.Remove(geoField);
-            result.Add("geometry", transformer.ConvertFromNetTopologySuiteGeometry((NetTopologySuite.Geometries.Geometry)item[geoField], 4326, transformFromDatabaseToWebmercator, true, null, true));
+            result.Add("geometry", transformer.ToReturnGeometry((NetTopologySuite.Geometries.Geometry)item[geoField], 4326, transformFromDatabaseToWebmercator, true, null, true));
             result.Add("type", "Feature");
             result.Add("DeleteIds", attributes);
             return result;
@@ -534,7 +535,7 @@ namespace CydeTia.Services
             }
             GeometryTransformer helper = GeometryTypeMapper.GetHandler(geometryBase);
             bool needTransformToDatabase = targetWkid == 4326;
-            NetTopologySuite.Geometries.Geometry result = helper.ConvertToNetTopologySuiteGeometry(geometryBase, targetWkid, transfomer, needTransformToDatabase);
+            NetTopologySuite.Geometries.Geometry result = helper.ToGeometry(geometryBase, targetWkid, transfomer, needTransformToDatabase);
             result.SRID = targetWkid;
             return result;
         }

@@ -23,8 +23,8 @@ namespace CydeTia.Configs
         public string IdField { get; set; }
         public string DisplayField { get; set; }
         public int UIId { get; set; }
-        public object DrawingInfo { get; set; }
-        public object Relationships { get; set; }
+        public dynamic DrawingInfo { get; set; }
+        public dynamic Relationships { get; set; }
         public string GeometryType { get; set; }
         public Envelope Extent { get; set; }
     }

@@ -6,18 +6,18 @@ using Newtonsoft.Json.Linq;
 
 namespace CydeTia.Models
 {
-    public class JsonPoint : Point, ReturnGeometry
+    public class JsonPoint : GeoJSON.Net.Geometry.Point, ReturnGeometry
     {
         public JsonPoint(IPosition coordinates) : base(coordinates) { }
     }
 
-    public class JsonPolygon : Polygon, ReturnGeometry
+    public class JsonPolygon : GeoJSON.Net.Geometry.Polygon, ReturnGeometry
     {
         public JsonPolygon(IEnumerable<LineString> coordinates) : base(coordinates) { }
         public JsonPolygon(IEnumerable<IEnumerable<IEnumerable<double>>> coordinates) : base(coordinates) { }
     }
 
-    public class JsonMultiPolygon : MultiPolygon, ReturnGeometry
+    public class JsonMultiPolygon : GeoJSON.Net.Geometry.MultiPolygon, ReturnGeometry
     {
         public JsonMultiPolygon(IEnumerable<IEnumerable<IEnumerable<IEnumerable<double>>>> coordinates) : base(coordinates) { }
     }

@@ -50,11 +50,11 @@ namespace CydeTia.Models
 			int offset2 = size - offset;
 			Bitmap bmp = new Bitmap(size, size, PixelFormat.Format32bppArgb);
 			Graphics g = Graphics.FromImage(bmp);
-			List<Point> polygon = new List<Point>();
-			polygon.Add(new Point(offset, offset));
-			polygon.Add(new Point(offset, offset2));
-			polygon.Add(new Point(offset2, offset2));
-			polygon.Add(new Point(offset2 - 7, offset));
+			List<System.Drawing.Point> polygon = new List<System.Drawing.Point>();
+			polygon.Add(new System.Drawing.Point(offset, offset));
+			polygon.Add(new System.Drawing.Point(offset, offset2));
+			polygon.Add(new System.Drawing.Point(offset2, offset2));
+			polygon.Add(new System.Drawing.Point(offset2 - 7, offset));
 			GraphicsPath gp = new GraphicsPath();
 			gp.AddPolygon(polygon.ToArray());
 			g.SmoothingMode = SmoothingMode.AntiAlias;

@@ -37,9 +37,9 @@ namespace CydeTia.Models
 			int offset2 = size - offset;
 			Bitmap bmp = new Bitmap(size, size, PixelFormat.Format32bppArgb);
 			Graphics g = Graphics.FromImage(bmp);
-			List<Point> polygon = new List<Point>();
-			polygon.Add(new Point(offset, offset));
-			polygon.Add(new Point(offset, offset2));
+			List<System.Drawing.Point> polygon = new List<System.Drawing.Point>();
+			polygon.Add(new System.Drawing.Point(offset, offset));
+			polygon.Add(new System.Drawing.Point(offset, offset2));
 			g.SmoothingMode = SmoothingMode.AntiAlias;
 			g.DrawPolygon(this.EdgesPen, polygon.ToArray());
 			return new LegendItem()

@@ -17,7 +17,7 @@ namespace PolylineInterop
 {
     internal class PolylineConverter : SpatialInterop.SpatialConverter
     {
-        public NetTopologySuite.Geometries.Geometry ConvertPolyline(
+        public NetTopologySuite.Geometries.Geometry ToGeometry(
             GeometryBase geometryBase,
             int srid,
             CoordinateTransformation transformation = null,

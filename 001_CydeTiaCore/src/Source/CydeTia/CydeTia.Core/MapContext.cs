@@ -110,7 +110,7 @@ namespace MapContext
 				var row = this.GetFeatureTable().GetRow(i);
 				var factory = GeometryTypeMapper.GetHandlerForGeometry(row.GetGeometry());
 				var symbol = this.GetRenderInfo().GetSymbolInfo(row.GetSymbolKey());
-				factory.Draw(symbol, row.GetGeometry(), renderContext, ref graphics, fromAndToTrans, wmTrans);
+				factory.RenderGeometry(symbol, row.GetGeometry(), renderContext, ref graphics, fromAndToTrans, wmTrans);
 			}
 		}
 

@@ -441,6 +441,17 @@ namespace CydeTia.Services
             MetaDataConfigHelper.Update(service);
         }
 
+        // The layer's time extent (its MinDate/MaxDate, Unix seconds) saved as the feature editor widens it.
+        internal void UpdateTimeExtent(LayerConfig layerConfig)
+        {
+            var hashtable = (Hashtable)FindActiveItemById("Layer", layerConfig.Id);
+            hashtable["MinDate"] = layerConfig.MinDate;
+            hashtable["MaxDate"] = layerConfig.MaxDate;
+            ContextPerRequest.Session.Save("Layer", hashtable);
+            ContextPerRequest.Session.Flush();
+            MetaDataConfigHelper.Update(_hashtableToLayer(hashtable));
+        }
+
         private void _generateExtentIfNull(int layerId, ref Envelope extent)
         {
             if (extent.xmin == 0 && extent.xmax == 0 && extent.ymin == 0 && extent.ymax == 0)
