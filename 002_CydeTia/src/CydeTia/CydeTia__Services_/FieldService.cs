@@ -102,7 +102,7 @@ namespace CydeTia.Services
             if (isFieldsChanged)
             {
                 var layerConfig = MetaDataConfigHelper.FindLayerById(layerId);
-                var table = Adapter.ConvertLayerConfigToTable(layerConfig);
+                var table = Publishing.ServiceMapper.BuildTable(layerConfig);
                 var applicationPreferences = _mappingGeneraterHelper.CreateApplicationPreferences("", table);
                 var sqlMappingGenerator = new CustomSqlMappingGenerator(applicationPreferences, table);
                 string errorMappingMessage;

@@ -703,7 +703,7 @@ namespace CydeTia.Services
             var layer = MetaDataConfigHelper.FindLayerById(layerId);
             layer.TableName = layerName;
             layer.Name = layerName;
-            var table = Adapter.ConvertLayerConfigToTable(layer);
+            var table = Publishing.ServiceMapper.BuildTable(layer);
             var sqlMappingGenerater = new CustomSqlMappingGenerator(_mappingGeneraterHelper.CreateApplicationPreferences("", table), table);
             string layerPath;
             string xmlMapping = sqlMappingGenerater.GenerateMapping(layer.ServiceId, out layerPath, true, true);
