@@ -14,6 +14,8 @@ namespace GeometryModel
         // one is given (transform: the flag of ReprojectGeometry).
         NetTopologySuite.Geometries.Geometry ToGeometry(GeometryBase geoms, int srid, CoordinateTransformation postTransform = null, bool transform = false);
 
+        SharpKml.Dom.Geometry ToKmlGeometry(GeometryBase source, CoordinateTransformation transformation);
+
         ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false);
 
         void DrawGeometry(SymbolInfo symbolInfo, int width, int height, int srid, NetTopologySuite.Geometries.Geometry feature, ref Graphics image);

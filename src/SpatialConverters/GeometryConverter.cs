@@ -50,6 +50,14 @@ namespace SpatialConverters
             return ReprojectGeometry(geometry, srid, postTransform, transform);
         }
 
+        public SharpKml.Dom.Geometry ToKmlGeometry(GeometryBase source, CoordinateTransformation transformation)
+        {
+            var point = (CydeTia.Models.Point)source;
+            double x = point.x, y = point.y;
+            SpatialReferenceHelper.Transform(ref x, ref y, transformation, true);
+            return new SharpKml.Dom.Point { Coordinate = new SharpKml.Base.Vector { Latitude = y, Longitude = x } };
+        }
+
         public ReturnGeometry ToReturnGeometry(NetTopologySuite.Geometries.Geometry feature, int width, CoordinateTransformation sr, bool transform, int? zoomLevel = null, bool isJson = false)
         {
             double x = feature.Coordinate.X, y = feature.Coordinate.Y;

@@ -82,7 +82,7 @@ namespace CydeTia.Services
                 styleId = styleId.Replace("]", string.Empty);
                 if (!renders.ContainsKey(styleId))
                 {
-                    var style = KmlHelper.ToKmlStyle(symbolInfo);
+                    var style = KmlHelper.GetStyle(symbolInfo);
                     style.Id = styleId;
                     document.AddStyle(style);
                     renders.Add(styleId, style);
@@ -104,7 +104,7 @@ namespace CydeTia.Services
                 if (query.returnGeometry)
                 {
                     var converter = GeometryTypeMapper.GetHandler((GeometryBase)feature.geometry);
-                    placemark.Geometry = converter.ConvertToKmlGeometry((GeometryBase)feature.geometry, trans);
+                    placemark.Geometry = converter.ToKmlGeometry((GeometryBase)feature.geometry, trans);
                 }
                 document.AddFeature(placemark);
             }
@@ -113,7 +113,7 @@ namespace CydeTia.Services
             {
                 legendItems.Add(legendItem.label + ".png", Convert.FromBase64String(legendItem.imageData));
             }
-            return KmlHelper.CreateKmz(document, legendItems);
+            return KmlHelper.ConvertToKmz(document, legendItems);
         }
 
         internal byte[] GenerateKmlGroundOverlayKmz(byte[] bytes, NetTopologySuite.Geometries.Envelope envelope, int width, int height,
@@ -205,7 +205,7 @@ namespace CydeTia.Services
             {
                 {imageLocalPath, bytes}
             };
-            return KmlHelper.CreateKmz(kmlDoc, fileCollection);
+            return KmlHelper.ConvertToKmz(kmlDoc, fileCollection);
         }
 
         //zip into kmz
