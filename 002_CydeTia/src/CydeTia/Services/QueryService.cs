@@ -100,7 +100,7 @@ namespace CydeTia.Services
 
             List<Feature> features = rows.Select(s => featureHelper.ToFeature((Hashtable)s, request, layer)).ToList();
             List<Field> displayFields = fields.Where(f => f.name != layer.GeoField).ToList();
-            Dictionary<string, string> fieldAliases = Adapter.BuildFieldAliasMap(displayFields);
+            Dictionary<string, string> fieldAliases = Publishing.ServiceMapper.BuildFieldAliasMap(displayFields);
 
             switch (request.f)
             {
@@ -182,7 +182,7 @@ namespace CydeTia.Services
 
             Singleton.GenerateField(xmlMapping, 0, ref fields);
 
-            var rr = new RelatedRecordResponse { relatedRecordGroups = relatedRecordGroups, fields = Adapter.ConvertFields(fields) };
+            var rr = new RelatedRecordResponse { relatedRecordGroups = relatedRecordGroups, fields = Publishing.ServiceMapper.ToFields(fields) };
 
             //if geometry, should add spatial reference
             if (fields.Any(f => f.Type == Field.FieldType.Geometry))
@@ -413,8 +413,8 @@ namespace CydeTia.Services
 
         private static List<Field> _makeFields(LayerConfig layer, List<string> selects)
         {
-            List<Field> fields = Adapter.ConvertFields(layer.Fields);
-            fields.AddRange(Adapter.BuildIdAndGeometryFields(layer));
+            List<Field> fields = Publishing.ServiceMapper.ToFields(layer.Fields);
+            fields.AddRange(Publishing.ServiceMapper.BuildSystemFields(layer));
 
             return fields.Where(f => selects.Contains(f.name)).ToList();
         }
