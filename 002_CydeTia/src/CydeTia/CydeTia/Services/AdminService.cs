@@ -441,6 +441,17 @@ namespace CydeTia.Services
             MetaDataConfigHelper.Update(service);
         }
 
+        // The layer's time extent (its MinDate/MaxDate, Unix seconds) saved as the feature editor widens it.
+        internal void UpdateTimeExtent(LayerConfig layerConfig)
+        {
+            var hashtable = (Hashtable)FindActiveItemById("Layer", layerConfig.Id);
+            hashtable["MinDate"] = layerConfig.MinDate;
+            hashtable["MaxDate"] = layerConfig.MaxDate;
+            ContextPerRequest.Session.Save("Layer", hashtable);
+            ContextPerRequest.Session.Flush();
+            MetaDataConfigHelper.Update(_hashtableToLayer(hashtable));
+        }
+
         private void _generateExtentIfNull(int layerId, ref Envelope extent)
         {
             if (extent.xmin == 0 && extent.xmax == 0 && extent.ymin == 0 && extent.ymax == 0)
@@ -692,7 +703,7 @@ namespace CydeTia.Services
             var layer = MetaDataConfigHelper.FindLayerById(layerId);
             layer.TableName = layerName;
             layer.Name = layerName;
-            var table = Adapter.ConvertLayerConfigToTable(layer);
+            var table = Publishing.ServiceMapper.BuildTable(layer);
             var sqlMappingGenerater = new CustomSqlMappingGenerator(_mappingGeneraterHelper.CreateApplicationPreferences("", table), table);
             string layerPath;
             string xmlMapping = sqlMappingGenerater.GenerateMapping(layer.ServiceId, out layerPath, true, true);
