@@ -1,8 +1,16 @@
 using System.Web;
+using System.Web.Http;
 using System.Web.Mvc;
 using System.Web.Optimization;
 using System.Web.Routing;
 using CydeTia.App_Start;
+using CydeTia.IdentityServer;
+using CydeTia.Models;
+using CydeTia.Sessions;
+using Microsoft.AspNet.Identity;
+using Microsoft.Owin.Host.SystemWeb;
+using Microsoft.Owin.Security.Cookies;
+using Owin;
 
 namespace CydeTia
 {
@@ -11,8 +19,22 @@ namespace CydeTia
     {
         protected void Application_Start()
         {
+            OwinAppHost.Configure(app =>
+            {
+                app.CreatePerOwinContext(CSContext.Create);
+                app.CreatePerOwinContext<ApplicationUserManager>(ApplicationUserManager.Create);
+                app.CreatePerOwinContext<ApplicationSignInManager>(ApplicationSignInManager.Create);
+                app.UseCookieAuthentication(new CookieAuthenticationOptions { AuthenticationType = DefaultAuthenticationTypes.ApplicationCookie });
+                app.MapSignalR();
+            });
+            GlobalConfiguration.Configure(WebApiConfig.Register);
             RouteTable.Routes.MapMvcAttributeRoutes();
             BundleConfig.RegisterBundles(BundleTable.Bundles);
+        }
+
+        protected void Application_EndRequest()
+        {
+            SessionHelper.CloseSession();
         }
     }
 }

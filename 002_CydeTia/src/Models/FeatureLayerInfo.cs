@@ -24,6 +24,8 @@ namespace CydeTia.Models
     public class Format
     {
         public string responseFormat { get; set; }
+        // ArcGIS clients send the response format as "f".
+        public string f { get { return responseFormat; } set { responseFormat = value; } }
         public string callback { get; set; }
 
     }
