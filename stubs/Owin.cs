@@ -2,7 +2,7 @@
 // the per-request OWIN context over System.Web (HttpContext.GetOwinContext(), kept in HttpContext.Items), its Get/Set
 // environment, the request's query string and form, the authentication manager, and the application builder on which
 // the start-up registers per-request objects (CreatePerOwinContext), cookie sign-in (UseCookieAuthentication) and the
-// SignalR endpoint (MapSignalR). OwinHttpModule (or OwinAppHost.AuthenticateRequest/EndRequest from Global.asax) runs it.
+// SignalR endpoint (MapSignalR), and other authentications (bearer tokens). OwinHttpModule (or OwinAppHost.AuthenticateRequest/EndRequest from Global.asax) runs it.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -209,6 +209,9 @@ namespace Microsoft.Owin.Host.SystemWeb
             new ConcurrentDictionary<string, Func<IOwinContext, object>>(StringComparer.Ordinal);
 
         internal List<CookieAuthenticationOptions> CookieAuthentications { get; } = new List<CookieAuthenticationOptions>();
+
+        // Other authentications (bearer tokens), run after the cookie on each request.
+        internal List<Action<HttpContextBase>> Authentications { get; } = new List<Action<HttpContextBase>>();
     }
 
     public static class OwinAppHost
@@ -237,7 +240,12 @@ namespace Microsoft.Owin.Host.SystemWeb
         // Reads the sign-in cookie of the request and makes its identity the request's user.
         public static void AuthenticateRequest(HttpContext httpContext)
         {
-            CookieAuthenticationHandler.Authenticate(new HttpContextWrapper(httpContext), App.CookieAuthentications);
+            var context = new HttpContextWrapper(httpContext);
+            CookieAuthenticationHandler.Authenticate(context, App.CookieAuthentications);
+            foreach (var authenticate in App.Authentications)
+            {
+                authenticate(context);
+            }
         }
 
         // Disposes the per-request objects made for the request (database contexts, user managers).

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Web;
 using System.Web.Http;
 using System.Web.Mvc;
@@ -7,7 +8,15 @@ using CydeTia.App_Start;
 using CydeTia.IdentityServer;
 using CydeTia.Models;
 using CydeTia.Sessions;
+using IdentityClients;
+using IdentityScopes;
+using IdentityServer3.AccessTokenValidation;
+using IdentityServer3.AspNetIdentity;
+using IdentityServer3.Core.Configuration;
+using IdentityServer3.Core.Services;
 using Microsoft.AspNet.Identity;
+using Microsoft.AspNet.Identity.Owin;
+using Microsoft.Owin;
 using Microsoft.Owin.Host.SystemWeb;
 using Microsoft.Owin.Security.Cookies;
 using Owin;
@@ -25,6 +34,22 @@ namespace CydeTia
                 app.CreatePerOwinContext<ApplicationUserManager>(ApplicationUserManager.Create);
                 app.CreatePerOwinContext<ApplicationSignInManager>(ApplicationSignInManager.Create);
                 app.UseCookieAuthentication(new CookieAuthenticationOptions { AuthenticationType = DefaultAuthenticationTypes.ApplicationCookie });
+                // The token endpoint that IdentityTokenClient asks (ServerHelper.GetBaseUrl() + "/connect/token"), with the
+                // clients and scope of ClientDefaults/ScopeDefaults and the Identity users; its tokens are accepted as bearer
+                // tokens (Authorization header, or the "token" field or query key read by URLTokenProvider).
+                app.UseIdentityServer(new IdentityServerOptions
+                {
+                    Factory = new IdentityServerServiceFactory
+                    {
+                        UserService = new Registration<IUserService>(resolver =>
+                            new AspNetIdentityUserService<ApplicationUser, string>(resolver.Resolve<IOwinContext>().GetUserManager<ApplicationUserManager>()))
+                    }.UseInMemoryClients(ClientDefaults.GetClients()).UseInMemoryScopes(ScopeDefaults.GetScopes())
+                });
+                app.UseIdentityServerBearerTokenAuthentication(new IdentityServerBearerTokenAuthenticationOptions
+                {
+                    RequiredScopes = ScopeDefaults.GetScopes().Select(s => s.Name).ToList(),
+                    TokenProvider = new URLTokenProvider()
+                });
                 app.MapSignalR();
             });
             GlobalConfiguration.Configure(WebApiConfig.Register);

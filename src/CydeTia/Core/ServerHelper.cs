@@ -89,19 +89,18 @@ namespace CydeTia.Core
             }
         }
 
-        // Base URL of the site for the current request, e.g. "http://host:8080/" (ends with "/").
+        // Base URL of the site for the current request, e.g. "http://host:8080" (no "/" at the end: the token client
+        // appends "/connect/token").
         public static string GetBaseUrl()
         {
             var request = HttpContext.Current.Request;
-            var appPath = request.ApplicationPath ?? "/";
-            if (!appPath.EndsWith("/"))
-                appPath += "/";
-            return request.Url.GetLeftPart(UriPartial.Authority) + appPath;
+            return request.Url.GetLeftPart(UriPartial.Authority) + (request.ApplicationPath ?? "/").TrimEnd('/');
         }
 
+        // The same, ending with "/" (callers append relative paths).
         public static string HostUrl
         {
-            get { return GetBaseUrl(); }
+            get { return GetBaseUrl() + "/"; }
         }
 
         // The {serverType} part of a REST URL must be a server kind this program publishes.
