@@ -31,7 +31,8 @@ namespace CydeTia.Tests
         public static HttpClient Admin()
         {
             var client = Site.Client(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() });
-            Post(client, "Account/CreateLogin", ("UserName", AdminUser), ("Password", AdminPassword));
+            lock (samples) // test classes run in parallel: one CreateLogin at a time (the second is refused, not raced)
+                Post(client, "Account/CreateLogin", ("UserName", AdminUser), ("Password", AdminPassword));
             var login = Post(client, "Account/Login", ("UserName", AdminUser), ("Password", AdminPassword));
             if ((bool)login["failure"])
                 throw new InvalidOperationException("Admin login refused: " + login);
