@@ -164,7 +164,7 @@ namespace CydeTia.Tests
             return data;
         }
 
-        private static void CreateTable(NpgsqlConnection db, string table, IEnumerable<(string Name, int Population, string Wkt)> rows)
+        internal static void CreateTable(NpgsqlConnection db, string table, IEnumerable<(string Name, int Population, string Wkt)> rows)
         {
             using (var exists = new NpgsqlCommand("select to_regclass(@t) is not null", db))
             {

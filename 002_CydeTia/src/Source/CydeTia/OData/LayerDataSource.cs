@@ -30,7 +30,7 @@ namespace CydeTia.OData
 
         public void Get(string key, EdmEntityObject entity)
         {
-            LayerConfig layer = ServiceLayerHelpers.FindLayerByName(entity.GetEdmType().FullName());
+            LayerConfig layer = ServiceLayerHelpers.FindLayerByName(((EdmEntityType)entity.GetEdmType().Definition).Name);
             SessionProvider sessionProvider = new SessionProvider();
             ICriteria criteria = sessionProvider.OpenCatalogSession(layer).CreateCriteria(layer.Name);
             criteria.Add(Restrictions.Eq(layer.IdField, int.Parse(key)));
@@ -46,7 +46,7 @@ namespace CydeTia.OData
             int maxRecordCount = ServiceLayerHelpers.GetServiceById(layer.ServiceId).MaxRecordCount;
             if (maxRecordCount > 0)
             {
-                query.SetMaxResults(maxRecordCount);
+                query.SetMaxResults(Math.Min(maxRecordCount, queryOptions.Top?.Value ?? maxRecordCount));
             }
 
             foreach (object record in query.List())

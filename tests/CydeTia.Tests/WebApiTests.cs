@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CydeTia.Tests
+{
+    // Web API start-up (WebApiConfig.Register): CORS from the catalog's origin domains, gzip, Elmah's exception logger,
+    // and the OData feed (J16) of a layer published with OData enabled.
+    public class WebApiTests
+    {
+        private const string Table = "odata_places";
+
+        // Places Place01..Place12 (population i * 1000) published in the Samples service with isODataEnabled.
+        private static readonly Lazy<bool> published = new Lazy<bool>(() =>
+        {
+            var samples = Fixtures.Samples;
+            using (var db = Fixtures.OpenDefaultDatabase(samples.DefaultConnection))
+                SampleData.CreateTable(db, Table, Enumerable.Range(1, 12).Select(i => ("Place" + i.ToString("00"), i * 1000, "POINT(" + i + " 45)")));
+            var service = Fixtures.Get(samples.Admin, "Admin/GetMetadataTree")["MetadataTree"].SelectMany(f => f["Nodes"]).First(s => (int)s["Id"] == samples.ServiceId);
+            if (!service["Nodes"].Any(l => (string)l["Name"] == Table))
+                Assert.False((bool)Fixtures.Post(samples.Admin, "Admin/GenerateHibernateConfig", ("serviceId", samples.ServiceId.ToString()),
+                    ("layerName", Table), ("TableName", Table), ("isODataEnabled", "true"))["IsError"]);
+            return true;
+        });
+
+        private static JObject OData(HttpClient client, string path) => Fixtures.Get(client, "api/od/layers" + path);
+
+        [Fact]
+        public void ODataFeedListsTheLayerAndAnswersQueryOptionsAndKeys()
+        {
+            Assert.True(published.Value);
+            using (var client = Site.Client())
+            {
+                var serviceDocument = OData(client, "");
+                Assert.Contains(serviceDocument["value"], s => (string)s["name"] == Table);
+                Assert.DoesNotContain(serviceDocument["value"], s => (string)s["name"] == SampleData.CitiesTable); // not OData-enabled
+
+                string metadataUrl = (string)serviceDocument["@odata.context"];
+                string metadata = client.GetStringAsync(metadataUrl).Result;
+                Assert.Contains("<EntityType Name=\"" + Table + "\">", metadata);
+                Assert.Contains("<Property Name=\"population\" Type=\"Edm.Int32\" />", metadata);
+
+                var page = OData(client, "/" + Table + "?$filter=population gt 5000&$orderby=name desc&$skip=1&$top=2");
+                Assert.Equal(new[] { "Place11", "Place10" }, page["value"].Select(e => (string)e["name"]));
+
+                var entity = OData(client, "/" + Table + "(3)");
+                Assert.Equal("Place03", (string)entity["name"]);
+                Assert.Equal(new[] { 3.0, 45.0 }, entity["geom"]["coordinates"].Select(c => Math.Round((double)c, 6)));
+                Assert.Equal(3000, (int)OData(client, "/" + Table + "(3)/population")["value"]);
+            }
+        }
+
+        [Fact]
+        public void AnExceptionInAWebApiRequestIsLogged()
+        {
+            Assert.True(published.Value);
+            using (var client = Site.Client())
+            {
+                // No record with this key: the data source fails and Web API answers 500.
+                string path = "api/od/layers/" + Table + "(" + new Random().Next(100000, 999999) + ")";
+                Assert.Equal(HttpStatusCode.InternalServerError, client.GetAsync(path).Result.StatusCode);
+                string log = File.ReadAllText(SiteFile("App_Data/errors.log"));
+                Assert.Contains("Request: GET " + Site.Url + "/" + path, log);
+            }
+        }
+
+        [Fact]
+        public void ResponsesAreGzippedWhenAccepted()
+        {
+            Assert.True(published.Value);
+            using (var client = Site.Client())
+            {
+                var request = new HttpRequestMessage(HttpMethod.Get, "api/od/layers/" + Table);
+                request.Headers.AcceptEncoding.ParseAdd("gzip");
+                var response = client.SendAsync(request).Result;
+                Assert.Equal("gzip", response.Content.Headers.ContentEncoding.Single());
+                using (var reader = new StreamReader(new GZipStream(response.Content.ReadAsStreamAsync().Result, CompressionMode.Decompress)))
+                    Assert.Equal(12, JObject.Parse(reader.ReadToEnd())["value"].Count());
+
+                Assert.Empty(client.GetAsync("api/od/layers/" + Table).Result.Content.Headers.ContentEncoding);
+            }
+        }
+
+        [Fact]
+        public void CorsAllowsTheOriginDomainsOfTheCatalogOnly()
+        {
+            const string allowed = "http://allowed.example";
+            using (var admin = Fixtures.Admin())
+            using (var client = Site.Client())
+            {
+                if (!Fixtures.Get(admin, "Admin/ListDomains")["OriginDomains"].Any(d => (string)d["Name"] == allowed))
+                    Fixtures.Post(admin, "Admin/PostOriginDomain", ("Name", allowed));
+
+                HttpResponseMessage Preflight(string origin)
+                {
+                    var request = new HttpRequestMessage(HttpMethod.Options, "api/od/layers");
+                    request.Headers.Add("Origin", origin);
+                    request.Headers.Add("Access-Control-Request-Method", "GET");
+                    return client.SendAsync(request).Result;
+                }
+
+                var ok = Preflight(allowed);
+                Assert.Equal(HttpStatusCode.OK, ok.StatusCode);
+                Assert.Equal(allowed, ok.Headers.GetValues("Access-Control-Allow-Origin").Single());
+                var refused = Preflight("http://other.example");
+                Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+                Assert.False(refused.Headers.Contains("Access-Control-Allow-Origin"));
+
+                var get = new HttpRequestMessage(HttpMethod.Get, "api/od/layers");
+                get.Headers.Add("Origin", allowed);
+                Assert.Equal(allowed, client.SendAsync(get).Result.Headers.GetValues("Access-Control-Allow-Origin").Single());
+            }
+        }
+
+        // A file of the running site (.run/site of this checkout).
+        private static string SiteFile(string path)
+        {
+            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string site = Path.Combine(dir.FullName, ".run", "site");
+                if (Directory.Exists(site))
+                    return Path.Combine(site, path);
+            }
+            throw new DirectoryNotFoundException(".run/site not found above " + AppDomain.CurrentDomain.BaseDirectory);
+        }
+    }
+}
