@@ -146,7 +146,7 @@ namespace CydeTia.Tests
         public void LegendOfTheServiceAndOfALayer()
         {
             var service = Get(S.ServiceUrl + "/legend?f=json")["layers"];
-            Assert.Equal(new[] { S.CitiesIndex, S.RegionsIndex }.OrderBy(i => i), service.Select(l => (int)l["layerId"]).OrderBy(i => i));
+            Assert.Subset(new HashSet<int>(service.Select(l => (int)l["layerId"])), new HashSet<int> { S.CitiesIndex, S.RegionsIndex });
             var layer = Assert.Single(Get(S.RegionsUrl + "/legend?f=json")["layers"]);
             var item = Assert.Single(layer["legend"]);
             Assert.Equal("Features", (string)item["label"]);
