@@ -19,6 +19,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using Dimension = GeospatialServices.Ogc.Wms.Dimension;
 
 namespace CydeTia.Services
 {
@@ -129,10 +130,10 @@ namespace CydeTia.Services
             double[] geoTransform;
             PrepareRenderContext(request.Width.Value, request.Height.Value, bbox, 4326, out renderer, out geoTransform);
             int radius = 5;
-            double x0 = (request.I - radius + renderer.GetRotation()) * renderer.GetPixelSize();
-            double y0 = (renderer.GetZoom() - (request.J + radius)) * renderer.GetScaleFactor();
-            double x1 = (request.I + radius + renderer.GetRotation()) * renderer.GetPixelSize();
-            double y1 = (renderer.GetZoom() - (request.J - radius)) * renderer.GetScaleFactor();
+            double x0 = (request.PixelX - radius + renderer.GetRotation()) * renderer.GetPixelSize();
+            double y0 = (renderer.GetZoom() - (request.PixelY + radius)) * renderer.GetScaleFactor();
+            double x1 = (request.PixelX + radius + renderer.GetRotation()) * renderer.GetPixelSize();
+            double y1 = (renderer.GetZoom() - (request.PixelY - radius)) * renderer.GetScaleFactor();
             if (double.IsNaN(x0))
             {
                 x0 = 0;
@@ -170,7 +171,7 @@ namespace CydeTia.Services
                 {
                     string html = popup.PopupContent;
                     if (string.IsNullOrEmpty(html))
-                        html = _adminService.GenerateDefaultHtml(layer.Id);
+                        html = _adminService._generateDefaultHtml(layer.Id);
                     htmlPopup = _featureService.ReplaceHtmlPopup(html, (Hashtable)featureList[0]);
                     break;
                 }

@@ -17,11 +17,8 @@ using NHibernate.Mapping;
 using System.Drawing.Drawing2D;
 using System.Data.SqlTypes;
 using System.IO.Compression;
-using GeoAPI.IO;
-using GeoAPI.IO.WellKnownText;
 using ProjNet.CoordinateSystems.Transformations;
 using ProjNet.CoordinateSystems;
-using GeoAPI;
 
 namespace CydeTia.Models
 {
@@ -57,11 +54,11 @@ namespace CydeTia.Models
             Bitmap image = new Bitmap(size, size, PixelFormat.Format32bppArgb);
             Graphics g = Graphics.FromImage(image);
 
-            List<Point> path = new List<Point>();
-            path.Add(new Point(offset, offset));
-            path.Add(new Point(offset, maxSize));
-            path.Add(new Point(maxSize, maxSize));
-            path.Add(new Point(maxSize - 7, offset));
+            List<System.Drawing.Point> path = new List<System.Drawing.Point>();
+            path.Add(new System.Drawing.Point(offset, offset));
+            path.Add(new System.Drawing.Point(offset, maxSize));
+            path.Add(new System.Drawing.Point(maxSize, maxSize));
+            path.Add(new System.Drawing.Point(maxSize - 7, offset));
 
             var  polygon = new GraphicsPath();
             polygon.AddPolygon(path.ToArray());
@@ -73,7 +70,7 @@ namespace CydeTia.Models
             return new LegendItem
             {
                 label = label,
-                imageData = Imaging2.ImageConverter.ToUrlFormat(image),
+                imageData = CydeTia.Imaging.ImageEncoder.ImageToBase64(image),
                 contentType = CydeTiaConstant.ImagePngContentType,
                 height = size,
                 width = size
@@ -106,9 +103,9 @@ namespace CydeTia.Models
             Bitmap image = new Bitmap(size, size, PixelFormat.Format32bppArgb);
             Graphics g = Graphics.FromImage(image);
 
-            List<Point> path = new List<Point>();
-            path.Add(new Point(offset, offset));
-            path.Add(new Point(offset, maxSize));
+            List<System.Drawing.Point> path = new List<System.Drawing.Point>();
+            path.Add(new System.Drawing.Point(offset, offset));
+            path.Add(new System.Drawing.Point(offset, maxSize));
 
             g.SmoothingMode = SmoothingMode.AntiAlias;
             g.DrawPolygon(EdgesPen, path.ToArray());
@@ -116,7 +113,7 @@ namespace CydeTia.Models
             return new LegendItem
             {
                 label = label,
-                imageData = Imaging2.ImageConverter.ToUrlFormat(image),
+                imageData = CydeTia.Imaging.ImageEncoder.ImageToBase64(image),
                 contentType = CydeTiaConstant.ImagePngContentType,
                 height = size,
                 width = size

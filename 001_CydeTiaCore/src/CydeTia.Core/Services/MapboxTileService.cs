@@ -3,8 +3,6 @@ using CydeTia.Core.Services;
 using CydeTia.Helpers;
 using CydeTia.Models;
 using CydeTia.Services;
-using CydeTia.Services.ArcGIS.Rest;
-using FeatureServer;
 using NetTopologySuite.Geometries;
 using Mapbox.Vector.Tile;
 using Newtonsoft.Json;
@@ -25,7 +23,7 @@ namespace CydeTia.Core.Services
             var boundingBox = TileToBoundingBox(x, y, zoom);
             var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, serverType, id);
 		    QueryParameters parameters = new QueryParameters { outFields = "postalcode", f = "json" };
-		    var result =  await service.QueryData(parameters, layerConfig);
+		    var result =  service.QueryData(parameters, layerConfig);
 
             return GetTileResult((QueryJsonResponse)result, layerConfig);
         }

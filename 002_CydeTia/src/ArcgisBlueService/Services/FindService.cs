@@ -9,8 +9,6 @@ using CydeTia.Configs;
 using CydeTia.Adapters;
 using System.Data;
 using CydeTia.Models.AdminViewModels;
-using CydeTia.Entities;
-using CydeTia.Models.QueryFeature;
 using NHibernate.Criterion;
 using NHibernate.Spatial.Criterion;
 using CydeTia.Helpers;
@@ -48,7 +46,7 @@ namespace CydeTia.Services
 
                 foreach (var result in results)
                 {
-                    var identifyResult = IdentifyAdapter.ParseIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.f);
+                    var identifyResult = IdentifyAdapter.ParseIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.ResponseFormat);
 
                     response.results.Add(identifyResult);
                 }

@@ -988,7 +988,7 @@ namespace CydeTia.Services
             return result;
         }
 
-        private string _generateDefaultHtml(int layerId)
+        internal string _generateDefaultHtml(int layerId)
         {
             string header = "<table border='1' cellpadding='1' cellspacing='1' style='width:100%;'><tbody>";
             string footer = "</tbody></table>";

@@ -94,8 +94,8 @@ namespace CydeTia.Services
         internal void PrepareRenderContext(int width, int height, string bbox, int bboxSrid, out MapRenderer mapA, out double[] dData)
         {
             mapA = new MapRenderer();
-            mapA.GetRenderContext().ImageSize.Width = width;
-            mapA.GetRenderContext().ImageSize.Height = height;
+            mapA.GetRenderContext().Window.Width = width;
+            mapA.GetRenderContext().Window.Height = height;
             dData = bbox.Split(',').Select(o => double.Parse(o.Trim())).ToArray();
             mapA.SetScaleFactor((dData[2] - dData[0]) / (height * 1d));
             mapA.SetPixelSize((dData[3] - dData[1]) / (width * 1d));
@@ -125,12 +125,12 @@ namespace CydeTia.Services
             var fDataTable = new FeatureDataTable();
             foreach (Hashtable data in datas)
             {
-                var row = fDataTable.NewRow();
+                var row = fDataTable.NewFeatureDataRow();
                 row.SetGeometry((NetTopologySuite.Geometries.Geometry)data[geoF]);
-                row.SetAttributes(null);
+                row.SetRenderValue(null);
                 if (!string.IsNullOrEmpty(rF))
                 {
-                    row.SetAttributes(data[rF]);
+                    row.SetRenderValue(data[rF]);
                 }
                 fDataTable.AddRow(row);
             }
