@@ -10,7 +10,6 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using NetTopologySuite;
 using CydeTia.Configs;
-using GeoAPI;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using IGeometryFactory = NetTopologySuite.Geometries.GeometryFactory;
 using NetTopologySuite.Operation.Distance;
@@ -52,7 +51,7 @@ namespace CydeTia.Core.Helpers
 
 
                 GeometryModel.GeometryTransformer op_transform = GeometryTypeMapper.GetHandlerForGeometry(feature.Geometry);
-                feature.Geometry = (IGeometry)op_transform.Preprocess((NetTopologySuite.Geometries.Geometry)(object)feature.Geometry, 4326, trafo_prj_to_wgs84, true);
+                feature.Geometry = (IGeometry)op_transform.ReprojectGeometry((NetTopologySuite.Geometries.Geometry)(object)feature.Geometry, 4326, trafo_prj_to_wgs84, true);
 
                 foreach (var attribute in result.Keys)
                 {
@@ -131,7 +130,7 @@ namespace CydeTia.Core.Helpers
 
             if (place == 1 && !feature.Attributes.Exists(column))
             {
-                feature.Attributes.AddAttribute(column, result[attribute]);
+                feature.Attributes.Add(column, result[attribute]);
             }
             else
             {
@@ -140,7 +139,7 @@ namespace CydeTia.Core.Helpers
                 if (!feature.Attributes.Exists(col))
                 {
 
-                    feature.Attributes.AddAttribute(col, result[attribute]);
+                    feature.Attributes.Add(col, result[attribute]);
                 }
                 else
                 {
