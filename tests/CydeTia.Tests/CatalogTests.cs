@@ -1,19 +1,98 @@
+using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J1: browsing the catalog (folders, services, layers) in HTML and JSON, and the catalog-disabled setting.
+    // Tests that change site-wide settings or the catalog run in this collection, alone (after the parallel ones).
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class SequentialCollection
+    {
+        public const string Name = "Site-wide settings";
+    }
+
+    // J1: the ArcGIS REST directory (folders, services, layers, info) as HTML, JSON, pretty JSON and JSONP.
+    [Collection(SequentialCollection.Name)]
     public class CatalogTests
     {
+        private static string Text(string url)
+        {
+            using (var client = Site.Client())
+            {
+                var response = client.GetAsync(url).Result;
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                return response.Content.ReadAsStringAsync().Result;
+            }
+        }
+
         [Fact]
-        public void PublishedServiceAndLayersAreBrowsedAsJson()
+        public void FoldersServicesAndLayersAreBrowsedAsJson()
+        {
+            var samples = Fixtures.Samples;
+            Assert.Contains("Samples", JObject.Parse(Text("cydetia/rest/services?f=json"))["folders"].Values<string>());
+
+            string folder = Text("cydetia/rest/services/Samples?f=pjson");
+            Assert.Contains("\n", folder);
+            Assert.Contains(JObject.Parse(folder)["services"], s => (string)s["name"] == "Samples/Cities" && (string)s["type"] == "MapServer");
+
+            var service = JObject.Parse(Text(samples.ServiceUrl + "?f=json"));
+            Assert.Equal(new[] { SampleData.CitiesTable, SampleData.RegionsTable }, service["layers"].Select(l => (string)l["name"]).OrderBy(n => n));
+            Assert.Equal(102100, (int)service["spatialReference"]["wkid"]);
+
+            var cities = JObject.Parse(Text(samples.CitiesUrl + "?f=json"));
+            Assert.Equal("esriGeometryPoint", (string)cities["geometryType"]);
+            Assert.Contains(cities["fields"], f => (string)f["name"] == "population");
+            Assert.Equal("esriGeometryPolygon", (string)JObject.Parse(Text(samples.RegionsUrl + "?f=json"))["geometryType"]);
+
+            string jsonp = Text(samples.ServiceUrl + "/Layers?f=json&callback=show");
+            Assert.StartsWith("if (typeof show == 'function') { show({\"layers\":", jsonp);
+
+            Assert.Equal("10.63", (string)JObject.Parse(Text("cydetia/rest/info?f=json"))["currentVersion"]);
+        }
+
+        [Fact]
+        public void DirectoryPagesAreHtmlWithLinksDown()
+        {
+            var samples = Fixtures.Samples;
+            Assert.Contains("href=\"/cydetia/rest/services/Samples\"", Text("cydetia/rest/services"));
+            Assert.Contains("href=\"/cydetia/rest/services/Samples/Cities/MapServer\"", Text("cydetia/rest/services/Samples"));
+            Assert.Contains("/MapServer/" + samples.CitiesIndex + "\">" + SampleData.CitiesTable, Text(samples.ServiceUrl));
+            Assert.Contains("Geometry Type: esriGeometryPolygon", Text(samples.ServiceUrl + "/Layers"));
+            Assert.Contains("<h2>Layer: " + SampleData.RegionsTable, Text(samples.RegionsUrl));
+        }
+
+        [Fact]
+        public void UnknownFolderOrLayerIsNotFound()
         {
             var samples = Fixtures.Samples;
             using (var client = Site.Client())
             {
-                var service = JObject.Parse(client.GetStringAsync(samples.ServiceUrl + "?f=json").Result);
-                Assert.Contains(service["layers"], l => (string)l["name"] == SampleData.CitiesTable);
+                Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("cydetia/rest/services/Nowhere?f=json").Result.StatusCode);
+                Assert.Equal(HttpStatusCode.NotFound, client.GetAsync(samples.ServiceUrl + "/99?f=json").Result.StatusCode);
+            }
+        }
+
+        [Fact]
+        public void DisabledCatalogIsRefused()
+        {
+            var samples = Fixtures.Samples;
+            using (var admin = Fixtures.Admin())
+            using (var anonymous = Site.Client())
+            {
+                try
+                {
+                    Fixtures.Post(admin, "Admin/UpdateIsCatalogDisabled", ("isCatalogDisabled", "true"));
+                    Assert.True((bool)Fixtures.Get(admin, "Admin/GetOtherSetting")["IsCatalogDisabled"]);
+                    Assert.False(anonymous.GetAsync("cydetia/rest/services?f=json").Result.IsSuccessStatusCode);
+                    Assert.False(anonymous.GetAsync(samples.ServiceUrl + "?f=json").Result.IsSuccessStatusCode);
+                    Assert.Equal(HttpStatusCode.Forbidden, admin.GetAsync("cydetia/rest/info?f=json").Result.StatusCode);
+                }
+                finally
+                {
+                    Fixtures.Post(admin, "Admin/UpdateIsCatalogDisabled", ("isCatalogDisabled", "false"));
+                }
+                Assert.Equal(HttpStatusCode.OK, anonymous.GetAsync("cydetia/rest/services?f=json").Result.StatusCode);
             }
         }
     }

@@ -45,6 +45,13 @@ namespace CydeTia.Tests
             return Read(client.PostAsync(path, form).Result, path);
         }
 
+        /// <summary>POSTs a JSON body (as the admin UI does) and reads the JSON answer.</summary>
+        public static JObject PostJson(HttpClient client, string path, object body)
+        {
+            var content = new StringContent(JToken.FromObject(body).ToString(), System.Text.Encoding.UTF8, "application/json");
+            return Read(client.PostAsync(path, content).Result, path);
+        }
+
         public static JObject Get(HttpClient client, string path) => Read(client.GetAsync(path).Result, path);
 
         private static JObject Read(HttpResponseMessage response, string path)
@@ -69,6 +76,15 @@ namespace CydeTia.Tests
             var connection = new NpgsqlConnection(builder.ConnectionString);
             connection.Open();
             return connection;
+        }
+
+        /// <summary>The password of the default data connection (web/Web.config, BSpatialEntities).</summary>
+        public static string DefaultDatabasePassword => new NpgsqlConnectionStringBuilder(ReadWebConfigConnectionString("BSpatialEntities")).Password;
+
+        public static void Execute(NpgsqlConnection db, string sql)
+        {
+            using (var command = new NpgsqlCommand(sql, db))
+                command.ExecuteNonQuery();
         }
 
         private static string ReadWebConfigConnectionString(string name)

@@ -53,6 +53,7 @@ namespace Admin.Layers
             }
             SessionHelper.CurrentSession().Save("layer_setting", table_layer_setting);
             SessionHelper.CurrentSession().Flush();
+            SessionHelper.CurrentSession().Refresh(table_layer_setting); // the Layer names (read by ToLayer) of the columns just written
 
             //更新配置
             ServiceLayerHelpers.UpdateLayer(ToLayer(table_layer_setting));
@@ -140,6 +141,7 @@ namespace Admin.Layers
 
             SessionHelper.CurrentSession().Save("layer_setting", table_layer_setting);
             SessionHelper.CurrentSession().Flush();
+            SessionHelper.CurrentSession().Refresh(table_layer_setting); // the Layer names (read by ToLayer) of the columns just written
 
             //更新配置
             ServiceLayerHelpers.UpdateLayer(ToLayer(table_layer_setting));

@@ -294,6 +294,8 @@ private void EnsureUniqueServiceName(CydeTia.Models.AdminViewModels.Service serv
                 ServiceLayerHelpers.DeleteService(id);
                 return;
             }
+            if (type == CydeTia.Models.AdminViewModels.MetadataType.OriginDomain)
+                return;
             ServiceLayerHelpers.DeleteLayer(id);
         }
 
