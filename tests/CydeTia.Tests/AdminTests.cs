@@ -40,6 +40,7 @@ namespace CydeTia.Tests
             Assert.Equal(SampleData.ServiceName, (string)Fixtures.Get(Admin, "Admin/GetServiceSetting?serviceId=" + Samples.ServiceId)["ServiceConfig"]["Name"]);
             Assert.Equal(SampleData.FolderName, (string)Fixtures.Get(Admin, "Admin/GetFolderSetting?folderId=" + Samples.FolderId)["Folder"]["Name"]);
             Assert.Contains(Fixtures.Get(Admin, "Admin/Layers")["LayerIds"], l => (string)l["TableName"] == SampleData.RegionsTable);
+            Assert.False((bool)Fixtures.Post(Admin, "Admin/ClearCache", ("serviceId", Samples.ServiceId.ToString()))["IsError"]);
         }
 
         [Fact]
@@ -47,6 +48,7 @@ namespace CydeTia.Tests
         {
             using (var client = Site.Client())
                 Assert.False(client.GetAsync("Admin/GetMetadataTree").Result.IsSuccessStatusCode);
+            Assert.Equal("Access is required. Please log in.", (string)Fixtures.Get(Admin, "Admin/RequireLogin")["value"]);
         }
 
         [Fact]
@@ -175,12 +177,21 @@ namespace CydeTia.Tests
         }
 
         [Fact]
-        public void RelatedTablesAreTheTablesReferencingTheLayersTable()
+        public void RelatedTablesAreTheTablesReferencingTheLayersTable_SavedRelationshipsAreReadBack()
         {
             using (var db = Fixtures.OpenDefaultDatabase(Samples.DefaultConnection))
                 Fixtures.Execute(db, "create table if not exists sample_visits (id serial primary key, city_id int references sample_cities (id))");
-            var related = Fixtures.Get(Admin, "Admin/GetRelatedTables?layerId=" + Samples.CitiesLayerId);
-            Assert.Contains(related["TableInfos"], t => (string)t["Name"] == "sample_visits");
+            string layerId = Samples.CitiesLayerId.ToString();
+            Assert.Contains(Fixtures.Get(Admin, "Admin/GetRelatedTables?layerId=" + layerId)["TableInfos"], t => (string)t["Name"] == "sample_visits");
+
+            // a saved relationship is the layer's and maps the related table (scoped setting spatialfilter:<table>)
+            string relationships = "[{\"Name\":\"sample_visits\",\"DatasetResourceName\":\"public.sample_visits\",\"JoinPredicates\":[]}]";
+            foreach (string saved in new[] { relationships, "" })
+            {
+                Fixtures.Post(Admin, "Admin/SaveRelatedTables", ("layerId", layerId), ("relatetionShips", saved));
+                var relations = Fixtures.Get(Admin, "Admin/GetRelatedTables?layerId=" + layerId)["RelationshipTableInfos"];
+                Assert.Equal(saved == "" ? new string[0] : new[] { "sample_visits" }, relations.Select(t => (string)t["Name"]));
+            }
         }
 
         [Fact]

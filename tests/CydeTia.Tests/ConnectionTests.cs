@@ -15,6 +15,9 @@ namespace CydeTia.Tests
             var listed = Fixtures.Get(admin, "Connection/GetConnections")["Connections"];
             Assert.True((bool)listed.Single()["IsDefault"]);
             Assert.Equal("", (string)listed.Single()["Password"]);
+            var databases = Fixtures.Post(admin, "Admin/ListDatabases", ("ServerName", (string)samples.DefaultConnection["Name"]),
+                ("UserName", (string)samples.DefaultConnection["UserName"]), ("Password", Fixtures.DefaultDatabasePassword))["DatabaseInfos"];
+            Assert.Contains(databases, d => (string)d["Name"] == (string)samples.DefaultConnection["DatabaseName"]);
 
             string id = (string)Fixtures.Post(admin, "Connection/PostConnection", ("Name", (string)samples.DefaultConnection["Name"]),
                 ("DatabaseName", "postgres"), ("UserName", (string)samples.DefaultConnection["UserName"]), ("Password", Fixtures.DefaultDatabasePassword))["Connection"]["Id"];

@@ -112,6 +112,7 @@ namespace Admin.Layers
             //Persist the relationships xml to the database
             SessionHelper.CurrentSession().SaveOrUpdate("Layer", layesHashtable);
             SessionHelper.CurrentSession().Flush();
+            SessionHelper.CurrentSession().Refresh(layesHashtable); // RelationshipsJson (read by ToLayer) is the same column
 
             ServiceLayerHelpers.UpdateLayer(ToLayer(layesHashtable));
 
