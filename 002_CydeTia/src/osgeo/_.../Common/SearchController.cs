@@ -89,8 +89,8 @@ namespace Admin.Layers
                 SessionHelper.CurrentSession().Save(StringResources.GetString2(14396),
                     (object)layer);
                 SessionHelper.CurrentSession().Flush();
-                ServiceLayerHelpers.UpdateLayer(ToLayer(layer));
                 session.CreateSQLQuery(string.Format(StringResources.GetString2(21130), oldTableName, tableName)).ExecuteUpdate();
+                ServiceLayerHelpers.UpdateLayer(ToLayer(layer));
                 provider.Dispose();
             }
             return tableName;
@@ -294,6 +294,8 @@ private void EnsureUniqueServiceName(CydeTia.Models.AdminViewModels.Service serv
                 ServiceLayerHelpers.DeleteService(id);
                 return;
             }
+            if (type == CydeTia.Models.AdminViewModels.MetadataType.OriginDomain)
+                return;
             ServiceLayerHelpers.DeleteLayer(id);
         }
 
