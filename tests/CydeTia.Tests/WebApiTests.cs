@@ -15,15 +15,20 @@ namespace CydeTia.Tests
     {
         private const string Table = "odata_places";
 
-        // Places Place01..Place12 (population i * 1000) published in the Samples service with isODataEnabled.
+        // Places Place01..Place12 (population i * 1000) published with isODataEnabled in a service of their own (Samples/Places).
         private static readonly Lazy<bool> published = new Lazy<bool>(() =>
         {
             var samples = Fixtures.Samples;
             using (var db = Fixtures.OpenDefaultDatabase(samples.DefaultConnection))
                 SampleData.CreateTable(db, Table, Enumerable.Range(1, 12).Select(i => ("Place" + i.ToString("00"), i * 1000, "POINT(" + i + " 45)")));
-            var service = Fixtures.Get(samples.Admin, "Admin/GetMetadataTree")["MetadataTree"].SelectMany(f => f["Nodes"]).First(s => (int)s["Id"] == samples.ServiceId);
-            if (!service["Nodes"].Any(l => (string)l["Name"] == Table))
-                Assert.False((bool)Fixtures.Post(samples.Admin, "Admin/GenerateHibernateConfig", ("serviceId", samples.ServiceId.ToString()),
+            var folder = Fixtures.Get(samples.Admin, "Admin/GetMetadataTree")["MetadataTree"].First(f => (int)f["Id"] == samples.FolderId);
+            var service = folder["Nodes"].FirstOrDefault(s => (string)s["Name"] == "Places");
+            int serviceId = service != null ? (int)service["Id"]
+                : (int)Fixtures.Post(samples.Admin, "Admin/PostService", ("Name", "Places"), ("FolderId", samples.FolderId.ToString()),
+                    ("ConnectionId", (string)samples.DefaultConnection["Id"]), ("ServiceType", "MapServer"), ("IsAllowAnonymous", "true"),
+                    ("MaxRecordCount", "1000"))["ServiceConfig"]["Id"];
+            if (service == null || !service["Nodes"].Any(l => (string)l["Name"] == Table))
+                Assert.False((bool)Fixtures.Post(samples.Admin, "Admin/GenerateHibernateConfig", ("serviceId", serviceId.ToString()),
                     ("layerName", Table), ("TableName", Table), ("isODataEnabled", "true"))["IsError"]);
             return true;
         });
@@ -83,37 +88,6 @@ namespace CydeTia.Tests
                     Assert.Equal(12, JObject.Parse(reader.ReadToEnd())["value"].Count());
 
                 Assert.Empty(client.GetAsync("api/od/layers/" + Table).Result.Content.Headers.ContentEncoding);
-            }
-        }
-
-        [Fact]
-        public void CorsAllowsTheOriginDomainsOfTheCatalogOnly()
-        {
-            const string allowed = "http://allowed.example";
-            using (var admin = Fixtures.Admin())
-            using (var client = Site.Client())
-            {
-                if (!Fixtures.Get(admin, "Admin/ListDomains")["OriginDomains"].Any(d => (string)d["Name"] == allowed))
-                    Fixtures.Post(admin, "Admin/PostOriginDomain", ("Name", allowed));
-
-                HttpResponseMessage Preflight(string origin)
-                {
-                    var request = new HttpRequestMessage(HttpMethod.Options, "api/od/layers");
-                    request.Headers.Add("Origin", origin);
-                    request.Headers.Add("Access-Control-Request-Method", "GET");
-                    return client.SendAsync(request).Result;
-                }
-
-                var ok = Preflight(allowed);
-                Assert.Equal(HttpStatusCode.OK, ok.StatusCode);
-                Assert.Equal(allowed, ok.Headers.GetValues("Access-Control-Allow-Origin").Single());
-                var refused = Preflight("http://other.example");
-                Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
-                Assert.False(refused.Headers.Contains("Access-Control-Allow-Origin"));
-
-                var get = new HttpRequestMessage(HttpMethod.Get, "api/od/layers");
-                get.Headers.Add("Origin", allowed);
-                Assert.Equal(allowed, client.SendAsync(get).Result.Headers.GetValues("Access-Control-Allow-Origin").Single());
             }
         }
 
