@@ -107,6 +107,38 @@ namespace CydeTia.Tests
         }
 
         [Fact]
+        public void BasicEditionRefusesASixthLayer()
+        {
+            int LayerCount() => Fixtures.Get(Admin, "Admin/GetMetadataTree")["MetadataTree"].SelectMany(f => f["Nodes"]).SelectMany(s => s["Nodes"]).Count();
+            var leftover = Fixtures.Get(Admin, "Admin/GetMetadataTree")["MetadataTree"].FirstOrDefault(f => (string)f["Name"] == "Limit");
+            if (leftover != null)
+                Fixtures.Post(Admin, "Admin/DeleteMetadata", ("id", (string)leftover["Id"]), ("type", "Folder"));
+            string folderId = (string)Fixtures.Post(Admin, "Admin/PostFolder", ("Name", "Limit"))["Folder"]["Id"];
+            try
+            {
+                string serviceId = (string)Fixtures.Post(Admin, "Admin/PostService", ("Name", "Fill"), ("FolderId", folderId),
+                    ("ConnectionId", (string)Samples.DefaultConnection["Id"]), ("ServiceType", "MapServer"))["ServiceConfig"]["Id"];
+                JObject Publish(int i)
+                {
+                    using (var db = Fixtures.OpenDefaultDatabase(Samples.DefaultConnection))
+                        Fixtures.Execute(db, $"drop table if exists limit_{i}; create table limit_{i} (id serial primary key, name varchar(20), geom geometry); " +
+                            $"insert into limit_{i} (name, geom) values ('p{i}', ST_GeomFromText('POINT({i} 1)', 4326))");
+                    return Fixtures.Post(Admin, "Admin/GenerateHibernateConfig", ("serviceId", serviceId), ("layerName", "limit_" + i),
+                        ("TableName", "limit_" + i), ("isODataEnabled", "false"));
+                }
+                for (int i = LayerCount(); i < 5; i++)
+                    Assert.False((bool)Publish(i)["IsError"]);
+                var refused = Publish(5);
+                Assert.True((bool)refused["IsError"]);
+                Assert.Contains("maximum number of layers", (string)refused["Error"]);
+            }
+            finally
+            {
+                Fixtures.Post(Admin, "Admin/DeleteMetadata", ("id", folderId), ("type", "Folder"));
+            }
+        }
+
+        [Fact]
         public void OriginDomainsAreTheOnlyCorsOriginsUntilDeleted()
         {
             string legend = Samples.RegionsUrl + "/legend?f=json"; // a Web API route: CORS is Web API's
