@@ -11,8 +11,8 @@ using OSGeo.OSR;
 namespace FeatureMapping
 {
     // Turns a row of a layer (a Hashtable of column -> value, the geometry column holding a NetTopologySuite
-    // geometry in 102100) into an ArcGIS REST feature: the geometry as ESRI JSON (or GeoJSON for f=geojson),
-    // simplified, projected and rounded as the query asks, and the other columns as attributes.
+    // geometry in 102100) into an ArcGIS REST feature: the geometry as ESRI JSON (f=kmz too: the KML document converts
+    // it), simplified, projected and rounded as the query asks, and the other columns as attributes.
     // (The same job as CydeTia.Helpers.FeatureHelper of the older service layer, on the geometry adapters.)
     internal class FeatureBuilder
     {
@@ -21,7 +21,7 @@ namespace FeatureMapping
 
         internal Feature ToFeature(Hashtable row, QueryParameters request, LayerConfig layer)
         {
-            return ToFeature(row, request, layer, request.f == QueryFormats.geoJSON);
+            return ToFeature(row, request, layer, false);
         }
 
         internal Feature ToFeature(Hashtable row, QueryRelatedParameters request, LayerConfig layer)

@@ -65,7 +65,7 @@ namespace CydeTia.Controllers
         public IHttpActionResult ApplyEditsFeatureServer(string folder, string serviceName, ApplyEdits data)
         {
             // Check for auth
-            this.SetFuncAllowAnonymous(folder, serviceName, "AddFeatures");
+            this.SetFuncAllowAnonymous(folder, serviceName, "FeatureServer");
 
             // Get data and convert from string to objects
             var edits = JsonConvert.DeserializeObject<List<ApplyEditFeatureServer>>(data.edits);
@@ -99,7 +99,7 @@ namespace CydeTia.Controllers
         public IHttpActionResult ApplyEdits(string folder, string serviceName, int layerId, ApplyEdit data)
         {
             // Check for auth
-            this.SetFuncAllowAnonymous(folder, serviceName, "AddFeatures");
+            this.SetFuncAllowAnonymous(folder, serviceName, "FeatureServer");
 
             var response = this.featureRepository.ApplyEdit(folder, serviceName, layerId, data);
 
@@ -129,7 +129,7 @@ namespace CydeTia.Controllers
         public IHttpActionResult AddFeatures(string folder, string serviceName, int layerId, AddOrUpdateFeature data)
         {
             // Check for auth
-            this.SetFuncAllowAnonymous(folder, serviceName, "AddFeatures");
+            this.SetFuncAllowAnonymous(folder, serviceName, "FeatureServer");
 
             var response = this.featureRepository.AddOrUpdateFeatures(folder, serviceName, layerId, data, false);
 
@@ -159,7 +159,7 @@ namespace CydeTia.Controllers
         public IHttpActionResult UpdateFeatures(string folder, string serviceName, int layerId, AddOrUpdateFeature data)
         {
             // Check for auth
-            this.SetFuncAllowAnonymous(folder, serviceName, "AddFeatures");
+            this.SetFuncAllowAnonymous(folder, serviceName, "FeatureServer");
 
             var response = this.featureRepository.AddOrUpdateFeatures(folder, serviceName, layerId, data, true);
 
@@ -189,7 +189,7 @@ namespace CydeTia.Controllers
         public IHttpActionResult DeleteFeatures(string folder, string serviceName, int layerId, DeleteFeature data)
         {
             // Check for auth
-            this.SetFuncAllowAnonymous(folder, serviceName, "AddFeatures");
+            this.SetFuncAllowAnonymous(folder, serviceName, "FeatureServer");
 
             var response = this.featureRepository.DeleteFeatures(folder, serviceName, layerId, data);
 

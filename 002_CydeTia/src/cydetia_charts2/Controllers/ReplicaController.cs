@@ -24,7 +24,7 @@ namespace ReplicaServices
             List<LayerDataResponse> layers = new List<LayerDataResponse>();
 
             //Get a list of layer names
-            List<LayerConfig> lazyConfig = ServiceLayerHelpers.GetServiceConfig(aoiType, login, "REPLICA_CONFIG_KEY").LayerConfigs;
+            List<LayerConfig> lazyConfig = ServiceLayerHelpers.GetServiceConfig(aoiType, login, "FeatureServer").LayerConfigs;
 
             //only a subset of layers are requested
             if (!String.IsNullOrEmpty(request.layers))
