@@ -20,6 +20,7 @@ namespace CydeTia
         protected void Application_Start()
         {
             SpatialTypeMapping.EnsureRegistered(); // before the first Npgsql connection (the CORS origins read below)
+            Microsoft.SqlServer.Types.NtsSpatialServices.Register(); // EF's DbGeometry (OGR geometry checks), before EF's first use
             OwinAppHost.Configure(app =>
             {
                 app.CreatePerOwinContext(CSContext.Create);
