@@ -79,7 +79,7 @@ namespace FeatureData
         public CydeTia.Models.QueryParameters CreateQueryParameters(GetFeatureType request)
         {
             CydeTia.Models.QueryParameters parameters = new CydeTia.Models.QueryParameters();
-            parameters.Where = StringResources.GetString2(25472);
+            parameters.WhereClause = StringResources.GetString2(25472);
             return null;
         }
 

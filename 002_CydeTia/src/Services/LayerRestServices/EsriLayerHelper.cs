@@ -508,7 +508,7 @@ namespace FeatureService.Query
 
                     if (request.inSR != 0 && request.inSR != 102100)
                     {
-                        var transform = CoordinateTransformFactory.CreateTransform(HostConfigLoader.LayerNames()[request.inSR], "GEOGCS[\"WGS 84\", DATUM[\"WGS_1984\", SPHEROID[\"WGS 84\",6378137,298.257223563, AUTHORITY[\"EPSG\",\"7030\"]], AUTHORITY[\"EPSG\",\"6326\"]], PRIMEM[\"Greenwich\",0, AUTHORITY[\"EPSG\",\"8901\"]], UNIT[\"degree\",0.01745329251994328, AUTHORITY[\"EPSG\",\"9122\"]], AUTHORITY[\"EPSG\",\"4326\"]]");
+                        var transform = CoordinateTransformFactory.CreateTransform(HostConfigLoader.LayerNames()[request.inSR], "EPSG:3857");
                         CoordinateTransformFactory.TransformPoint(ref xmin, ref ymin, transform, false);
                         CoordinateTransformFactory.TransformPoint(ref xmax, ref ymax, transform, false);
                     }

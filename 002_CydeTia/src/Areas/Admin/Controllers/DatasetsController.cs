@@ -115,7 +115,7 @@ namespace Admin.Layers
         {
             var layesHashtable = (Hashtable)FindRecord("Layer", layerId);
             //Set the new relationships
-            layesHashtable["Relationships"] = relationshipsXml;
+            layesHashtable["RelationshipsJson"] = relationshipsXml;
 
             //Persist the relationships xml to the database
             SessionHelper.CurrentSession().SaveOrUpdate("Layer", layesHashtable);

@@ -7,7 +7,7 @@ namespace CydeTia.Models
 {
     public class CommonQueryParrameter
     {
-        public string Where { get; set; }
+        public string WhereClause { get; set; }
         public string f { get; set; }
         public int? maxAllowableOffset { get; set; }
        
