@@ -91,6 +91,7 @@ namespace QBeoVI0638iLtpeVne3
             cfg.SetProperty("connection.connection_string", BuildConnectionString(connection));
             // no adonet.batch_size: NHibernate's batcher rebuilds the parameters from their SQL types and drops the
             // Geometry NpgsqlDbType that PostGisGeometryType sets (a geometry would then be written as bytea)
+            cfg.SetProperty("adonet.factory_class", typeof(UnbatchedBatcherFactory).AssemblyQualifiedName);
             foreach (string xmlMapping in xmlMappings.Where(m => m != null))
                 cfg.AddXmlString(xmlMapping);
             // the code reads the layer rows as Hashtables (see HashtableEntityTuplizer)

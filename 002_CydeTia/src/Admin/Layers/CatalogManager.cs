@@ -24,9 +24,9 @@ namespace Admin.Layers
         {
             dynamic hub = HubHelper.GetCurrentHub(callId);
             hub.Status(string.Format("Adding Feature Service Data {0} ", groupName));
-            string finalCacheDirPath = featureServiceLayerUrl + "/" + objectId;
+            string finalCacheDirPath = featureServiceLayerUrl.Split('?')[0] + "/" + objectId;
             string indexFilePath = "";
-            var table = ReadLayerTable(groupName, finalCacheDirPath + "/cache.xml", out indexFilePath);
+            var table = ReadLayerTable(groupName, finalCacheDirPath + "?f=json", out indexFilePath);
             var layerEditor = new MappingGenerator(schemaBuilder.CreatePreferences("", table), table);
 
             string layerName;
@@ -52,7 +52,7 @@ namespace Admin.Layers
         {
             var httpClient = new HttpClient();
             FeatureLayerEditor expander = new FeatureLayerEditor();
-            var test = httpClient.GetAsync(finalCacheDirPath + "?f=json&returnCountOnly=true&returnIdsOnly=false").Result;
+            var test = httpClient.GetAsync(finalCacheDirPath + "/query?where=1=1&returnIdsOnly=true&f=json").Result;
             string responseString = test.Content.ReadAsStringAsync().Result;
             if (string.IsNullOrEmpty(responseString))
             {
@@ -75,7 +75,7 @@ namespace Admin.Layers
                 int[] batch = allObjectIds.Skip(i * outfield).Take(outfield).ToArray();
 
                 LayerConfig config = ServiceLayerHelpers.GetLayerConfigById(layerModel.Id);
-                List<CydeTia.Models.FeatureVM> queryResponseObject = JsonConvert.DeserializeObject<CydeTia.Models.QueryResponseObject>(httpClient.GetAsync(finalCacheDirPath + string.Format("?f=json&outFields=*&returnGeometry=true&where= {0} >= {1} and {2} <= {3}", config.IdField, batch[0], config.IdField, batch[batch.Length - 1])).Result.Content.ReadAsStringAsync().Result).features;
+                List<CydeTia.Models.FeatureVM> queryResponseObject = JsonConvert.DeserializeObject<CydeTia.Models.QueryResponseObject>(httpClient.GetAsync(finalCacheDirPath + string.Format("/query?f=json&outFields=*&returnGeometry=true&where= {0} >= {1} and {2} <= {3}", config.IdField, batch[0], config.IdField, batch[batch.Length - 1])).Result.Content.ReadAsStringAsync().Result).features;
                 expander.AddFeatures(config, queryResponseObject, null);
                 hub.Records(batch.Length);
             }

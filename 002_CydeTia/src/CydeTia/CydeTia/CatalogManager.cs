@@ -55,15 +55,15 @@ namespace Admin.Layers
 			Service service = CreateService(jobID, update, connectionID, prerelease);
 
 			var errors = new List<string>();
-			foreach (var item in latest.services)
+			foreach (var item in latest.layers)
 			{
 				try
 				{
-					ImportServiceLayer(update, service, (int)item.version, (string)item.file, hubName);
+					ImportServiceLayer(update, service, (int)item.id, (string)item.name, hubName);
 				}
 				catch (UnsupportedServerException e)
 				{
-					errors.Add(string.Format("<p>Error ({0}): {1}</p>", WebUtility.HtmlEncode((string)item.file), WebUtility.HtmlEncode(e.Message)));
+					errors.Add(string.Format("<p>Error ({0}): {1}</p>", WebUtility.HtmlEncode((string)item.name), WebUtility.HtmlEncode(e.Message)));
 				}
 			}
 

@@ -129,7 +129,7 @@ namespace Admin.Layers {
 			out global::System.String serviceName,
 			out global::CydeTia.Models.AdminViewModels.ServiceType serviceType)
 		{
-			String[] wenault = url.Split('/');
+			String[] wenault = url.Split('?')[0].Split('/');
 			String serviceTypeString = wenault[wenault.Length - 1].ToLower();
 			String DomLacrosse = wenault[wenault.Length - 2];
 		    global::System.String microsoftSharepoint = DomLacrosse;
