@@ -118,7 +118,8 @@ namespace CydeTia.Tests
 
         public static (HttpClient Admin, int FolderId, int ServiceId, int ConnectionId, int LayerId, int Index) Data => data.Value;
 
-        public static string ServiceUrl => Site.Url + "/cydetia/rest/services/" + FolderName + "/" + ServiceName + "/MapServer";
+        /// <summary>http://host/cydetia/rest/services/Edits/Areas/MapServer (published first).</summary>
+        public static string ServiceUrl => Data.Admin == null ? null : Site.Url + "/cydetia/rest/services/" + FolderName + "/" + ServiceName + "/MapServer";
 
         public static string LayerUrl => ServiceUrl + "/" + Data.Index;
 
