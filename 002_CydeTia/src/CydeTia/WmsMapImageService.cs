@@ -99,7 +99,7 @@ internal class WmsMapImageService :CommonMapImageService {
           maxLon = decimal.Parse(arrBBOX[2], NumberStyles.Float);
           maxLat = decimal.Parse(arrBBOX[3], NumberStyles.Float);
         }
-        strBBOX = string.Format("{0},{1},{2},{3}", minLon, minLat, maxLon, maxLat);
+        strBBOX = string.Format("{0},{1},{2},{3}", minLat, minLon, maxLat, maxLon);
         if (minLat >= maxLat || minLon >= maxLon) {
           throw new WmsFault(WmsExceptionCode.InvalidFormat, "Bbox parameter is incorrect.");
         }

@@ -22,7 +22,9 @@ namespace CydeTia.Models
         public string Bgcolor { get; set; }
         public string Styles { get; set; }
         public bool? Transparent { get; set; }
-        public int PixelX { get; set; }
-        public int PixelY { get; set; }
+        public int I { get; set; }
+        public int J { get; set; }
+        public int PixelX => I;
+        public int PixelY => J;
     }
 }

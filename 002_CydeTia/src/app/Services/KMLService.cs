@@ -159,10 +159,10 @@ namespace KmlExport3
 
             region.LatLonAltBox = new LatLonAltBox
             {
-                North = maxX,
-                South = minX,
-                East = maxY,
-                West = minY,
+                North = maxY,
+                South = minY,
+                East = maxX,
+                West = minX,
             };
 
             doc.Region = region;
