@@ -19,6 +19,7 @@ namespace CydeTia
     {
         protected void Application_Start()
         {
+            SpatialTypeMapping.EnsureRegistered(); // before the first Npgsql connection (the CORS origins read below)
             OwinAppHost.Configure(app =>
             {
                 app.CreatePerOwinContext(CSContext.Create);
@@ -30,6 +31,8 @@ namespace CydeTia
             GlobalConfiguration.Configure(WebApiConfig.Register);
             RouteTable.Routes.MapMvcAttributeRoutes();
             BundleConfig.RegisterBundles(BundleTable.Bundles);
+            new ConnectionAdmin.ConnectionManager2().SeedDefaultConnection(); // the default data connection, on first start
+            SessionHelper.CloseSession();
         }
 
         protected void Application_EndRequest()

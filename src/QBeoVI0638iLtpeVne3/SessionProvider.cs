@@ -89,7 +89,8 @@ namespace QBeoVI0638iLtpeVne3
             if (isUpdate)
                 cfg.SetProperty("hbm2ddl.auto", "update");
             cfg.SetProperty("connection.connection_string", BuildConnectionString(connection));
-            cfg.SetProperty("adonet.batch_size", 1000.ToString());
+            // no adonet.batch_size: NHibernate's batcher rebuilds the parameters from their SQL types and drops the
+            // Geometry NpgsqlDbType that PostGisGeometryType sets (a geometry would then be written as bytea)
             foreach (string xmlMapping in xmlMappings.Where(m => m != null))
                 cfg.AddXmlString(xmlMapping);
             // the code reads the layer rows as Hashtables (see HashtableEntityTuplizer)

@@ -191,3 +191,6 @@ create trigger sync_pairs before insert or update on field for each row
 drop trigger if exists sync_pairs on attachment;
 create trigger sync_pairs before insert or update on attachment for each row
   execute function catalog_sync_pairs('state', 'is_deleted');
+
+-- Settings the code reads with bool.Parse and that nothing writes first: the admin tree's "IsAdmin" (GetMetadataTree).
+insert into setting (key, value) select 'IsAdmin', 'True' where not exists (select 1 from setting where key = 'IsAdmin');
