@@ -470,11 +470,11 @@ namespace Hosting
         private static string GetDrawingForSpecificGeometry(string type)
         {
             string drw;
-            if (type == "polygon")
+            if (type == "esriGeometryPolygon")
             {
                 drw = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriSFS\",\"style\":\"esriSFSSolid\",\"color\":[115,76,0,255],\"outline\":{\"type\":\"esriSLS\",\"style\":\"esriSLSSolid\",\"color\":[110,110,110,255],\"width\":1}}},\"labelingInfo\":null}";
             }
-            else if (type == "line")
+            else if (type == "esriGeometryPolyline")
             {
                 drw = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriSLS\",\"style\":\"esriSLSSolid\",\"color\":[171,205,102,150],\"width\":1}},\"labelingInfo\":null}";
             }
