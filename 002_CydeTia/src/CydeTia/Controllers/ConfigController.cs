@@ -40,6 +40,8 @@ namespace Admin.Layers
         /// <param name="layer"></param>
         internal LayerSetting SaveLayerSetting(LayerSetting layer)
         {
+            RenameLayer(layer.Id, layer.Name);
+
             Hashtable table_layer_setting = (Hashtable)FindRecord("layer_setting", layer.Id);
             table_layer_setting["min_scale"] = layer.MinScale;
             table_layer_setting["max_scale"] = layer.MaxScale;
@@ -51,8 +53,6 @@ namespace Admin.Layers
             }
             SessionHelper.CurrentSession().Save("layer_setting", table_layer_setting);
             SessionHelper.CurrentSession().Flush();
-
-            RenameLayer(layer.Id, layer.Name);
 
             //更新配置
             ServiceLayerHelpers.UpdateLayer(ToLayer(table_layer_setting));

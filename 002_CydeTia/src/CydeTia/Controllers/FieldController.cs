@@ -108,7 +108,7 @@ namespace CydeTia.Controllers
 
 				Configuration nhCfg = new NHibernate.Cfg.Configuration();
 
-				string syncDbconnection = String.Format(@"Data Source={0};initial catalog={1};User ID={2};Password='{3}'", serviceConfig.Connection.Name, serviceConfig.Connection.DatabaseName, serviceConfig.Connection.UserName, serviceConfig.Connection.GetDecryptedPassword());
+				string syncDbconnection = String.Format(@"Host={0};Database={1};Username={2};Password='{3}'", serviceConfig.Connection.Name, serviceConfig.Connection.DatabaseName, serviceConfig.Connection.UserName, serviceConfig.Connection.GetDecryptedPassword());
 
 				nhCfg.SetProperty(NHibernate.Cfg.Environment.ConnectionString, syncDbconnection);
 				nhCfg.Configure();

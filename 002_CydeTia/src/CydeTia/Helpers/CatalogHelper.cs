@@ -9,7 +9,7 @@ namespace CydeTia.Helpers
     {
         internal static Catalog GetCatalog(string folderName)
         {
-            var hostConfig = Singleton.GetHostConfig();
+            var hostConfig = Hosting.HostConfigLoader.GetHostConfig();
             Catalog catalog = new Catalog();
             if (folderName == string.Empty)
             {

@@ -43,7 +43,7 @@ namespace CydeTia.Models
 		public override List<LegendItem> GetLegend()
 		{
 			var legends = new List<LegendItem>();
-			legends.Add(this.DefaultSymbolInfo.GetLegendItem(MediaTypeNames.Application.Octet));
+			legends.Add(this.DefaultSymbolInfo.GetLegendItem("Features"));
 			var oldValue = string.Format("{0:n2}", this.MinValue);
 			foreach (var symbol in this.ClassBreakSymbols)
 			{

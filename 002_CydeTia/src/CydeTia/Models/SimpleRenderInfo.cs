@@ -15,7 +15,7 @@ namespace CydeTia.Models
 		public override List<LegendItem> GetLegend()
 		{
 			var legends = new List<LegendItem>();
-			legends.Add(this.DefaultSymbolInfo.GetLegendItem(MediaTypeNames.Application.Octet));
+			legends.Add(this.DefaultSymbolInfo.GetLegendItem("Features"));
 			return legends;
 		}
 

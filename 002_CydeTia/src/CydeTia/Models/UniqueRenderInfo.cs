@@ -29,7 +29,7 @@ namespace CydeTia.Models
 		public override List<LegendItem> GetLegend()
 		{
 			var legends = new List<LegendItem>();
-			legends.Add(this.DefaultSymbolInfo.GetLegendItem(MediaTypeNames.Application.Octet));
+			legends.Add(this.DefaultSymbolInfo.GetLegendItem("Features"));
 			foreach (var symbol in this.UniqueSymbols)
 			{
 				legends.Add(symbol.SymbolInfo.GetLegendItem(symbol.Value.ToString()));

@@ -93,10 +93,10 @@ namespace CydeTia.Controllers
         {
             try
             {
-                var sqlParams = (Hashtable) _layerAdminService.FindRecord("Layers", layerId);
+                var sqlParams = (Hashtable) _layerAdminService.FindRecord("Layer", layerId);
                 _rendererAdminService.SaveLayerRecord(drawing, sqlParams, layerVisibleRange);
 
-                _layerAdminService.ClearServiceCache((int) sqlParams["MapServerId"]);
+                _layerAdminService.ClearServiceCache((int) sqlParams["ServiceId"]);
                 return Json(new { Error = false }, JsonRequestBehavior.AllowGet);
             }
             catch (UnsupportedServerException e)

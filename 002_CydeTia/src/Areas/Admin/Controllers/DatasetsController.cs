@@ -78,19 +78,11 @@ namespace Admin.Layers
             var session = ServiceLayerHelpers.GetServiceById(layerConfig.ServiceId).SessionFactory().OpenSession();
 
           
-            var results = session.CreateSQLQuery(@"Select sc.name +'.'+ ta.name TableName
-                                        ,AC.Name ColumnName
-                                        ,TY.Name ColumnDataType
-                                        ,cast(case TY.collation_name when 
-                                        IC .collation_name then 0 else 1 end as bit) IsUnicode
-                                        from sys.tables ta INNER JOIN sys.all_columns AC
-                                        ON TA.object_id=AC.object_id Left outer join sys.types TY
-                                        on ty.system_type_id = ac.system_type_id Inner join sys.schemas sc on ta.schema_id = sc.schema_id  
-                                        full outer join 
-                                        (select sd.name col_name,sd.collation_name
-                                        from sys.columns sd where sd.object_id=object_id(:tableName))
-                                        IC on IC.col_name=Ac.name
-                                        where ta.name =:tableName")
+            var results = session.CreateSQLQuery(@"select pk.table_catalog pktable_qualifier, pk.table_schema pktable_owner, pk.table_name pktable_name, pk.column_name pkcolumn_name,
+                                        fk.table_catalog fktable_qualifier, fk.table_schema fktable_owner, fk.table_name fktable_name
+                                        from information_schema.table_constraints fk inner join information_schema.constraint_column_usage pk
+                                        on pk.constraint_schema = fk.constraint_schema and pk.constraint_name = fk.constraint_name
+                                        where fk.constraint_type = 'FOREIGN KEY' and pk.table_name = :tableName")
                                  .SetParameter("tableName", layerConfig.TableName).List();
             session.Close();
             session.Dispose();

@@ -29,8 +29,8 @@ namespace FileStorage
 
 		internal void SaveLayerRecord(string iconUrl, Hashtable table, int iconColor)
 		{
-			table["IconUrl"] = iconUrl;
-			table["ColorId"] = iconColor;
+			table["Drawing"] = iconUrl;
+			table["VisibleRange"] = iconColor;
 			SessionHelper.CurrentSession().SaveOrUpdate(StringResources.GetString2(14396), table);
 			SessionHelper.CurrentSession().Flush();
 

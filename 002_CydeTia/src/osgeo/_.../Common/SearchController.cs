@@ -89,8 +89,8 @@ namespace Admin.Layers
                 SessionHelper.CurrentSession().Save(StringResources.GetString2(14396),
                     (object)layer);
                 SessionHelper.CurrentSession().Flush();
-                ServiceLayerHelpers.UpdateLayer(ToLayer(layer));
                 session.CreateSQLQuery(string.Format(StringResources.GetString2(21130), oldTableName, tableName)).ExecuteUpdate();
+                ServiceLayerHelpers.UpdateLayer(ToLayer(layer));
                 provider.Dispose();
             }
             return tableName;
