@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Web;
 using System.Web.Http;
 using System.Web.Mvc;
@@ -35,8 +36,18 @@ namespace CydeTia
             SessionHelper.CloseSession();
         }
 
+        protected void Application_BeginRequest()
+        {
+            // async continuations of the request with its HttpContext (see RequestSynchronizationContext)
+            SynchronizationContext.SetSynchronizationContext(new RequestSynchronizationContext(Context));
+            if (!ExecutionContext.IsFlowSuppressed())
+                ExecutionContext.SuppressFlow();
+        }
+
         protected void Application_EndRequest()
         {
+            if (HttpContext.Current == null)
+                HttpContext.Current = Context; // an async request can end on a thread-pool thread
             SessionHelper.CloseSession();
         }
     }
