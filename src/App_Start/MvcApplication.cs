@@ -36,7 +36,7 @@ namespace CydeTia
             SessionHelper.CloseSession();
         }
 
-        protected void Application_BeginRequest()
+        protected void Application_PreRequestHandlerExecute()
         {
             // async continuations of the request with its HttpContext (see RequestSynchronizationContext)
             SynchronizationContext.SetSynchronizationContext(new RequestSynchronizationContext(Context));

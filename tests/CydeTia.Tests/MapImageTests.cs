@@ -82,8 +82,9 @@ namespace CydeTia.Tests
         }
     }
 
-    // The fixture service with a renderer the server can draw on its point layer (a published point layer gets a
-    // picture marker without an image, which only a web client draws), set once through /Renderer/PostRenderer.
+    // The fixture service made ready for maps once, through the admin jobs: a renderer the server can draw on its point
+    // layer (a published point layer gets a picture marker without an image, which only a web client draws), WMS
+    // enabled on the service, a popup template on the regions layer (WMS GetFeatureInfo answers with it).
     public static class MapSamples
     {
         public const int CityColor = unchecked((int)0xFFFF0000);
@@ -94,6 +95,12 @@ namespace CydeTia.Tests
             string drawing = "{\"renderer\":{\"type\":\"simple\",\"symbol\":{\"type\":\"esriSMS\",\"style\":\"esriSMSCircle\",\"color\":[255,0,0,255],\"size\":9,\"outline\":{\"color\":[255,0,0,255],\"width\":1}}}}";
             var saved = Fixtures.Post(samples.Admin, "Renderer/PostRenderer", ("drawing", drawing), ("layerId", samples.CitiesLayerId.ToString()), ("layerVisibleRange", "0"));
             Assert.False((bool)saved["Error"], saved.ToString());
+            var service = Fixtures.Post(samples.Admin, "Admin/PostService", ("Id", samples.ServiceId.ToString()), ("Name", SampleData.ServiceName),
+                ("FolderId", samples.FolderId.ToString()), ("ConnectionId", (string)samples.DefaultConnection["Id"]), ("ServiceType", "MapServer"),
+                ("IsAllowAnonymous", "true"), ("MaxRecordCount", "1000"), ("IsWMSEnabled", "true"));
+            Assert.True((bool?)service["ServiceConfig"]?["IsWMSEnabled"] == true, service.ToString());
+            var popup = Fixtures.Post(samples.Admin, "Admin/UpdatePopupContent", ("Id", samples.RegionsLayerId.ToString()), ("PopupType", "0"), ("PopupContent", "Region {name}"));
+            Assert.False((bool)popup["IsError"], popup.ToString());
             return samples;
         });
 

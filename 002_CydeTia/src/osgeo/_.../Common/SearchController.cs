@@ -170,7 +170,7 @@ namespace Admin.Layers
 private void EnsureUniqueServiceName(CydeTia.Models.AdminViewModels.Service service)
 {
         if (HostConfigLoader.GetHostConfig().ServiceConfigs.Any(delegate(CydeTia.Configs.ServiceConfig config)
-        { return config.Name.Equals(service.Name, StringComparison.CurrentCultureIgnoreCase); }))
+        { return config.Name.Equals(service.Name, StringComparison.CurrentCultureIgnoreCase) && config.Id != service.Id; }))
         {
             throw new UnsupportedServerException(string.Format(StringResources.GetString2(21378), service.Name));
         }

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.Http;
+using System.Xml.Linq;
+using CydeTia.Controllers;
+using CydeTia.Models;
+using CydeTia.Models.AdminViewModels;
+using CydeTia.Sessions;
+using Hosting;
+using Newtonsoft.Json.Linq;
+using QBeoVI0638iLtpeVne3;
+using Xunit;
+
+namespace CydeTia.Tests
+{
+    // J13 WMS, J14 WFS, J15 WMTS. WMS over HTTP on the fixture service. WFS needs a FeatureServer service and WMTS a cached
+    // map service, which this Basic install refuses to publish: both are tried over HTTP up to that refusal, and their
+    // controllers are run in this process on the published service given those kinds in memory (past the gate).
+    public class OgcTests
+    {
+        private static readonly XNamespace Wms = "http://www.opengis.net/wms", Ogc = "http://www.opengis.net/ogc",
+            Ows = "http://www.opengis.net/ows", Ows11 = "http://www.opengis.net/ows/1.1", WmtsNs = "http://www.opengis.net/wmts/1.0",
+            Wfs = "http://www.opengis.net/wfs", Xs = "http://www.w3.org/2001/XMLSchema";
+
+        private static SampleData Samples => MapSamples.Drawn;
+
+        private static string WmsUrl => Site.Url + "/cydetia/rest/services/Samples/Cities/WMSServer?SERVICE=WMS&VERSION=1.3.0";
+
+        [Fact]
+        public void WmsCapabilitiesListThePublishedLayers()
+        {
+            var samples = Samples;
+            using (var client = Site.Client())
+            {
+                var caps = XDocument.Parse(client.GetStringAsync(WmsUrl + "&REQUEST=GetCapabilities").Result);
+                var names = caps.Descendants(Wms + "Layer").Elements(Wms + "Name").Select(n => n.Value).ToList();
+                Assert.Contains(SampleData.CitiesTable, names);
+                Assert.Contains(SampleData.RegionsTable, names);
+            }
+        }
+
+        [Fact]
+        public void WmsGetMapDrawsTheLayersInTheirRendererColoursWhereTheirFeaturesAre()
+        {
+            var samples = Samples;
+            string url = WmsUrl + "&REQUEST=GetMap&LAYERS=sample_regions,sample_cities&STYLES=&CRS=CRS:84&BBOX=-10,30,20,60&WIDTH=600&HEIGHT=300&FORMAT=image/png&TRANSPARENT=TRUE";
+            var map = new MapImage(MapSamples.Png(url), -10, 30, 20, 60, mercator: false);
+            Assert.Equal(600, map.Image.Width);
+            Assert.Equal(MapSamples.CityColor, map.At(2.3522, 48.8566).ToArgb());
+            Assert.Equal(MapSamples.FillColor(samples.RegionsUrl), map.At(7.5, 53.5).ToArgb());
+            Assert.Equal(0, map.At(-8, 58).A);
+        }
+
+        [Fact]
+        public void WmsGetFeatureInfoAtAFeatureGivesItsPopup()
+        {
+            _ = Samples;
+            string url = WmsUrl + "&REQUEST=GetFeatureInfo&LAYERS=sample_regions&QUERY_LAYERS=sample_regions&STYLES=&CRS=CRS:84&BBOX=-10,30,20,60"
+                + "&WIDTH=300&HEIGHT=300&FORMAT=image/png&INFO_FORMAT=text/plain";
+            using (var client = Site.Client())
+            {
+                Assert.Equal("Region North", client.GetStringAsync(url + "&I=175&J=65").Result);   // 7.5, 53.5
+                Assert.Equal("Region South", client.GetStringAsync(url + "&I=100&J=180").Result);  // 0, 42
+                Assert.Equal("", client.GetStringAsync(url + "&I=20&J=20").Result);               // -8, 58: nothing there
+            }
+        }
+
+        [Theory]
+        [InlineData("&BBOX=20,60,-10,30&CRS=CRS:84&LAYERS=sample_regions", "InvalidFormat")]
+        [InlineData("&BBOX=-10,30,20,60&CRS=EPSG:3857&LAYERS=sample_regions", "InvalidCRS")]
+        [InlineData("&BBOX=-10,30,20,60&CRS=CRS:84&LAYERS=nowhere", "LayerNotDefined")]
+        public void WmsBadGetMapGetsTheOgcExceptionReport(string parameters, string code)
+        {
+            _ = Samples;
+            using (var client = Site.Client())
+            {
+                var report = XDocument.Parse(client.GetStringAsync(WmsUrl + "&REQUEST=GetMap&STYLES=&WIDTH=100&HEIGHT=100&FORMAT=image/png" + parameters).Result);
+                Assert.Equal(Ogc + "ServiceExceptionReport", report.Root.Name);
+                Assert.Equal(code, (string)report.Root.Element(Ogc + "ServiceException").Attribute("code"));
+            }
+        }
+
+        [Fact]
+        public void BasicRefusesCachedMapServicesSoWmtsIsNotServed()
+        {
+            var samples = Fixtures.Samples;
+            var refused = Fixtures.Post(samples.Admin, "Admin/PostService", ("Name", "CachedCities"), ("FolderId", samples.FolderId.ToString()),
+                ("ConnectionId", (string)samples.DefaultConnection["Id"]), ("ServiceType", "MapServer"), ("IsCached", "true"), ("IsWMSEnabled", "true"));
+            Assert.Contains("Tile Caches are not available", (string)refused["Error"]);
+
+            using (var client = Site.Client())
+            {
+                var response = client.GetAsync("cydetia/rest/services/Samples/Cities/WMTSServer?SERVICE=WMTS&REQUEST=GetCapabilities").Result;
+                Assert.Contains("The service does not support WMTS.", response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        [Fact]
+        public void WmtsPastTheGateGivesCapabilitiesAndTilesInKvpAndRestForms()
+        {
+            var samples = MapSamples.Drawn;
+            string url = samples.ServiceUrl.Replace("/MapServer", "/WMTSServer");
+            using (new SiteInProcess(url, s => s.IsCached = s.IsWMSEnabled = true))
+            {
+                var caps = XDocument.Parse(Call(new WMTSController(), url, c => c.WMTSAsync("Samples", "Cities", new WMTSParameters { Service = "WMTS", Request = "GetCapabilities" }).Result).Item2);
+                var layers = caps.Descendants(WmtsNs + "Layer").ToList();
+                Assert.Equal(new[] { SampleData.CitiesTable, SampleData.RegionsTable }, layers.Select(l => l.Element(Ows11 + "Identifier").Value).OrderBy(n => n));
+                Assert.All(layers, l => Assert.StartsWith(url + "/tile/1.0.0/", (string)l.Element(WmtsNs + "ResourceURL").Attribute("template")));
+
+                var kvp = new WMTSParameters { Service = "WMTS", Request = "GetTile", Layer = SampleData.RegionsTable, Style = "default", Format = "image/png",
+                    TileMatrixSet = "GoogleMapsCompatible", Tilematrix = "4", Tilerow = 5, Tilecol = 8 };
+                byte[] tile = Call(new WMTSController(), url, c => c.WMTSAsync("Samples", "Cities", kvp).Result).Item3;
+                var image = new MapImage(tile, 0, MapImage.Latitude(6, 4), 22.5, MapImage.Latitude(5, 4), mercator: true);
+                Assert.Equal(MapSamples.FillColor(samples.RegionsUrl), image.At(7.5, 53.5).ToArgb());
+                Assert.Equal(MapSamples.FillColor(samples.RegionsUrl), image.At(13.405, 52.52).ToArgb());   // the layer alone: no Berlin
+
+                byte[] rest = Call(new WMTSController(), url, c => c.TileAsync("Samples", "Cities", SampleData.RegionsTable, 4, 5, 8).Result).Item3;
+                Assert.Equal(tile, rest);
+
+                kvp.TileMatrixSet = null;
+                var missing = Call(new WMTSController(), url, c => c.WMTSAsync("Samples", "Cities", kvp).Result);
+                Assert.Equal(HttpStatusCode.BadRequest, missing.Item1);
+                var exception = XDocument.Parse(missing.Item2).Root.Element(Ows11 + "Exception");
+                Assert.Equal("MissingParameterValue", (string)exception.Attribute("exceptionCode"));
+                Assert.Equal("TileMatrixSet", (string)exception.Attribute("locator"));
+            }
+        }
+
+        [Fact]
+        public void BasicRefusesFeatureServicesSoWfsIsNotServed()
+        {
+            var samples = Fixtures.Samples;
+            var refused = Fixtures.Post(samples.Admin, "Admin/PostService", ("Name", "CitiesFeatures"), ("FolderId", samples.FolderId.ToString()),
+                ("ConnectionId", (string)samples.DefaultConnection["Id"]), ("ServiceType", "FeatureServer"));
+            Assert.Contains("Feature Services are not available", (string)refused["Error"]);
+
+            using (var client = Site.Client())
+            {
+                var response = client.GetAsync("cydetia/rest/services/Samples/Cities/WFSServer?SERVICE=WFS&REQUEST=GetCapabilities").Result;
+                Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);   // no FeatureServer of that name
+            }
+        }
+
+        [Fact]
+        public void WfsPastTheGateDescribesAndGetsTheLayersFeatures()
+        {
+            var samples = Fixtures.Samples;
+            string url = samples.ServiceUrl.Replace("/MapServer", "/WFSServer");
+            using (new SiteInProcess(url, s => s.ServiceType = ServiceType.FeatureServer))
+            {
+                var caps = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetCapabilities" })).Item2);
+                Assert.Equal(new[] { SampleData.CitiesTable, SampleData.RegionsTable }, caps.Descendants(Wfs + "FeatureType").Select(f => f.Element(Wfs + "Name").Value).OrderBy(n => n));
+
+                var schema = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "DescribeFeatureType", TypeName = "cydetia:sample_cities" })).Item2);
+                var elements = schema.Descendants(Xs + "sequence").Elements(Xs + "element").ToList();
+                Assert.Equal(new[] { "name", "population", "SfGeometry" }, elements.Select(e => (string)e.Attribute("name")));
+                Assert.EndsWith(":PointPropertyType", (string)elements.Last().Attribute("type"));
+
+                var all = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = "cydetia:sample_cities" })).Item2);
+                Assert.Equal("3", (string)all.Root.Attribute("numberOfFeatures"));
+                Assert.Equal(3, all.Root.Elements().Count(e => e.Name.LocalName == "featureMember"));
+
+                string Post(string body) => Call(new WFSController(), url, c => c.WFSPostAsync("Samples", "Cities").Result, body).Item2;
+                var two = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0' maxFeatures='2'><wfs:Query typeName='sample_cities'/></wfs:GetFeature>"));
+                Assert.Equal("2", (string)two.Root.Attribute("numberOfFeatures"));
+                var hits = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0' resultType='hits'><wfs:Query typeName='sample_regions'/></wfs:GetFeature>"));
+                Assert.Equal("2", (string)hits.Root.Attribute("numberOfFeatures"));
+                Assert.DoesNotContain(hits.Root.Elements(), e => e.Name.LocalName == "featureMember");
+            }
+        }
+
+        [Theory]
+        [InlineData(null, null, "MissingParameterValue")]
+        [InlineData("GetFeature", "cydetia:nowhere", "LayerNotDefined")]
+        public void WfsBadRequestGetsTheExceptionReport(string request, string typeName, string code)
+        {
+            var samples = Fixtures.Samples;
+            string url = samples.ServiceUrl.Replace("/MapServer", "/WFSServer");
+            using (new SiteInProcess(url, s => s.ServiceType = ServiceType.FeatureServer))
+            {
+                var report = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = request, TypeName = typeName })).Item2);
+                Assert.Equal(Ows + "ExceptionReport", report.Root.Name);
+                Assert.Equal(code, (string)report.Root.Element(Ows + "Exception").Attribute("exceptionCode"));
+            }
+        }
+
+        private static Tuple<HttpStatusCode, string, byte[]> Call<T>(T controller, string url, Func<T, HttpResponseMessage> action, string body = null) where T : ApiController
+        {
+            controller.Configuration = new HttpConfiguration();
+            controller.Request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, url);
+            if (body != null)
+                controller.Request.Content = new StringContent(body);
+            var response = action(controller);
+            byte[] content = response.Content.ReadAsByteArrayAsync().Result;
+            return Tuple.Create(response.StatusCode, System.Text.Encoding.UTF8.GetString(content), content);
+        }
+
+        // The site's classes in this process, as a request to url would run them in a site folder copied from web/
+        // (Web.config, catalog mappings, capabilities templates; tiles are cached there): the host config loaded from the
+        // running site's catalog (the default connection's database), the published service changed in memory by
+        // behindTheGate.
+        private sealed class SiteInProcess : IDisposable
+        {
+            private static readonly string Web = FindWeb(), Site = CopyOf(Web);
+
+            public SiteInProcess(string url, Action<CydeTia.Configs.ServiceConfig> behindTheGate)
+            {
+                var samples = Fixtures.Samples;
+                AppDomain.CurrentDomain.SetData(".appPath", Site + Path.DirectorySeparatorChar);
+                AppDomain.CurrentDomain.SetData(".appVPath", "/");
+                HttpContext.Current = new HttpContext(new Request(Site, "/", new Uri(url).Query.TrimStart('?')));
+                // Mono's System.Web, once started, reads the process's configuration from web.config files: the tests
+                // keep their own (App.config)
+                var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+                if (configSystem.GetValue(null).GetType().Name == "HttpConfigurationSystem")
+                    configSystem.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+
+                var service = Fixtures.Get(samples.Admin, "Admin/GetServiceSetting?serviceId=" + samples.ServiceId)["ServiceConfig"];
+                var connection = service["Connection"].ToObject<Connection>();
+                SpatialTypeMapping.EnsureRegistered();
+                var cfg = new NHibernate.Cfg.Configuration().Configure();
+                cfg.SetProperty("connection.connection_string", SessionProvider.BuildConnectionString(connection) + ";Application Name=ogc-tests");
+                foreach (string mapping in Directory.GetFiles(Path.Combine(Site, "XHjcC96vpPGLkbwX3Nx.4.0.0.0"), "*.hbm.xml"))
+                    cfg.AddXmlFile(mapping);
+                HostConfigLoader.ResetHostConfig();
+                HostConfigLoader.SetSessionFactory(cfg.BuildSessionFactory());
+                behindTheGate(HostConfigLoader.LoadHostConfig().ServiceConfigs.Single(s => s.Id == samples.ServiceId));
+            }
+
+            public void Dispose()
+            {
+                SessionHelper.CloseSession();
+                HostConfigLoader.ResetHostConfig();
+                HttpContext.Current = null;
+            }
+
+            // the site folder of this process: a copy of web/ (Web.config, mappings, templates), where its tiles are cached
+            private static string CopyOf(string web)
+            {
+                string site = Path.Combine(Path.GetTempPath(), "cydetia-ogc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+                AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(site, true);
+                foreach (string file in Directory.GetFiles(web, "*", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(site, file.Substring(web.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy, true);
+                }
+                return site;
+            }
+
+            private static string FindWeb()
+            {
+                for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+                    if (File.Exists(Path.Combine(dir.FullName, "web", "Web.config")))
+                        return Path.Combine(dir.FullName, "web");
+                throw new DirectoryNotFoundException("web/ not found above " + AppDomain.CurrentDomain.BaseDirectory);
+            }
+
+            // a request of the application at / whose files are web/
+            private sealed class Request : SimpleWorkerRequest
+            {
+                private readonly string web, path;
+                public Request(string web, string path, string query) : base(path.TrimStart('/'), query, TextWriter.Null) { this.web = web; this.path = path; }
+                public override string MapPath(string virtualPath) => Path.Combine(web, virtualPath.TrimStart('/'));
+                public override string GetAppPath() => "/";
+                public override string GetAppPathTranslated() => web;
+                public override string GetFilePath() => path;
+                public override string GetUriPath() => path;
+                public override string GetFilePathTranslated() => MapPath(path);
+            }
+        }
+    }
+}
