@@ -39,7 +39,7 @@ namespace CydeTia.Tests
             double north = MapImage.Latitude(5, 4), south = MapImage.Latitude(6, 4);
             var tile = new MapImage(MapSamples.Png(samples.ServiceUrl + "/Tile/4/5/8"), 0, south, 22.5, north, mercator: true);
             Assert.Equal(256, tile.Image.Width);
-            Assert.Equal(MapSamples.CityColor, tile.At(13.405, 52.52).ToArgb());                         // Berlin
+            Assert.Equal(MapSamples.CityColor, tile.At(2.3522, 48.8566).ToArgb());                       // Paris
             Assert.Equal(MapSamples.FillColor(samples.RegionsUrl), tile.At(5, 53.5).ToArgb());
 
             using (var client = Site.Client())

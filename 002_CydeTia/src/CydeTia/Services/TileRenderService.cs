@@ -102,7 +102,7 @@ namespace TileRendering
             var renderInfo = mRendererHelper.GetRenderInfo(layerConfig);
 
             var padding = 0;
-            if (layerConfig.GeometryType == "Point")
+            if (layerConfig.GeometryType == "esriGeometryPoint")
             {
                 padding = ((IPointSymbol)renderInfo.DefaultSymbolInfo).GetImage().Width / 2 + 1;
             }
