@@ -24,6 +24,7 @@ namespace CydeTia.Tests
     // J13 WMS, J14 WFS, J15 WMTS. WMS over HTTP on the fixture service. WFS needs a FeatureServer service and WMTS a cached
     // map service, which this Basic install refuses to publish: both are tried over HTTP up to that refusal, and their
     // controllers are run in this process on the published service given those kinds in memory (past the gate).
+    [Collection(InProcessCollection.Name)]
     public class OgcTests
     {
         private static readonly XNamespace Wms = "http://www.opengis.net/wms", Ogc = "http://www.opengis.net/ogc",

@@ -1,5 +1,9 @@
+using Xunit;
 using System;
 using System.Net.Http;
+
+// The tests share one running site and its catalog, which several of them change: they run one class at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CydeTia.Tests
 {
@@ -19,5 +23,13 @@ namespace CydeTia.Tests
         {
             return new HttpClient(handler ?? new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(Url + "/"), Timeout = TimeSpan.FromMinutes(3) };
         }
+    }
+
+    // Tests that run the site's classes in the test process share their static state (HostConfigLoader's session factory and
+    // host config): they run one class at a time.
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class InProcessCollection
+    {
+        public const string Name = "In-process site classes";
     }
 }
