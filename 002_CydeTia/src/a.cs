@@ -12,6 +12,10 @@ using IGeometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
 using Point = CydeTia.Models.Point;
 using Envelope = CydeTia.Models.Envelope;
+using GeometryBridge = GeometryHelpers;
+using MapView = MapRendering.MapRenderer;
+using ConversionException = App.Errors.UnsupportedServerException;
+using TableRow = CydeTia.ExportMaps.Runtime.FeatureRow;
 
 namespace GeometryConversion
 {
@@ -35,10 +39,10 @@ namespace GeometryConversion
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public global::NetTopologySuite.Geometries.Geometry ToNtsGeometry(GeometryBase geometry)
+		public global::NetTopologySuite.Geometries.Geometry ConvertToNetTopology(GeometryBase geometry)
 		{
 			Point point = (Point)geometry;
-			if (!IsValidCoordinate(point.x, point.y))
+			if (!IsFiniteCoordinate(point.x, point.y))
 			{
 				return new global::NetTopologySuite.Geometries.Point(0, 0);
 			}
@@ -48,7 +52,7 @@ namespace GeometryConversion
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void DrawSymbolAtTile(SymbolInfo symbol, int zoom, int tileOffsetX, int tileOffsetY, global::NetTopologySuite.Geometries.Geometry geometry, ref Graphics graphics)
+		public void DrawSymbol(SymbolInfo symbol, int zoom, int tileOffsetX, int tileOffsetY, global::NetTopologySuite.Geometries.Geometry geometry, ref Graphics graphics)
 		{
 			Image image = ((IPointSymbol)symbol).GetImage();
 			int halfWidth = image.Width / 2 + 1;
@@ -64,7 +68,7 @@ namespace GeometryConversion
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void DrawSymbol(SymbolInfo symbol, IGeometry geometry, MapView view, ref Graphics graphics)
+		public void DrawStyledSymbol(SymbolInfo symbol, IGeometry geometry, MapView view, ref Graphics graphics)
 		{
 			Image image = ((IPointSymbol)symbol).GetImage();
 			DrawImageAtPoint(graphics, geometry, view, image);
@@ -76,7 +80,7 @@ namespace GeometryConversion
 			NetTopologySuite.Geometries.Point point = (NetTopologySuite.Geometries.Point)geometry;
 			double x = point.X;
 			double y = point.Y;
-			PointF pointF = GeometryBridge.WorldToScreen(x, y, view);
+			PointF pointF = GeometryBridge.ToScreenPoint(x, y, view);
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			int halfWidth = image.Width / 2 + 1;
 			pointF.X -= halfWidth;
@@ -85,7 +89,7 @@ namespace GeometryConversion
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public GeometryBase FromNtsGeometry(IGeometry geometry, CoordinateTransformation transformation, bool forward, int? precision = null)
+		public ReturnGeometry ToReturnGeometry(IGeometry geometry, CoordinateTransformation transformation, bool forward, int? precision = null, bool exceedVerticies = false)
 		{
 			Point point = new Point();
 			double x = geometry.Coordinate.X;
@@ -94,16 +98,16 @@ namespace GeometryConversion
 			{
 				CoordinateTransforms.TransformPoint(ref x, ref y, transformation, forward);
 			}
-			RoundCoordinates(precision, ref x, ref y);
+			RoundCoordinate(precision, ref x, ref y);
 			point.x = x;
 			point.y = y;
 			return point;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public GeometryBase FromOgrGeometry(global::OSGeo.OGR.Geometry geometry)
+		public GeometryBase ConvertFromOgr(global::OSGeo.OGR.Geometry geometry)
 		{
-			if (!GeometryBridge.CheckGeometry(geometry).IsValid)
+			if (!GeometryBridge.ToDbGeometry(geometry).IsValid)
 			{
 				return null;
 			}
@@ -119,7 +123,7 @@ namespace GeometryConversion
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void TransformFeatures(ref List<FeatureVM> features, CoordinateTransformation transformation, bool forward, ref Envelope envelope)
+		public void CollectFeatures(ref List<FeatureVM> features, CoordinateTransformation transformation, bool forward, ref Envelope envelope)
 		{
 			double[] xs = new double[features.Count];
 			double[] ys = new double[features.Count];
@@ -136,7 +140,7 @@ namespace GeometryConversion
 				point2.x = xs[j];
 				point2.y = ys[j];
 			}
-			UpdateEnvelope(ref envelope, xs, ys);
+			UpdateBasedOffTransformedXY(ref envelope, xs, ys);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

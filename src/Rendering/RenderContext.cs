@@ -1,12 +1,9 @@
 namespace Rendering
 {
-    // Parameter types of the symbol-drawing members of the IGeometryConverter interfaces (GeometryConversion,
-    // GeometryInterop); nothing implements or calls those members, so no member of these types is used.
+    // Parameter type of the symbol-drawing member of the GeometryInterop.IGeometryConverter interface; nothing
+    // implements or calls that member, so no member of this type is used. (GeometryConversion's RenderStyle is the
+    // map renderer: an alias there.)
     internal class RenderContext
-    {
-    }
-
-    internal class RenderStyle
     {
     }
 }

@@ -2,7 +2,7 @@ using CydeTia.Models;
 using NetTopologySuite.Geometries;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using OSGeo.OSR;
-using Rendering;
+using RenderStyle = MapRendering.MapRenderer;
 using System.Collections.Generic;
 using System.Drawing;
 
