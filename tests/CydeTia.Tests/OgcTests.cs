@@ -64,6 +64,8 @@ namespace CydeTia.Tests
         public void WmsGetFeatureInfoAtAFeatureGivesItsPopup()
         {
             _ = Samples;
+            // other tests set other popups on this layer: the one this test reads is set here
+            Fixtures.Post(Fixtures.Samples.Admin, "Admin/UpdatePopupContent", ("Id", Fixtures.Samples.RegionsLayerId.ToString()), ("PopupType", "0"), ("PopupContent", "Region {name}"));
             string url = WmsUrl + "&REQUEST=GetFeatureInfo&LAYERS=sample_regions&QUERY_LAYERS=sample_regions&STYLES=&CRS=CRS:84&BBOX=-10,30,20,60"
                 + "&WIDTH=300&HEIGHT=300&FORMAT=image/png&INFO_FORMAT=text/plain";
             using (var client = Site.Client())
