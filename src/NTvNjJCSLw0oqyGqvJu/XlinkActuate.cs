@@ -1,4 +1,4 @@
-// xlink:actuate values of OnlineResources.OnlineResource2.Actuate (the 001 copy names it lS0oxNEUicAcpptd9hu.ActuateMode).
+// xlink:actuate values of OnlineResources.OnlineResource2.Actuate.
 namespace NTvNjJCSLw0oqyGqvJu
 {
     [System.SerializableAttribute()]

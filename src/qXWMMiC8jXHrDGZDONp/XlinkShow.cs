@@ -1,4 +1,4 @@
-// xlink:show values of OnlineResources.OnlineResource2.Show (the 001 copy names it iRHoKRE5mo0KtQdmfSA.ShowMode).
+// xlink:show values of OnlineResources.OnlineResource2.Show.
 namespace qXWMMiC8jXHrDGZDONp
 {
     [System.SerializableAttribute()]

@@ -5,7 +5,6 @@ using CydeTia.Models;
 using AdminViewModels = CydeTia.Models.AdminViewModels;
 using FeatureBuilder = CydeTia.Helpers.FeatureHelper;
 using DataAccess;
-using FeatureConversion;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using GeometryCore.Mapping;
 using GeometryModel;

@@ -136,12 +136,12 @@ namespace XlinkTypes {
         
         private string titleField;
         
-        private iRHoKRE5mo0KtQdmfSA.ShowMode showField;
+        private qXWMMiC8jXHrDGZDONp.XlinkShow showField;
         
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         internal bool ShowSpecified;
         
-        private lS0oxNEUicAcpptd9hu.ActuateMode actuateField;
+        private NTvNjJCSLw0oqyGqvJu.XlinkActuate actuateField;
 
         private string typeField;
 
@@ -200,7 +200,7 @@ namespace XlinkTypes {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute("show")]
-        internal iRHoKRE5mo0KtQdmfSA.ShowMode Show {
+        internal qXWMMiC8jXHrDGZDONp.XlinkShow Show {
             get {
                 return this.showField;
             }
@@ -211,7 +211,7 @@ namespace XlinkTypes {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute("actuate")]
-        internal lS0oxNEUicAcpptd9hu.ActuateMode Actuate {
+        internal NTvNjJCSLw0oqyGqvJu.XlinkActuate Actuate {
             get {
                 return this.actuateField;
             }
