@@ -31,12 +31,15 @@ namespace CydeTia
             if (context.User != null)
                 Thread.CurrentPrincipal = context.User;
             SetSynchronizationContext(this);
+            // the awaits made here capture no execution context either: running in one would hide HttpContext.Current
+            AsyncFlowControl? flow = ExecutionContext.IsFlowSuppressed() ? (AsyncFlowControl?)null : ExecutionContext.SuppressFlow();
             try
             {
                 callback(state);
             }
             finally
             {
+                flow?.Undo();
                 SetSynchronizationContext(previous);
                 Thread.CurrentPrincipal = previousUser;
                 HttpContext.Current = previousContext;

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -27,15 +30,36 @@ namespace CydeTia.Tests
         }
 
         [Fact]
-        public void ServiceImportReadsTheArcGisRestServiceOfThisServer()
+        public void ServiceImportReadsAnArcGisRestServiceAndItsFeatures()
         {
             int folderId = Areas.Data.FolderId;
             string id = Hub.NewConnection();
-            // the service JSON is read and a service of the URL's name is made: this server has it already
-            Hub.Invoke("progressHub", "importService", id, folderId, Areas.ServiceUrl + "?f=json", Areas.Data.ConnectionId, id);
-            var messages = Hub.Messages(id, "log");
-            Assert.Equal("<p>Checking update</p>", (string)messages.First(m => (string)m["Method"] == "jobStatus")["Args"][0]);
-            Assert.Equal("\"Areas\" is already defined.", (string)messages.Last()["Args"][0]);
+            JToken Copy() => Fixtures.Get(Areas.Data.Admin, "Admin/GetMetadataTree")["MetadataTree"].SelectMany(f => f["Nodes"]).FirstOrDefault(s => (string)s["Name"] == "AreasCopy");
+            if (Copy() != null)
+                Fixtures.Post(Areas.Data.Admin, "Admin/DeleteMetadata", ("id", (string)Copy()["Id"]), ("type", "Service"));
+            using (var mirror = new Mirror())
+            {
+                string url = mirror.Url + "cydetia/rest/services/Edits/AreasCopy/MapServer?f=json";
+                Hub.Invoke("progressHub", "importService", id, folderId, url, Areas.Data.ConnectionId, id);
+                var messages = Hub.Messages(id, "jobComplete", "log");
+                Assert.Equal("<p>Checking update</p>", (string)messages.First(m => (string)m["Method"] == "jobStatus")["Args"][0]);
+                Assert.Equal("<p>Import complete</p>", (string)messages.Last()["Args"][0]);
+                try
+                {
+                    Assert.Equal(new[] { "areas_copy" }, Copy()["Nodes"].Select(l => (string)l["Name"]));
+                    string query = Site.Url + "/cydetia/rest/services/Edits/AreasCopy/MapServer/0/query?where=1=1&outFields=name&f=json";
+                    var features = JObject.Parse(Areas.Data.Admin.GetStringAsync(query).Result)["features"];
+                    Assert.Equal(new[] { "Alpha", "Beta" }, features.Select(f => (string)f["attributes"]["name"]).Distinct().OrderBy(n => n));
+
+                    // a second import of the same service: its name is taken
+                    Hub.Invoke("progressHub", "importService", id, folderId, url, Areas.Data.ConnectionId, id);
+                    Assert.Equal("\"AreasCopy\" is already defined.", (string)Hub.Messages(id, "log").Last()["Args"][0]);
+                }
+                finally
+                {
+                    Fixtures.Post(Areas.Data.Admin, "Admin/DeleteMetadata", ("id", (string)Copy()["Id"]), ("type", "Service"));
+                }
+            }
 
             Hub.Invoke("progressHub", "importService", id, folderId, Areas.ServiceUrl, Areas.Data.ConnectionId, id);
             Assert.Equal("The update URL is not valid. It must return JSON or XML", (string)Hub.Messages(id, "log").Last()["Args"][0]);
@@ -45,17 +69,23 @@ namespace CydeTia.Tests
         public void TileCacheIsBuiltWithProgressAndItsStatusIsRead()
         {
             string id = Hub.NewConnection();
-            var request = new { ServiceId = Areas.Data.ServiceId, Levels = new[] { 0 }, ConnectionHubId = id };
+            var request = new { ServiceId = Areas.Data.ServiceId, Levels = new[] { 0, 1 }, ConnectionHubId = id };
             Hub.Invoke("progressHub", "buildTiles", id, request);
-            var messages = Hub.Messages(id, "pushTileLevelStatus");
+            var messages = Hub.Messages(id, "Dispose"); // the build's last call on the caller's proxy
             Assert.Equal("Build tiles at Level(0) started...", (string)messages[0]["Args"][0]);
-            var level = (JArray)messages.First(m => (string)m["Method"] == "pushTileLevelStatus")["Args"];
-            Assert.Equal(0, (int)level[0]);
-            Assert.Equal(1, (int)level[1]);
-            Assert.True((double)level[2] > 0);
+            Assert.Equal("Map tile building is done", (string)messages[messages.Count - 2]["Args"][0]);
+            var levels = messages.Where(m => (string)m["Method"] == "pushTileLevelStatus").Select(m => (JArray)m["Args"]).ToList();
+            Assert.Equal(new[] { 0, 1 }, levels.Select(l => (int)l[0]));
 
+            // every tile of each level is made, as the status route counts them
             var statuses = JObject.Parse(Site.Client().GetStringAsync("Export/CurrentTilesStatuses/" + Areas.Data.ServiceId).Result)["TilesStatuses"];
-            Assert.Equal(1, (int)statuses.First(s => (int)s["Level"] == 0)["TilesCreated"]);
+            foreach (var level in levels)
+            {
+                var status = statuses.First(s => (int)s["Level"] == (int)level[0]);
+                Assert.Equal((double)status["TotalTiles"], (int)level[1]);
+                Assert.Equal((int)level[1], (int)status["TilesCreated"]);
+                Assert.True((double)level[2] > 0);
+            }
 
             // a cached map service, the tile cache's own kind, is refused in Basic
             var refused = Fixtures.Post(Areas.Data.Admin, "Admin/PostService", ("Name", "CachedAreas"), ("FolderId", Areas.Data.FolderId.ToString()),
@@ -63,6 +93,47 @@ namespace CydeTia.Tests
             Assert.True((bool)refused["IsError"]);
             Assert.Contains("cache", (string)refused["Error"], StringComparison.OrdinalIgnoreCase);
         }
+    }
+
+    // Another ArcGIS-style REST server to import from: it answers with this server's Edits/Areas service under other names
+    // (service AreasCopy, layer areas_copy), as service and layer names are unique in a catalog.
+    internal sealed class Mirror : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+
+        public readonly string Url;
+
+        public Mirror()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://" + new Uri(Site.Url).Host + ":" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Task.Run(Serve);
+        }
+
+        private async Task Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                using (var client = Site.Client())
+                {
+                    var answer = await client.GetAsync(Site.Url + context.Request.RawUrl.Replace("/AreasCopy/", "/Areas/"));
+                    byte[] body = Encoding.UTF8.GetBytes((await answer.Content.ReadAsStringAsync()).Replace("\"areas\"", "\"areas_copy\""));
+                    context.Response.StatusCode = (int)answer.StatusCode;
+                    context.Response.ContentType = "application/json";
+                    await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }
+        }
+
+        public void Dispose() => listener.Stop();
     }
 
     // SignalR over HTTP (the stand-in's endpoint): a hub method call and the messages sent to a connection.
@@ -76,13 +147,11 @@ namespace CydeTia.Tests
 
         internal static JObject Invoke(string hub, string method, string connectionId, params object[] args)
         {
-            using (var client = Site.Client())
-            {
-                var body = new StringContent(JsonConvert.SerializeObject(args), Encoding.UTF8, "application/json");
-                var answer = JObject.Parse(client.PostAsync("signalr/" + hub + "/" + method + "?connectionId=" + connectionId, body).Result.Content.ReadAsStringAsync().Result);
-                Assert.Null(answer["Error"]);
-                return answer;
-            }
+            // as the admin screens call it: signed in (the jobs read the catalog as the caller sees it)
+            var body = new StringContent(JsonConvert.SerializeObject(args), Encoding.UTF8, "application/json");
+            var answer = JObject.Parse(Fixtures.Samples.Admin.PostAsync("signalr/" + hub + "/" + method + "?connectionId=" + connectionId, body).Result.Content.ReadAsStringAsync().Result);
+            Assert.True(answer["Error"] == null, (string)answer["Error"]);
+            return answer;
         }
 
         /// <summary>The connection's messages, read until one of a `last` method came (a job may go on after its call).</summary>
