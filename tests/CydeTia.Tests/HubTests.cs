@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -27,6 +29,28 @@ namespace CydeTia.Tests
 
             Assert.Equal("The layer \"areas\" already exists.", (string)Areas.Import("areas.geojson", Areas.GeoJson, Areas.TableName).Last()["Args"][0]);
             Assert.Equal("Not support for file type .txt", (string)Areas.Import("areas.txt", "text", "areas_txt").Last()["Args"][0]);
+        }
+
+        [Fact]
+        public void ZippedShapefileUploadedAndImportedAsALayer()
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "ogr"), "points.*"))
+                    using (var entry = archive.CreateEntry(Path.GetFileName(file)).Open())
+                        entry.Write(File.ReadAllBytes(file), 0, (int)new FileInfo(file).Length);
+            var added = Areas.Import("points.zip", new ByteArrayContent(zip.ToArray()), "shp_points").Last();
+            Assert.Equal("addLayers", (string)added["Method"]);
+            var layer = added["Args"][0].Single(l => (string)l["Name"] == "shp_points");
+            try
+            {
+                var features = JObject.Parse(Site.Client().GetStringAsync(Areas.ServiceUrl + "/" + (int)layer["UIId"] + "/query?where=1=1&outFields=name&f=json").Result)["features"];
+                Assert.Equal(new[] { "Oslo", "Zürich" }, features.Select(f => (string)f["attributes"]["name"]).OrderBy(n => n));
+            }
+            finally
+            {
+                Fixtures.Post(Areas.Data.Admin, "Admin/DeleteMetadata", ("id", (string)layer["Id"]), ("type", "Layer"));
+            }
         }
 
         [Fact]
@@ -193,11 +217,13 @@ namespace CydeTia.Tests
         public static string LayerUrl => ServiceUrl + "/" + Data.Index;
 
         /// <summary>Uploads a file and imports it as a layer of the Areas service; the messages the hub sent back.</summary>
-        public static List<JObject> Import(string fileName, string content, string tableName) => Import(Data.Admin, Data.ServiceId, fileName, content, tableName);
+        public static List<JObject> Import(string fileName, string content, string tableName) => Import(fileName, new StringContent(content), tableName);
 
-        private static List<JObject> Import(HttpClient admin, int serviceId, string fileName, string content, string tableName)
+        public static List<JObject> Import(string fileName, HttpContent content, string tableName) => Import(Data.Admin, Data.ServiceId, fileName, content, tableName);
+
+        private static List<JObject> Import(HttpClient admin, int serviceId, string fileName, HttpContent content, string tableName)
         {
-            var form = new MultipartFormDataContent { { new StringContent(tableName), "tableName" }, { new StringContent(content), "file", fileName } };
+            var form = new MultipartFormDataContent { { new StringContent(tableName), "tableName" }, { content, "file", fileName } };
             string path = (string)JObject.Parse(admin.PostAsync("Admin/UploadShapeFile", form).Result.Content.ReadAsStringAsync().Result)["TableInfos"];
             string id = Hub.NewConnection();
             Hub.Invoke("progressHub", "addLayerFromFile", id, path, tableName, serviceId, id, false);
@@ -216,7 +242,7 @@ namespace CydeTia.Tests
                 : (int)Fixtures.Post(admin, "Admin/PostService", ("Name", ServiceName), ("FolderId", folderId.ToString()), ("ConnectionId", connectionId.ToString()),
                     ("ServiceType", "MapServer"), ("IsAllowAnonymous", "true"))["ServiceConfig"]["Id"];
             if (service == null || !service["Nodes"].Any(l => (string)l["Name"] == TableName))
-                Assert.Equal("addLayers", (string)Import(admin, serviceId, "areas.geojson", GeoJson, TableName).Last()["Method"]);
+                Assert.Equal("addLayers", (string)Import(admin, serviceId, "areas.geojson", new StringContent(GeoJson), TableName).Last()["Method"]);
             var layer = Fixtures.Get(admin, "Admin/GetServiceSetting?serviceId=" + serviceId)["ServiceConfig"]["LayerConfigs"].First(l => (string)l["Name"] == TableName);
             return (admin, folderId, serviceId, connectionId, (int)layer["Id"], (int)layer["UIId"]);
         }
