@@ -29,7 +29,8 @@ namespace CydeTia.Tests
     {
         private static readonly XNamespace Wms = "http://www.opengis.net/wms", Ogc = "http://www.opengis.net/ogc",
             Ows = "http://www.opengis.net/ows", Ows11 = "http://www.opengis.net/ows/1.1", WmtsNs = "http://www.opengis.net/wmts/1.0",
-            Wfs = "http://www.opengis.net/wfs", Xs = "http://www.w3.org/2001/XMLSchema";
+            Wfs = "http://www.opengis.net/wfs", Xs = "http://www.w3.org/2001/XMLSchema", Gml = "http://www.opengis.net/gml",
+            Feature = "http://tempuri.org/mapcontext";
 
         private static SampleData Samples => MapSamples.Drawn;
 
@@ -170,10 +171,19 @@ namespace CydeTia.Tests
                 var all = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = "cydetia:sample_cities" })).Item2);
                 Assert.Equal("3", (string)all.Root.Attribute("numberOfFeatures"));
                 Assert.Equal(3, all.Root.Elements().Count(e => e.Name.LocalName == "featureMember"));
+                // each member a feature of the described type, its geometry in GML as stored (Web Mercator)
+                var paris = all.Descendants(Feature + SampleData.CitiesTable).Single(f => (string)f.Element(Feature + "name") == "Paris");
+                Assert.Equal(new[] { "name", "population", "SfGeometry" }, paris.Elements().Select(e => e.Name.LocalName));
+                Assert.Equal("2148000", (string)paris.Element(Feature + "population"));
+                var point = paris.Element(Feature + "SfGeometry").Element(Gml + "Point");
+                Assert.InRange((double)point.Descendants(Gml + "X").Single(), 261845, 261847);
+                Assert.InRange((double)point.Descendants(Gml + "Y").Single(), 6250563, 6250566);
 
                 string Post(string body) => Call(new WFSController(), url, c => c.WFSPostAsync("Samples", "Cities").Result, body).Item2;
                 var two = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0' maxFeatures='2'><wfs:Query typeName='sample_cities'/></wfs:GetFeature>"));
                 Assert.Equal("2", (string)two.Root.Attribute("numberOfFeatures"));
+                var names = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0'><wfs:Query typeName='sample_cities'><wfs:PropertyName>name</wfs:PropertyName></wfs:Query></wfs:GetFeature>"));
+                Assert.All(names.Descendants(Feature + SampleData.CitiesTable), f => Assert.Equal(new[] { "name" }, f.Elements().Select(e => e.Name.LocalName)));
                 var hits = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0' resultType='hits'><wfs:Query typeName='sample_regions'/></wfs:GetFeature>"));
                 Assert.Equal("2", (string)hits.Root.Attribute("numberOfFeatures"));
                 Assert.DoesNotContain(hits.Root.Elements(), e => e.Name.LocalName == "featureMember");
@@ -194,6 +204,50 @@ namespace CydeTia.Tests
                 Assert.Equal(code, (string)report.Root.Element(Ows + "Exception").Attribute("exceptionCode"));
             }
         }
+
+        // GetFeature's filters (POST), on the cities Paris (2148000), Berlin (3645000), Madrid (3223000).
+        [Theory]
+        [InlineData("<PropertyIsEqualTo><PropertyName>name</PropertyName><Literal>Paris</Literal></PropertyIsEqualTo>", "Paris")]
+        [InlineData("<PropertyIsNotEqualTo matchCase='false'><PropertyName>cydetia:name</PropertyName><Literal>paris</Literal></PropertyIsNotEqualTo>", "Berlin,Madrid")]
+        [InlineData("<PropertyIsGreaterThan><PropertyName>population</PropertyName><Literal>3000000</Literal></PropertyIsGreaterThan>", "Berlin,Madrid")]
+        [InlineData("<PropertyIsLike wildCard='*' singleChar='?' escapeChar='!'><PropertyName>name</PropertyName><Literal>?a*</Literal></PropertyIsLike>", "Madrid,Paris")]
+        [InlineData("<PropertyIsNull><PropertyName>name</PropertyName></PropertyIsNull>", "")]
+        [InlineData("<PropertyIsBetween><PropertyName>population</PropertyName><LowerBoundary><Literal>2000000</Literal></LowerBoundary><UpperBoundary><Literal>3300000</Literal></UpperBoundary></PropertyIsBetween>", "Madrid,Paris")]
+        [InlineData("<And><PropertyIsGreaterThan><PropertyName>population</PropertyName><Literal>2500000</Literal></PropertyIsGreaterThan><Not><PropertyIsEqualTo><PropertyName>name</PropertyName><Literal>Berlin</Literal></PropertyIsEqualTo></Not></And>", "Madrid")]
+        [InlineData("<Or><PropertyIsEqualTo><PropertyName>name</PropertyName><Literal>Paris</Literal></PropertyIsEqualTo><PropertyIsEqualTo><PropertyName>name</PropertyName><Literal>Berlin</Literal></PropertyIsEqualTo></Or>", "Berlin,Paris")]
+        [InlineData("<BBOX><PropertyName>SfGeometry</PropertyName><gml:Envelope srsName='EPSG:4326'><gml:lowerCorner>0 45</gml:lowerCorner><gml:upperCorner>20 55</gml:upperCorner></gml:Envelope></BBOX>", "Berlin,Paris")]
+        [InlineData("<Intersects><PropertyName>SfGeometry</PropertyName><gml:Polygon srsName='EPSG:4326'><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>-5,38 0,38 0,42 -5,42 -5,38</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon></Intersects>", "Madrid")]
+        [InlineData("<DWithin><PropertyName>SfGeometry</PropertyName><gml:Point srsName='EPSG:4326'><gml:coordinates>2.5,48.9</gml:coordinates></gml:Point><Distance units='m'>50000</Distance></DWithin>", "Paris")]
+        public void WfsGetFeatureReturnsTheFeaturesEachFilterSelects(string filter, string expected)
+        {
+            var samples = Fixtures.Samples;
+            string url = samples.ServiceUrl.Replace("/MapServer", "/WFSServer");
+            using (new SiteInProcess(url, s => s.ServiceType = ServiceType.FeatureServer))
+            {
+                var features = XDocument.Parse(Call(new WFSController(), url, c => c.WFSPostAsync("Samples", "Cities").Result, GetFeature(filter)).Item2);
+                Assert.Equal(expected, string.Join(",", features.Descendants(Feature + "name").Select(n => n.Value).OrderBy(n => n)));
+            }
+        }
+
+        [Theory]
+        [InlineData("<PropertyIsEqualTo><PropertyName>mayor</PropertyName><Literal>x</Literal></PropertyIsEqualTo>", "no property 'mayor'")]
+        [InlineData("<PropertyIsLessThan><PropertyName>population</PropertyName><Literal>many</Literal></PropertyIsLessThan>", "'many' is not a value of population")]
+        [InlineData("<Within><PropertyName>SfGeometry</PropertyName><gml:Polygon><gml:exterior/></gml:Polygon></Within>", "geometry can not be read")]
+        public void WfsFilterItCanNotReadGetsTheExceptionReport(string filter, string message)
+        {
+            var samples = Fixtures.Samples;
+            string url = samples.ServiceUrl.Replace("/MapServer", "/WFSServer");
+            using (new SiteInProcess(url, s => s.ServiceType = ServiceType.FeatureServer))
+            {
+                var report = XDocument.Parse(Call(new WFSController(), url, c => c.WFSPostAsync("Samples", "Cities").Result, GetFeature(filter)).Item2);
+                Assert.Equal("InvalidParameterValue", (string)report.Root.Element(Ows + "Exception").Attribute("exceptionCode"));
+                Assert.Contains(message, report.Root.Element(Ows + "Exception").Value);
+            }
+        }
+
+        private static string GetFeature(string filter) =>
+            "<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' xmlns:gml='http://www.opengis.net/gml' xmlns='http://www.opengis.net/ogc' service='WFS' version='1.1.0'>"
+            + "<wfs:Query typeName='sample_cities'><Filter>" + filter + "</Filter></wfs:Query></wfs:GetFeature>";
 
         private static Tuple<HttpStatusCode, string, byte[]> Call<T>(T controller, string url, Func<T, HttpResponseMessage> action, string body = null) where T : ApiController
         {

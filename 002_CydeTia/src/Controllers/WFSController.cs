@@ -47,6 +47,7 @@ namespace FeatureData
             SessionProvider sessionProvider = new SessionProvider();
             ISession session = sessionProvider.OpenCatalogSession(layer);
             ICriteria criteria = sessionProvider.CreateLayerCriteria(layer, session);
+            GetFeatureQuery.Restrict(criteria, request.Query[0], layer, session.SessionFactory);
             FeatureCollectionType collection = null;
             MemoryStream stream;
             if (request.resultType == ResultTypeType.hits)
@@ -67,7 +68,7 @@ namespace FeatureData
                 collection.numberOfFeatures = results.Count.ToString();
                 foreach (object result in results)
                 {
-                    collection.featureMember.Add(new FeaturePropertyType() { remoteSchema = layer.Name, _Feature = new FeatureCollectionType() });
+                    collection.featureMember.Add(new FeaturePropertyType() { remoteSchema = layer.Name, Any = GetFeatureQuery.ToFeature((Hashtable)result, layer, request.Query[0]) });
                 }
             }
             XmlSerializer serializer = new XmlSerializer(typeof(FeatureCollectionType), string.Empty);

@@ -10,5 +10,18 @@ namespace CydeTia.MyWFS
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/ogc")]
     public partial class DistanceBufferType : SpatialOpsType
     {
+        private DistanceType distanceField;
+
+        public DistanceType Distance
+        {
+            get
+            {
+                return this.distanceField;
+            }
+            set
+            {
+                this.distanceField = value;
+            }
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace CydeTia.MyWFS
 
         private string remoteSchemaField;
 
+        private System.Xml.XmlElement anyField;
+
         public AbstractFeatureType _Feature
         {
             get
@@ -23,6 +25,20 @@ namespace CydeTia.MyWFS
             set
             {
                 this.featureField = value;
+            }
+        }
+
+        // a feature of a layer's own type (DescribeFeatureType's schema)
+        [System.Xml.Serialization.XmlAnyElementAttribute()]
+        public System.Xml.XmlElement Any
+        {
+            get
+            {
+                return this.anyField;
+            }
+            set
+            {
+                this.anyField = value;
             }
         }
 

@@ -8,7 +8,7 @@ namespace CydeTia.MyWFS
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/ogc")]
-    public partial class LiteralType
+    public partial class LiteralType : ExpressionType
     {
         private string[] textField;
 

@@ -12,9 +12,40 @@ namespace CydeTia.MyWFS
     {
         private System.Collections.Generic.List<System.Xml.XmlQualifiedName> typeNameField;
 
+        private System.Collections.Generic.List<string> propertyNameField;
+
+        private UnaryLogicOpType filterField;
+
         public QueryType()
         {
             this.typeNameField = new System.Collections.Generic.List<System.Xml.XmlQualifiedName>();
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute("PropertyName")]
+        public System.Collections.Generic.List<string> PropertyName
+        {
+            get
+            {
+                return this.propertyNameField;
+            }
+            set
+            {
+                this.propertyNameField = value;
+            }
+        }
+
+        // ogc:Filter holds one operator, as ogc:Not does: read with Not's type.
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://www.opengis.net/ogc")]
+        public UnaryLogicOpType Filter
+        {
+            get
+            {
+                return this.filterField;
+            }
+            set
+            {
+                this.filterField = value;
+            }
         }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]

@@ -13,5 +13,34 @@ namespace CydeTia.MyWFS
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(DistanceBufferType))]
     public abstract partial class SpatialOpsType
     {
+        private PropertyNameType propertyNameField;
+
+        private System.Xml.XmlElement itemField;
+
+        public PropertyNameType PropertyName
+        {
+            get
+            {
+                return this.propertyNameField;
+            }
+            set
+            {
+                this.propertyNameField = value;
+            }
+        }
+
+        // the operand of every spatial operator: a GML geometry, or gml:Envelope (BBOX)
+        [System.Xml.Serialization.XmlAnyElementAttribute()]
+        public System.Xml.XmlElement Item
+        {
+            get
+            {
+                return this.itemField;
+            }
+            set
+            {
+                this.itemField = value;
+            }
+        }
     }
 }

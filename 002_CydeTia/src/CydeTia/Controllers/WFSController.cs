@@ -82,7 +82,16 @@ namespace CydeTia.Controllers
                             SetExceptionReport(responseMessage, WfsExceptionCode.LayerNotDefined, StringResources.GetString2(40864));
                             return responseMessage;
                         }
-                        return CreateXmlResponse(serviceDataAccess.WriteFeatureCollection(location, folder, layerConfig, serviceName, getFeatureRequest));
+                        try
+                        {
+                            return CreateXmlResponse(serviceDataAccess.WriteFeatureCollection(location, folder, layerConfig, serviceName, getFeatureRequest));
+                        }
+                        catch (ArgumentException e)
+                        {
+                            HttpResponseMessage responseMessage = new HttpResponseMessage();
+                            SetExceptionReport(responseMessage, WfsExceptionCode.InvalidParameterValue, e.Message);
+                            return responseMessage;
+                        }
                     }
 
                     return null;

@@ -15,6 +15,7 @@ namespace CydeTia.MyWFS
 		private ExpressionType itemField;
 
 		[XmlElement("expression")]
+		[XmlElement("Literal", typeof(LiteralType))]
 		public ExpressionType Item
 		{
 			get

@@ -24,6 +24,7 @@ namespace CydeTia.MyWFS
 			lowerBoundaryField = new LowerBoundaryType();
 		}
 
+		[XmlElement("PropertyName", typeof(PropertyNameType))]
 		public ExpressionType expression
 		{
 			get

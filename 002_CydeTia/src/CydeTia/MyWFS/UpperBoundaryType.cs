@@ -14,6 +14,7 @@ namespace CydeTia.MyWFS
 	{
 		private ExpressionType expressionField;
 
+		[XmlElement("Literal", typeof(LiteralType))]
 		public ExpressionType expression
 		{
 			get

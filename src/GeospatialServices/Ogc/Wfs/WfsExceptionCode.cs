@@ -7,6 +7,8 @@ namespace GeospatialServices.Ogc.Wfs
 
         LayerNotDefined,
 
-        NotApplicable
+        NotApplicable,
+
+        InvalidParameterValue
     }
 }

@@ -24,6 +24,8 @@ namespace CydeTia.MyWFS
 		}
 
 		[XmlElement("expression")]
+		[XmlElement("PropertyName", typeof(PropertyNameType))]
+		[XmlElement("Literal", typeof(LiteralType))]
 		public List<ExpressionType> expression
 		{
 			get
