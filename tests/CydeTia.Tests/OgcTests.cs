@@ -187,6 +187,9 @@ namespace CydeTia.Tests
                 var hits = XDocument.Parse(Post("<wfs:GetFeature xmlns:wfs='http://www.opengis.net/wfs' service='WFS' version='1.1.0' resultType='hits'><wfs:Query typeName='sample_regions'/></wfs:GetFeature>"));
                 Assert.Equal("2", (string)hits.Root.Attribute("numberOfFeatures"));
                 Assert.DoesNotContain(hits.Root.Elements(), e => e.Name.LocalName == "featureMember");
+                var kvpHits = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = "cydetia:sample_regions", ResultType = "hits" })).Item2);
+                Assert.Equal("2", (string)kvpHits.Root.Attribute("numberOfFeatures"));
+                Assert.DoesNotContain(kvpHits.Root.Elements(), e => e.Name.LocalName == "featureMember");
             }
         }
 

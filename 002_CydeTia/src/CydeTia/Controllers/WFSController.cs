@@ -140,6 +140,10 @@ namespace CydeTia.Controllers
                 query.typeName = typeNames;
                 queries.Add(query);
                 getFeatureRequest.Query = queries;
+                if (string.Equals(parameter.ResultType, ResultTypeType.hits.ToString(), StringComparison.OrdinalIgnoreCase))
+                {
+                    getFeatureRequest.resultType = ResultTypeType.hits;
+                }
 
                 LayerConfig layerConfig = serviceConfig.LayerConfigs.FirstOrDefault(l => l.Name == getFeatureRequest.Query[0].typeName[0].Name);
                 if (layerConfig == null)
