@@ -30,11 +30,6 @@ internal static class CoordinateProjection
         return new Envelope(minX, maxX, minY, maxY);
     }
 
-    internal static Envelope GetMetersEnvelope(int x, int y, int z, ref int offsetX, ref int offsetY, int buffer)
-    {
-        return GetTileEnvelope(x, y, z, ref offsetX, ref offsetY, buffer);
-    }
-
     // The tiles that cover an extent (metres) at a level: Item1 = first and last tile column (x), Item2 = first and
     // last tile row (y).
     internal static Tuple<Tuple<int, int>, Tuple<int, int>> GetTileInfoByLevel(CydeTia.Models.Envelope extent, int level)
@@ -54,16 +49,6 @@ internal static class CoordinateProjection
         double resolution = Resolution(zoom);
         pixelX = (int)Math.Round((x + OriginShift) / resolution);
         pixelY = (int)Math.Round((OriginShift - y) / resolution);
-    }
-
-    internal static void ToPixelXY(double x, double y, int zoom, out int pixelX, out int pixelY)
-    {
-        ToPixel(x, y, zoom, out pixelX, out pixelY);
-    }
-
-    internal static void LatLonToPoint(double x, double y, int zoom, out int pixelX, out int pixelY)
-    {
-        ToPixel(x, y, zoom, out pixelX, out pixelY);
     }
 
     private static int TileIndex(double position, int last)

@@ -23,44 +23,9 @@ internal static class CoordinateTransformFactory
         return SpatialReferenceHelper.BuildTrans(Definition(source), Definition(target));
     }
 
-    internal static CoordinateTransformation CreateTransformation(string source, string target)
-    {
-        return CreateTransform(source, target);
-    }
-
     internal static void TransformPoint(ref double x, ref double y, CoordinateTransformation transformation, bool toGeographic)
     {
         SpatialReferenceHelper.Transform(ref x, ref y, transformation, toGeographic);
-    }
-
-    internal static void ProjectPoint(ref double x, ref double y, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref x, ref y, transformation, toGeographic);
-    }
-
-    internal static void ReprojectPoint(ref double x, ref double y, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref x, ref y, transformation, toGeographic);
-    }
-
-    internal static void TransformSinglePointUsingCT(ref double x, ref double y, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref x, ref y, transformation, toGeographic);
-    }
-
-    internal static void TransformXY(ref double x, ref double y, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref x, ref y, transformation, toGeographic);
-    }
-
-    internal static void TransformXY(ref double[] xs, ref double[] ys, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref xs, ref ys, transformation, toGeographic);
-    }
-
-    internal static void TransformCoordinateLists(ref double[] xs, ref double[] ys, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref xs, ref ys, transformation, toGeographic);
     }
 
     internal static void TransformCoordinates(ref double[] xs, ref double[] ys, CoordinateTransformation transformation, bool toGeographic)
@@ -72,16 +37,6 @@ internal static class CoordinateTransformFactory
     internal static void TransformPoints(ref List<List<List<double>>> rings, CoordinateTransformation transformation, bool toGeographic)
     {
         SpatialReferenceHelper.Transform(ref rings, transformation, toGeographic);
-    }
-
-    internal static void TransformPoly(ref List<List<List<double>>> paths, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref paths, transformation, toGeographic);
-    }
-
-    internal static void TransformPaths(ref List<List<List<double>>> paths, CoordinateTransformation transformation, bool toGeographic)
-    {
-        SpatialReferenceHelper.Transform(ref paths, transformation, toGeographic);
     }
 
     private static string Definition(string name)

@@ -55,7 +55,7 @@ internal class GeometryConverter : GeometryHelpers
         {
             var coordinate = coordinates[i];
             int pixelX, pixelY;
-            CoordinateProjection.ToPixelXY(coordinate.X, coordinate.Y, zoom, out pixelX, out pixelY);
+            CoordinateProjection.ToPixel(coordinate.X, coordinate.Y, zoom, out pixelX, out pixelY);
             points[i] = new System.Drawing.Point(pixelX - offsetX, pixelY - offsetY);
         }
         var path = new GraphicsPath();
@@ -79,7 +79,7 @@ internal class GeometryConverter : GeometryHelpers
         {
             var x = coordinates.X;
             var y = coordinates.Y;
-            CoordinateTransformFactory.TransformSinglePointUsingCT(ref x, ref y, toWGS84, true);
+            CoordinateTransformFactory.TransformPoint(ref x, ref y, toWGS84, true);
             theKmlMPolygon.OuterBoundary.LinearRing.Coordinates.Add(new Vector
             {
                 Latitude = y,
@@ -103,7 +103,7 @@ internal class GeometryConverter : GeometryHelpers
             {
                 var x = coordinates.X;
                 var y = coordinates.Y;
-                CoordinateTransformFactory.TransformSinglePointUsingCT(ref x, ref y, toWGS84, true);
+                CoordinateTransformFactory.TransformPoint(ref x, ref y, toWGS84, true);
                 tmp.LinearRing.Coordinates.Add(new Vector
                 {
                     Latitude = y,
@@ -197,7 +197,7 @@ internal class GeometryConverter : GeometryHelpers
         var x = xArr.ToArray();
         var y = yArr.ToArray();
 
-        CoordinateTransformFactory.TransformCoordinateLists(ref x, ref y, toWGS84, direction);
+        CoordinateTransformFactory.TransformCoordinates(ref x, ref y, toWGS84, direction);
 
         //go back through and restore original geometry, but using the new, transformed values
         foreach (var f in theFeatureVMs)

@@ -44,7 +44,7 @@ internal class GeometryHelpers
         var theOrigin = new PointF();
         if (theInfo.precision == 4326)
         {
-            CoordinateTransformFactory.TransformSinglePointUsingCT(ref x, ref y, WgsToMercatorProj, true);
+            CoordinateTransformFactory.TransformPoint(ref x, ref y, WgsToMercatorProj, true);
             theOrigin.X = (float)((x / theInfo.GetScaleDenominator() - theInfo.GetResolution()));
             theOrigin.Y = (float)(theInfo.GetScreenDistance() - (y / theInfo.GetScaleFactor()));
         }

@@ -27,7 +27,7 @@ namespace GeometryConversion
 			Point point = geometry as Point;
 			double x = point.x;
 			double y = point.y;
-			CoordinateTransforms.TransformPoint(ref x, ref y, transformation, true);
+			CoordinateTransformFactory.TransformPoint(ref x, ref y, transformation, true);
 			return new global::SharpKml.Dom.Point()
 			{
 				Coordinate = new global::SharpKml.Base.Vector()
@@ -59,7 +59,7 @@ namespace GeometryConversion
 			global::NetTopologySuite.Geometries.Point point = (global::NetTopologySuite.Geometries.Point)geometry;
 			int pixelX;
 			int pixelY;
-			PixelProjection.ToPixel(point.X, point.Y, zoom, out pixelX, out pixelY);
+			CoordinateProjection.ToPixel(point.X, point.Y, zoom, out pixelX, out pixelY);
 			int x = pixelX - tileOffsetX - halfWidth;
 			int y = pixelY - tileOffsetY - halfWidth;
 			global::System.Drawing.Point location = new global::System.Drawing.Point(x, y);
@@ -96,7 +96,7 @@ namespace GeometryConversion
 			double y = geometry.Coordinate.Y;
 			if (transformation != null)
 			{
-				CoordinateTransforms.TransformPoint(ref x, ref y, transformation, forward);
+				CoordinateTransformFactory.TransformPoint(ref x, ref y, transformation, forward);
 			}
 			RoundCoordinate(precision, ref x, ref y);
 			point.x = x;
@@ -133,7 +133,7 @@ namespace GeometryConversion
 				xs[i] = point.x;
 				ys[i] = point.y;
 			}
-			CoordinateTransforms.TransformPoints(ref xs, ref ys, transformation, forward);
+			CoordinateTransformFactory.TransformCoordinates(ref xs, ref ys, transformation, forward);
 			for (int j = 0; j < features.Count; j++)
 			{
 				Point point2 = (Point)features[j].GeometryBase;

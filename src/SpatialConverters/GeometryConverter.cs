@@ -5,7 +5,6 @@ using CydeTia.Helpers;
 using CydeTia.Models;
 using Microsoft.Spatial;
 using OSGeo.OSR;
-using Tiling;
 
 namespace SpatialConverters
 {
@@ -78,7 +77,7 @@ namespace SpatialConverters
             var marker = ((IPointSymbol)symbolInfo).GetImage();
             var half = marker.Width / 2 + 1;
             var point = (NetTopologySuite.Geometries.Point)feature;
-            CoordinateProjector.GetMapPoint(point.X, point.Y, zoomLevel, out int x, out int y);
+            CoordinateProjection.ToPixel(point.X, point.Y, zoomLevel, out int x, out int y);
             image.SmoothingMode = SmoothingMode.AntiAlias;
             image.DrawImage(marker, new System.Drawing.Point(x - minX - half, y - minY - half));
         }

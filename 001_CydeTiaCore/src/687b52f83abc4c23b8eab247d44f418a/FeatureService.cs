@@ -8,7 +8,7 @@ using DataAccess;
 using IGeometry = NetTopologySuite.Geometries.Geometry;
 using GeometryCore.Mapping;
 using GeometryModel;
-using lPsHEUbJPuWFYaU6NbT;
+using App.Errors;
 using Microsoft.AspNet.SignalR;
 using NetTopologySuite;
 using NetTopologySuite.Geometries;
@@ -24,7 +24,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Claims;
 using System.Threading;
-using TimeConversion;
+using App.Time;
 
 namespace CydeTia.Services
 {
@@ -251,9 +251,9 @@ namespace CydeTia.Services
             var feature = GetFeatureData(folder, serviceName, serverType, layerId, featureId);
             if (feature != null)
             {
-                return new SuccessResult<Feature>(geoJSONConvert.ToFeature(feature, layerConfig, isGeoJson));
+                return new FeatureResult<Feature>(geoJSONConvert.ToFeature(feature, layerConfig, isGeoJson));
             }
-            return new FailureResult<StatusMessage<int, string>>(new StatusMessage<int, string>(400, Core.resources.Messages.FeatureService_GetFeature_Unable_to_find_feature));
+            return new ErrorResult2<StatusMessage<int, string>>(new StatusMessage<int, string>(400, Core.resources.Messages.FeatureService_GetFeature_Unable_to_find_feature));
         }
 
         internal ApplyEditResponse InsertFeaturesForHub(LayerConfig layerConfig, List<FeatureVM> features, string hubId)
@@ -370,7 +370,7 @@ namespace CydeTia.Services
             if (!layerConfig.IsSupportTime) return;
             var timeFieldName = layerConfig.Fields.Single(f => f.Id == layerConfig.TimeFieldId).Name;
             if (feature.attributes[timeFieldName] == null) return;
-            var timeValue = EpochTime.ToUnixSeconds(EpochTime.FromUnixMilliseconds(double.Parse(feature.attributes[timeFieldName].ToString())));
+            var timeValue = UnixTimeConverter.ToUnixSeconds(UnixTimeConverter.FromUnixMilliseconds(double.Parse(feature.attributes[timeFieldName].ToString())));
             var needUpdate = false;
             if (timeValue < layerConfig.MinDate)
             {
@@ -449,7 +449,7 @@ namespace CydeTia.Services
                 object newValue = feature.attributes[key];
                 if (layerConfig.Fields.SingleOrDefault(f => f.Name == (string)key)?.Type == Models.Field.FieldType.Date && feature.attributes[key] != null && !(feature.attributes[key] is DateTime))
                 {
-                    newValue = EpochTime.FromUnixMilliseconds(double.Parse(feature.attributes[key].ToString()));
+                    newValue = UnixTimeConverter.FromUnixMilliseconds(double.Parse(feature.attributes[key].ToString()));
                 }
                 item[key] = newValue;
             }

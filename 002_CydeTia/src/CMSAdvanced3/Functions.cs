@@ -235,7 +235,7 @@ namespace ServiceLayerManagement
             {
                 double geoX = coordinate.X;
                 double geoY = coordinate.Y;
-                CoordinateTransformFactory.ReprojectPoint(ref geoX, ref geoY, coordinateTransformer, false);
+                CoordinateTransformFactory.TransformPoint(ref geoX, ref geoY, coordinateTransformer, false);
                 coordinate.X = geoX;
                 coordinate.Y = geoY;
             }

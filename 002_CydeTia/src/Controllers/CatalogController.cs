@@ -9,7 +9,7 @@ using CydeTia.Models.CatalogViewModels;
 using CydeTia.Publishing;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Helpers2;
+using ServerHelper = CydeTia.Core.ServerHelper;
 using Hosting;
 using KmlExport;
 using ServiceLayerManagement;

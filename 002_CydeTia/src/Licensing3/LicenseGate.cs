@@ -15,7 +15,7 @@ namespace Licensing3
     using LicenseValidation;
     using Localization;
     using ServiceLayerManagement;
-    using Helpers2;
+    using ServerHelper = CydeTia.Core.ServerHelper;
     using Hosting;
     using App.Errors;
 

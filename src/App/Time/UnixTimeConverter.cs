@@ -12,10 +12,10 @@ namespace App.Time
             return Epoch.AddMilliseconds(milliseconds);
         }
 
-        // The query's time parameter, also in milliseconds.
-        internal static DateTime FromUnixTimestamp(double milliseconds)
+        // The time as given (callers pass UTC times) in whole seconds since 1970-01-01 (the layer time extents).
+        internal static long ToUnixSeconds(DateTime time)
         {
-            return FromUnixMilliseconds(milliseconds);
+            return (long)(time - Epoch).TotalSeconds;
         }
     }
 }

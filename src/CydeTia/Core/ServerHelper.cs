@@ -8,7 +8,6 @@ using App.Errors;
 namespace CydeTia.Core
 {
     // Facts about the database server of this install and the current request's server.
-    // (Also reached as Helpers2.ServerHelper.)
     public class ServerHelper
     {
         public const string Server_Type_PostgreSQL = "postgresql";
@@ -111,11 +110,6 @@ namespace CydeTia.Core
             {
                 throw new UnsupportedServerException(string.Format("Does not support server \"{0}\".", serverType));
             }
-        }
-
-        public static void ValidateServerType(string serverType)
-        {
-            CheckServerType(serverType);
         }
 
         public static void LogException(Exception exception)

@@ -109,8 +109,8 @@ namespace CydeTia.Services
             var dateField = layerConfig.Fields.Single(f => f.LoadType == DataSource.enumSchemaLoadType.Always && string.Equals(f.Type, "DateTime", StringComparison.OrdinalIgnoreCase)).Name;
             var maxDate = crit.SetProjection(Projections.Max(dateField)).UniqueResult();
             var minDate = crit.SetProjection(Projections.Min(dateField)).UniqueResult();
-            layerConfig.MaxDate = TimeConversion.EpochTime.ToUnixSeconds(maxDate == null ? DateTime.Now : ((DateTime)maxDate).ToUniversalTime());
-            layerConfig.MinDate = TimeConversion.EpochTime.ToUnixSeconds(minDate == null ? DateTime.Now : ((DateTime)minDate).ToUniversalTime());
+            layerConfig.MaxDate = TimeConversion.UnixTimeConverter.ToUnixSeconds(maxDate == null ? DateTime.Now : ((DateTime)maxDate).ToUniversalTime());
+            layerConfig.MinDate = TimeConversion.UnixTimeConverter.ToUnixSeconds(minDate == null ? DateTime.Now : ((DateTime)minDate).ToUniversalTime());
 
             UpdateTimeExtent(layerConfig);
         }

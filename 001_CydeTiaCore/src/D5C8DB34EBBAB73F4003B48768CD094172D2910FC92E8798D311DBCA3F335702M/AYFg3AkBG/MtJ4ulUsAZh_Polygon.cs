@@ -13,7 +13,6 @@ using NetTopologySuite.Geometries;
 using CydeTia.Models;
 using SharpKml.Dom;
 using CydeTia.Helpers;
-using Tiling;
 
 namespace GeometryCore.Conversion
 {
@@ -122,7 +121,7 @@ namespace GeometryCore.Conversion
             for (int i = 0; i < polygon.ExteriorRing.Coordinates.Count(); i++)
             {
                 Coordinate pixel = polygon.ExteriorRing.Coordinates[i];
-                CoordinateProjector.OBuNZfNaDI(pixel.X, pixel.Y, zoomLevel, out var centerX, out var centerY);
+                CoordinateProjection.ToPixel(pixel.X, pixel.Y, zoomLevel, out var centerX, out var centerY);
                 int num1 = centerX - minX;
                 int num2 = centerY - minY;
                 pointArray[i] = new System.Drawing.Point(num1, num2);
@@ -235,7 +234,7 @@ namespace GeometryCore.Conversion
 
             if (transformation != null)
             {
-                SpatialReferenceHelper.VgAT09gmNo(ref list, transformation, inverse);
+                SpatialReferenceHelper.Transform(ref list, transformation, inverse);
             }
             return list;
         }
@@ -265,7 +264,7 @@ namespace GeometryCore.Conversion
             var new_points_X = points_X.ToArray();
             var new_points_Y = points_Y.ToArray();
             // 转换坐标
-            SpatialReferenceHelper.pE2Tg8Wm1E(ref new_points_X, ref new_points_Y, transformation, inverse);
+            SpatialReferenceHelper.Transform(ref new_points_X, ref new_points_Y, transformation, inverse);
             // 更新坐标
             foreach (var item in features)
             {

@@ -86,7 +86,7 @@ namespace CydeTia.Helpers.MapTiles
 
             var left = 0;
             var top = 0;
-            var env = Tiling.CoordinateProjector.TileRectangle((int)tile.X, (int)tile.Y, tile.Z, ref left, ref top, offset);
+            var env = CoordinateProjection.GetTileEnvelope((int)tile.X, (int)tile.Y, tile.Z, ref left, ref top, offset);
             if (serverConfig.SpatialReference != GlobalConstant.wkid_102100)
             {
                 var trans = SpatialReferenceHelper.BuildTrans(Singleton.Lookup[GlobalConstant.wkid_102100],

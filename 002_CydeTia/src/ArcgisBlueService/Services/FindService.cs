@@ -46,7 +46,7 @@ namespace CydeTia.Services
 
                 foreach (var result in results)
                 {
-                    var identifyResult = IdentifyAdapter.ParseIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.ResponseFormat);
+                    var identifyResult = App.Identify.IdentifyResultFactory.BuildIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.ResponseFormat);
 
                     response.results.Add(identifyResult);
                 }

@@ -44,7 +44,7 @@ namespace CydeTia.Services
             //Search tolerance
             var distance = parameters.tolerance / mapScale;
 
-            var geometry = GeometryAdapter.ParseGeometryString(parameters.geometryType, parameters.geometry);
+            var geometry = App.Geometry.GeometryFactory.ParseGeometry(parameters.geometryType, parameters.geometry);
 
             NetTopologySuite.Geometries.Envelope envelope;
             //Calculator envelope for search
@@ -83,7 +83,7 @@ namespace CydeTia.Services
 
                 foreach (var result in results)
                 {
-                    var identifyResult = IdentifyAdapter.ParseIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.Format);
+                    var identifyResult = App.Identify.IdentifyResultFactory.BuildIdentifyResult((Hashtable)result, layer, parameters.returnGeometry, parameters.Format);
 
                     response.results.Add(identifyResult);
                 }

@@ -208,7 +208,7 @@ namespace FeatureQueries
         {
             if (!string.IsNullOrEmpty(request.time) && layer.IsSupportTime && layer.TimeFieldId != -1)
             {
-                var timeArray = request.time.Split(',').Select(t => UnixTimeConverter.FromUnixTimestamp(double.Parse(t.Trim()))).ToList();
+                var timeArray = request.time.Split(',').Select(t => UnixTimeConverter.FromUnixMilliseconds(double.Parse(t.Trim()))).ToList();
 
                 var field = layer.Fields.Single(f => f.Id == layer.TimeFieldId);
 

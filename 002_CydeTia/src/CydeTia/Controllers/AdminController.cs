@@ -12,7 +12,7 @@ using Admin.Layers;
 using App.Errors;
 using App.Layers;
 using EnumDescriptions;
-using Helpers2;
+using ServerHelper = CydeTia.Core.ServerHelper;
 using IdentityAuth;
 using Licensing3;
 using ServiceLayerManagement;

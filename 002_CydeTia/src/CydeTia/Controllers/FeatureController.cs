@@ -15,7 +15,7 @@ namespace CydeTia.Controllers
 
     using FeatureEditing;
 
-    using Helpers2;
+    using ServerHelper = CydeTia.Core.ServerHelper;
 
     using Http.PlainText;
 
@@ -222,7 +222,7 @@ namespace CydeTia.Controllers
         [Route("cydetia/rest/services/{folder}/{serviceName}/{serverType}/{layerId:int}/{featureId:int}")]
         public IHttpActionResult GetFeature(string folder, string serviceName, string serverType, int layerId, int featureId, [FromUri] Format format)
         {
-            ServerHelper.ValidateServerType(serverType);
+            ServerHelper.CheckServerType(serverType);
 
             var removeNullFields = format.responseFormat?.ToLower() == "pjson";
 

@@ -7,7 +7,7 @@ namespace CydeTia.Controllers
 
     using FeatureEditing;
 
-    using Helpers2;
+    using ServerHelper = CydeTia.Core.ServerHelper;
 
     using Newtonsoft.Json;
 
@@ -46,7 +46,7 @@ namespace CydeTia.Controllers
             var repository = new FeatureLayerEditor();
 
             // Check if valid server type
-            ServerHelper.ValidateServerType(serverType);
+            ServerHelper.CheckServerType(serverType);
 
             // Get feature
             var popup = repository.GetPopup(folder, serviceName, serverType, layerId, featureId);

@@ -10,7 +10,7 @@ using CydeTia.Publishing;
 
 using FeatureService.Query;
 
-using Helpers2;
+using ServerHelper = CydeTia.Core.ServerHelper;
 
 using Hosting;
 
@@ -150,7 +150,7 @@ namespace CydeTia.Controllers
         /// <returns>Object result</returns>
         private object GetQueryRelatedRecords(string folder, string serviceName, string serverType, int id, QueryRelatedParameters uriRequest)
         {
-            ServerHelper.ValidateServerType(serverType);
+            ServerHelper.CheckServerType(serverType);
             var layerConfig = ServiceLayerHelpers.GetLayerConfig(folder, serviceName, serverType, id);
 
             return new PlainTextResult(JsonConvert.SerializeObject(this.queryRepository.QueryRelatedRecords(layerConfig, uriRequest), ServiceMapper.GetJsonFormatting(uriRequest.f)));
@@ -167,7 +167,7 @@ namespace CydeTia.Controllers
         /// <returns>Object result</returns>
         private object GetQuery(string folder, string serviceName, string serverType, int id, QueryParameters uriRequest)
         {
-            ServerHelper.ValidateServerType(serverType);
+            ServerHelper.CheckServerType(serverType);
             var layerConfig = ServiceLayerHelpers.GetLayerConfig(folder, serviceName, serverType, id);
 
             object queryResultObj;

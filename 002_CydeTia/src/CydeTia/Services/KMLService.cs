@@ -42,7 +42,7 @@ namespace KmlExport
             var renderInfo = rendererHelper.GetRenderInfo(layerConfig);
             var renderFieldName = renderInfo.GetRenderFieldName();
 
-            var outTrans = CoordinateTransformFactory.CreateTransformation("EPSG:3857", "EPSG:4326");
+            var outTrans = CoordinateTransformFactory.CreateTransform("EPSG:3857", "EPSG:4326");
 
             var popup = _layerSvc.GetPopupByLayerId(layerConfig.Id);
 

@@ -14,7 +14,6 @@ using CydeTia.Helpers.GeometryHandler;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Models.CatalogViewModels;
-using CydeTia.Models.Enums;
 using CydeTia.Configs;
 using NHibernate.Transform;
 using Field = CydeTia.Models.Field;
@@ -299,7 +298,7 @@ namespace CydeTia.Services
         {
             if (!string.IsNullOrEmpty(request.time) && layer.IsSupportTime && layer.TimeFieldId != -1)
             {
-                List<DateTime> times = request.time.Split(',').Select(t => TimeAdapter.UnixTimeStampToDateTime(double.Parse(t.Trim()))).ToList();
+                List<DateTime> times = request.time.Split(',').Select(t => App.Time.UnixTimeConverter.FromUnixMilliseconds(double.Parse(t.Trim()))).ToList();
                 AdminField field = layer.Fields.Single(f => f.Id == layer.TimeFieldId);
                 if (times.Count == 1)
                 {
@@ -429,7 +428,7 @@ namespace CydeTia.Services
         {
             if (!string.IsNullOrEmpty(request.geometryType))
             {
-                GeometryBase geom = GeometryAdapter.ParseGeometryString(request.geometryType, request.geometry);
+                GeometryBase geom = App.Geometry.GeometryFactory.ParseGeometry(request.geometryType, request.geometry);
 
                 //if there is spatial reference and need to be re-project to WEBMECATER
                 if (geom is Envelope)

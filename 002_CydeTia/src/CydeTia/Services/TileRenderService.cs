@@ -116,7 +116,7 @@ namespace TileRendering
             int nwY = 0;
 
             var envelope =
-                        CoordinateProjection.GetMetersEnvelope(
+                        CoordinateProjection.GetTileEnvelope(
                                 (int)tile.X, (int)tile.Y, tile.Z,
                                 ref nwX, ref nwY, padding);
             

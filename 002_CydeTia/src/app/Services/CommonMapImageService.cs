@@ -33,8 +33,8 @@ namespace CydeTia.Services
             Swap(ref extent[0], ref extent[1]);
             Swap(ref extent[2], ref extent[3]);
             OSGeo.OSR.CoordinateTransformation transformation = CoordinateTransformFactory.CreateTransform(sourceSrs, StringResources.GetString2(6338));
-            CoordinateTransformFactory.ProjectPoint(ref extent[0], ref extent[1], transformation, false);
-            CoordinateTransformFactory.ProjectPoint(ref extent[2], ref extent[3], transformation, false);
+            CoordinateTransformFactory.TransformPoint(ref extent[0], ref extent[1], transformation, false);
+            CoordinateTransformFactory.TransformPoint(ref extent[2], ref extent[3], transformation, false);
         }
 
         private void Swap(ref double first, ref double second)
@@ -125,7 +125,7 @@ namespace CydeTia.Services
                 if (!string.IsNullOrEmpty(renderField))
                     newRow.SetRenderValue(row[renderField]);
 
-                fDataTable.AddFeatureDataRow(newRow);
+                fDataTable.AddRow(newRow);
             }
 
             return fDataTable;

@@ -20,7 +20,7 @@ using IdentityModel.Client;
 using Admin.Layers;
 using FeatureEditing;
 using GeometryConversion;
-using Helpers2;
+using ServerHelper = CydeTia.Core.ServerHelper;
 using KmlExport2;
 using Localization;
 using Microsoft.AspNet.Identity.Owin;
@@ -147,8 +147,8 @@ namespace KmlExport3
             double maxX = extent.MaxX;
             double maxY = extent.MaxY;
 
-            CoordinateTransformFactory.ProjectPoint(ref minX, ref minY, transformation, true);
-            CoordinateTransformFactory.ProjectPoint(ref maxX, ref maxY, transformation, true);
+            CoordinateTransformFactory.TransformPoint(ref minX, ref minY, transformation, true);
+            CoordinateTransformFactory.TransformPoint(ref maxX, ref maxY, transformation, true);
 
             var region = new SharpKml.Dom.Region();
             region.LevelOfDetail = new Lod

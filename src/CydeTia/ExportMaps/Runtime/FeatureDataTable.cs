@@ -53,11 +53,6 @@ namespace CydeTia.ExportMaps.Runtime
             return (FeatureRow)NewRow();
         }
 
-        public void AddFeatureDataRow(FeatureRow row)
-        {
-            Rows.Add(row);
-        }
-
         public void AddRow(FeatureRow row)
         {
             Rows.Add(row);
@@ -118,11 +113,6 @@ namespace CydeTia.ExportMaps.Runtime
         public void SetRenderValue(object value)
         {
             this[featureTable.RenderValueColumn] = value ?? DBNull.Value;
-        }
-
-        public void SetIndexData(object value)
-        {
-            SetRenderValue(value);
         }
     }
 }

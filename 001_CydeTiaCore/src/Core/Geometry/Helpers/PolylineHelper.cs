@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using Tiling;
 
 namespace PolylineInterop
 {
@@ -64,7 +63,7 @@ namespace PolylineInterop
             var x = xs.ToArray();
             var y = ys.ToArray();
 
-            SpatialReferenceHelper.TransformArrays(ref x,
+            SpatialReferenceHelper.Transform(ref x,
                 ref y,
                 transformation,
                 toGeographic);
@@ -189,7 +188,7 @@ namespace PolylineInterop
             {
                 int x;
                 int y;
-                CoordinateProjector.GetMapPoint(coordinate.X,
+                CoordinateProjection.ToPixel(coordinate.X,
                     coordinate.Y,
                     zoom,
                     out x,
@@ -266,7 +265,7 @@ namespace PolylineInterop
             {
                 paths = ExtractLineCoordinates(geometry, null);
             }
-            CydeTia.Helpers.SpatialReferenceHelper.TransformPaths(ref paths, transformation, toGeographic);
+            CydeTia.Helpers.SpatialReferenceHelper.Transform(ref paths, transformation, toGeographic);
             return BuildLineGeometry(paths, srid);
         }
     }

@@ -25,7 +25,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using TimeConversion;
+using App.Time;
 
 namespace CydeTia.Services
 {
@@ -320,7 +320,7 @@ namespace CydeTia.Services
         {
             if (!string.IsNullOrEmpty(request.time) && layer.IsSupportTime && layer.TimeFieldId != -1)
             {
-                var times = request.time.Split(',').Select(t => EpochTime.FromUnixMilliseconds(double.Parse(t.Trim()))).ToList();
+                var times = request.time.Split(',').Select(t => UnixTimeConverter.FromUnixMilliseconds(double.Parse(t.Trim()))).ToList();
                 var timeField = layer.Fields.Single(f => f.Id == layer.TimeFieldId);
 
                 if (times.Count == 1)

@@ -16,7 +16,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Helpers;
-using Tiling;
 
 namespace CydeTia.Services
 {
@@ -112,7 +111,7 @@ namespace CydeTia.Services
             var serverConfig = MetaDataConfigHelper.GetServerConfigOrDefault(folder, serviceName, serverType);
             var tile = new Tile(new WmsLayer(string.Format(GlobalConstant.wms_format_url, "MAPS", serverConfig.Id)), y,
                 x, level);
-            var envelope = CoordinateProjector.Tile2Rectangle((int) tile.X, (int) tile.Y, tile.Z, ref west, ref south, 0);
+            var envelope = CoordinateProjection.GetTileEnvelope((int) tile.X, (int) tile.Y, tile.Z, ref west, ref south, 0);
             return new KmlService().CreateTile(kmzBytes, envelope, y, x, level, serverConfig);
         }
 
@@ -126,7 +125,7 @@ namespace CydeTia.Services
             foreach (var level in buildTilesRequest.Levels)
             {
                 hubContext.addMessage(string.Format(GlobalConstant.communicateLevel, level));
-                var t = CoordinateProjector.GetRange(serverConfig.FullExtent, level);
+                var t = CoordinateProjection.GetTileInfoByLevel(serverConfig.FullExtent, level);
                 var rowRange = t.Item1;
                 var columnRange = t.Item2;
                 hubContext.addMessage(GlobalConstant.communicatePrepareTiles);
@@ -172,7 +171,7 @@ namespace CydeTia.Services
             var list = new List<TilesStatus>();
             foreach (var item in GlobalConstant.TilesLevels)
             {
-                var tuple = CoordinateProjector.GetRange(serverConfig.FullExtent, item.level);
+                var tuple = CoordinateProjection.GetTileInfoByLevel(serverConfig.FullExtent, item.level);
                 var rowRange = tuple.Item1;
                 var columnRange = tuple.Item2;
                 int tilesCreated;

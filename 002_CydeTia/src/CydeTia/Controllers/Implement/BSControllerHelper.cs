@@ -264,10 +264,10 @@ namespace TileExport
             {
                 var featureDataRow = featureDataTable.NewFeatureDataRow();
                 featureDataRow.SetGeometry((Geometry)entity[geoField]);
-                featureDataRow.SetIndexData(null);
+                featureDataRow.SetRenderValue(null);
                 if (!string.IsNullOrEmpty(caseFieldName))
                 {
-                    featureDataRow.SetIndexData(entity[caseFieldName]);
+                    featureDataRow.SetRenderValue(entity[caseFieldName]);
                 }
                 featureDataTable.AddRow(featureDataRow);
 

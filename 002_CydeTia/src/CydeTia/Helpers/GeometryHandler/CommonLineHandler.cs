@@ -15,7 +15,7 @@ using Geography = Microsoft.Spatial.Geography;
 namespace CydeTia.Helpers.GeometryHandler
 {
     using Geometry = NetTopologySuite.Geometries.Geometry;
-    internal class CommonLineHandler : CommonHandler
+    internal class CommonLineHandler : GeometryHelpers
     {
         public Geometry BsGeometryToNetTopologySuiteGeometry(Models.GeometryBase bsGeo)
         {
@@ -54,7 +54,7 @@ namespace CydeTia.Helpers.GeometryHandler
 
             }
 
-            _generateExtent(ref extent, xArray, yArray);
+            UpdateBasedOffTransformedXY(ref extent, xArray, yArray);
 
         }
 
@@ -67,7 +67,7 @@ namespace CydeTia.Helpers.GeometryHandler
             {
                 var lng = point.X;
                 var lat = point.Y;
-                _roudCoordinates(geometryPrecision, ref lng, ref lat);
+                RoundCoordinate(geometryPrecision, ref lng, ref lat);
                 result.Add(new List<double>() { lng, lat });
             }
             return result;
@@ -167,7 +167,7 @@ namespace CydeTia.Helpers.GeometryHandler
         public Geography _pathsToMicrosoftLineString(OSGeo.OSR.CoordinateTransformation to4326Trans, ref List<List<List<double>>> paths)
         {
             SpatialReferenceHelper.Transform(ref paths, to4326Trans, true);
-            return _createMicrosoftGeometry(paths, SpatialType.LineString);
+            return BuildGeography(paths, SpatialType.LineString);
         }
         #endregion
     }

@@ -14,7 +14,7 @@ using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Models.RequestModel;
 using CydeTia.Publishing;
-using Helpers2;
+using ServerHelper = CydeTia.Core.ServerHelper;
 using Hosting;
 using IdentityAuth;
 using KmlExport;

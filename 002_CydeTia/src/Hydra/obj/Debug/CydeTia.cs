@@ -213,7 +213,7 @@ namespace PolylineConverters
         }
 
         public global::Microsoft.Spatial.Geography ToGeography(global::OSGeo.OSR.CoordinateTransformation transformation, ref global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> paths) {
-            global::CoordinateTransformFactory.TransformPaths(ref paths, transformation, true);
+            global::CoordinateTransformFactory.TransformPoints(ref paths, transformation, true);
             return BuildGeography(paths, global::Microsoft.Spatial.SpatialType.LineString);
         }
     }
@@ -228,7 +228,7 @@ namespace MultiLineConverters
             global::CydeTia.Models.ReturnGeometry result;
             global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>>> paths = GetPaths(geometry, precision);
             if ((transformation != null)) {
-                global::CoordinateTransformFactory.TransformPaths(ref paths, transformation, toGeographic);
+                global::CoordinateTransformFactory.TransformPoints(ref paths, transformation, toGeographic);
             }
 
             if ((asJson == true)) {

@@ -62,7 +62,7 @@ namespace Spatial.Converters.MultiLines
             List<List<List<double>>> coordinates = ExtractMultiLineCoordinates(feature, zoomLevel);
             if (sr != null)
             {
-                SpatialReferenceHelper.AddUpdatedPoints(ref coordinates, sr, transform);
+                SpatialReferenceHelper.Transform(ref coordinates, sr, transform);
             }
             if (isJson)
                 return new JsonMultiLineString(coordinates);

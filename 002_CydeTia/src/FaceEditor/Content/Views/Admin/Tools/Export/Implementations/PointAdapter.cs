@@ -23,7 +23,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
 
             var x = point.x;
             var y = point.y;
-            CoordinateTransformFactory.TransformXY(ref x, ref y, xform, true);
+            CoordinateTransformFactory.TransformPoint(ref x, ref y, xform, true);
 
             SharpKml.Dom.Point pt = new SharpKml.Dom.Point()
             {
@@ -37,7 +37,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             double lon = shape.Coordinate.Y;
             if (xform != null)
             {
-                CoordinateTransformFactory.TransformXY(ref lat, ref lon, xform, reverseAxis);
+                CoordinateTransformFactory.TransformPoint(ref lat, ref lon, xform, reverseAxis);
             }
             RoundCoordinate(decimals, ref lat, ref lon);
             ReturnGeometry result;
@@ -115,7 +115,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             NetTopologySuite.Geometries.Point p = (NetTopologySuite.Geometries.Point)shape;
             int x; int y;
 
-            CoordinateProjection.LatLonToPoint(p.X, p.Y, cropWidth, out x, out y);
+            CoordinateProjection.ToPixel(p.X, p.Y, cropWidth, out x, out y);
             x -= cropHeight + halfImgWidth;
             y -= M + halfImgWidth;
             var point = new System.Drawing.Point(x, y);
@@ -164,7 +164,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
                 lons[i] = point.x;
                 lats[i] = point.y;
             }
-            CoordinateTransformFactory.TransformXY(ref lons, ref lats, xformer, reverseAxis);
+            CoordinateTransformFactory.TransformCoordinates(ref lons, ref lats, xformer, reverseAxis);
             for (int i = 0; i < features.Count; i++)
             {
                 var point = (CydeTia.Models.Point)features[i].GeometryBase;
@@ -177,7 +177,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
         {
             double lat = shape.Coordinate.X;
             double lon = shape.Coordinate.Y;
-            CoordinateTransformFactory.TransformXY(ref lat, ref lon, xform, true);
+            CoordinateTransformFactory.TransformPoint(ref lat, ref lon, xform, true);
 
             return GeographyPoint.Create(lon, lat);
         }

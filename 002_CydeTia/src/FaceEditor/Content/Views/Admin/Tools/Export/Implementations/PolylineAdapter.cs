@@ -45,7 +45,7 @@ namespace CydeTia.Admin.Tools.Export.Implementations
             var paths = ToPaths(shape, decimals);
             if (xform != null)
             {
-                CoordinateTransformFactory.TransformPoly(ref paths, xform, reverseAxis);
+                CoordinateTransformFactory.TransformPoints(ref paths, xform, reverseAxis);
             }
            
             ReturnGeometry result;
