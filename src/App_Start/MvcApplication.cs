@@ -75,6 +75,8 @@ namespace CydeTia
             if (HttpContext.Current == null)
                 HttpContext.Current = Context; // an async request can end on a thread-pool thread
             SessionHelper.CloseSession();
+            // the thread goes back to the pool: continuations of this request's context may not run inline on it
+            SynchronizationContext.SetSynchronizationContext(null);
         }
     }
 }

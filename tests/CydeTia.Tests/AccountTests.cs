@@ -86,6 +86,38 @@ namespace CydeTia.Tests
         }
 
         [Fact]
+        public void AUsersTokenOpensThePrivateServicesGrantedToTheUserOnly()
+        {
+            string name = "reader" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var admin = Fixtures.Admin())
+            using (var client = Site.Client())
+            {
+                var leftover = Fixtures.Get(admin, "Admin/GetMetadataTree")["MetadataTree"].FirstOrDefault(f => (string)f["Name"] == "Private");
+                if (leftover != null)
+                    Fixtures.Post(admin, "Admin/DeleteMetadata", ("id", (string)leftover["Id"]), ("type", "Folder"));
+                string folderId = (string)Fixtures.Post(admin, "Admin/PostFolder", ("Name", "Private"))["Folder"]["Id"];
+                string connectionId = (string)Fixtures.Samples.DefaultConnection["Id"];
+                string Service(string service) => (string)Fixtures.Post(admin, "Admin/PostService", ("Name", service), ("FolderId", folderId),
+                    ("ConnectionId", connectionId), ("ServiceType", "MapServer"), ("IsAllowAnonymous", "false"))["ServiceConfig"]["Id"];
+                string granted = Service("Granted");
+                Service("Other");
+                var user = Fixtures.Post(admin, "Account/PostUser", ("UserName", name), ("Password", "reader-pass1"), ("Role", "EditFeatures"), ("Services[0]", granted))["user"];
+                try
+                {
+                    string token = Token(name, "reader-pass1");
+                    Assert.Equal(HttpStatusCode.OK, Status(client, "cydetia/rest/services/Private/Granted/MapServer?f=json&token=" + token));
+                    Assert.Equal(HttpStatusCode.Unauthorized, Status(client, "cydetia/rest/services/Private/Other/MapServer?f=json&token=" + token));
+                    Assert.Equal(HttpStatusCode.Unauthorized, Status(client, "cydetia/rest/services/Private/Granted/MapServer?f=json"));
+                }
+                finally
+                {
+                    Fixtures.Post(admin, "Account/DeleteUser/" + (string)user["Id"]);
+                    Fixtures.Post(admin, "Admin/DeleteMetadata", ("id", folderId), ("type", "Folder"));
+                }
+            }
+        }
+
+        [Fact]
         public void AdminGeneratesApiAccessTokenForAClient()
         {
             using (var admin = Fixtures.Admin())

@@ -52,6 +52,50 @@ namespace CydeTia.Tests
         }
 
         [Fact]
+        public void LayerNumbersStayAfterASettingsChangeAndARestart()
+        {
+            var samples = Fixtures.Samples;
+            using (var db = Fixtures.OpenDefaultDatabase(samples.DefaultConnection))
+            {
+                // the first layer's settings saved until PostgreSQL keeps its row after the second's (and reads it back so)
+                string citiesLast = "select (select ctid from layer where id = " + samples.CitiesLayerId + ") > (select ctid from layer where id = " + samples.RegionsLayerId + ")";
+                for (int i = 0; !(bool)new Npgsql.NpgsqlCommand(citiesLast, db).ExecuteScalar(); i++)
+                {
+                    Assert.True(i < 100);
+                    Fixtures.PostJson(samples.Admin, "Admin/UpdateLayerEventSetting", new { layerSetting = new { Id = samples.CitiesLayerId, SignalRIsAddEventEnabled = i % 2 == 0 } });
+                }
+            }
+            Site.Restart();
+            Assert.Equal(SampleData.CitiesTable, (string)JObject.Parse(Text(samples.CitiesUrl + "?f=json"))["name"]);
+            Assert.Equal(SampleData.RegionsTable, (string)JObject.Parse(Text(samples.RegionsUrl + "?f=json"))["name"]);
+        }
+
+        [Fact]
+        public void APublishedLayerAndItsServiceHaveTheExtentOfTheStoredRows()
+        {
+            using (var layer = new TemporaryLayer("extent_points", "create table extent_points (id serial primary key, name varchar(20), geom geometry); " +
+                "insert into extent_points (name, geom) values ('a', 'SRID=4326;POINT(1.9 41.3)'), ('b', 'SRID=4326;POINT(12.5 45.2)'), ('c', 'SRID=4326;POINT(5 52)')"))
+            {
+                var stored = new double[4]; // the rows' box in metres, as publishing left them
+                using (var db = Fixtures.OpenDefaultDatabase(Fixtures.Samples.DefaultConnection))
+                using (var reader = new Npgsql.NpgsqlCommand("select min(ST_X(geom)), min(ST_Y(geom)), max(ST_X(geom)), max(ST_Y(geom)) from extent_points", db).ExecuteReader())
+                {
+                    reader.Read();
+                    for (int i = 0; i < 4; i++)
+                        stored[i] = reader.GetDouble(i);
+                }
+                Assert.True(stored[2] > 1000000); // metres
+                var service = JObject.Parse(Text(layer.ServiceUrl + "?f=json"));
+                foreach (var extent in new[] { JObject.Parse(Text(layer.ServiceUrl + "/0?f=json"))["extent"], service["fullExtent"], service["initialExtent"] })
+                    Assert.Equal(stored, new[] { "xmin", "ymin", "xmax", "ymax" }.Select(k => (double?)extent[k] ?? 0));
+
+                // the tiles of that box at level 6 (626 km wide): columns 32-34, rows 21-23
+                var status = JObject.Parse(Text("Export/CurrentTilesStatuses/" + layer.ServiceId))["TilesStatuses"].Single(t => (int)t["Level"] == 6);
+                Assert.Equal(9, (double)status["TotalTiles"]);
+            }
+        }
+
+        [Fact]
         public void DirectoryPagesAreHtmlWithLinksDown()
         {
             var samples = Fixtures.Samples;

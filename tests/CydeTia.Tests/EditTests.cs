@@ -205,7 +205,7 @@ namespace CydeTia.Tests
                 HttpContext.Current = new HttpContext(new HttpRequest("", Site.Url + "/", ""), new HttpResponse(new StringWriter()));
                 if (role != null)
                     HttpContext.Current.User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim("role", role),
-                        new Claim("https://identity.example/identity/claims/services", Areas.Data.ServiceId.ToString()) }, "Cookies"));
+                        new Claim("ClaimTypeServices", Areas.Data.ServiceId.ToString()) }, "Cookies"));
                 Thread.CurrentPrincipal = HttpContext.Current.User ?? new ClaimsPrincipal(new ClaimsIdentity());
                 if (HostConfigLoader.GetSessionFactory() == null)
                 {

@@ -100,6 +100,36 @@ namespace CydeTia.Tests
         }
     }
 
+    /// <summary>A table made for one test in the default connection's database (SQL run after it is dropped), published
+    /// alone (layer 0) in MapServer service "Layer" (anonymous access) of a folder of its own, which Dispose deletes.</summary>
+    public sealed class TemporaryLayer : IDisposable
+    {
+        private readonly HttpClient admin = Fixtures.Samples.Admin;
+        public readonly int FolderId, ServiceId, LayerId;
+        public readonly string ServiceUrl;
+
+        public TemporaryLayer(string table, string sql)
+        {
+            using (var db = Fixtures.OpenDefaultDatabase(Fixtures.Samples.DefaultConnection))
+                Fixtures.Execute(db, "drop table if exists " + table + "; " + sql);
+            var leftover = Fixtures.Get(admin, "Admin/GetMetadataTree")["MetadataTree"].FirstOrDefault(f => (string)f["Name"] == table);
+            if (leftover != null)
+                Fixtures.Post(admin, "Admin/DeleteMetadata", ("id", (string)leftover["Id"]), ("type", "Folder"));
+            FolderId = (int)Fixtures.Post(admin, "Admin/PostFolder", ("Name", table))["Folder"]["Id"];
+            ServiceId = (int)Fixtures.Post(admin, "Admin/PostService", ("Name", "Layer"), ("FolderId", FolderId.ToString()),
+                ("ConnectionId", (string)Fixtures.Samples.DefaultConnection["Id"]), ("ServiceType", "MapServer"), ("IsAllowAnonymous", "true"),
+                ("MaxRecordCount", "1000"))["ServiceConfig"]["Id"];
+            LayerId = (int)Fixtures.Post(admin, "Admin/GenerateHibernateConfig", ("serviceId", ServiceId.ToString()), ("layerName", table),
+                ("TableName", table), ("isODataEnabled", "false"))["LayerConfig"]["Id"];
+            ServiceUrl = Site.Url + "/cydetia/rest/services/" + table + "/Layer/MapServer";
+        }
+
+        public void Dispose()
+        {
+            Fixtures.Post(admin, "Admin/DeleteMetadata", ("id", FolderId.ToString()), ("type", "Folder"));
+        }
+    }
+
     public sealed class SampleFeature
     {
         public string Name;

@@ -92,23 +92,28 @@ namespace CydeTia.Tests
         [Fact]
         public void TileCacheIsBuiltWithProgressAndItsStatusIsRead()
         {
-            string id = Hub.NewConnection();
-            var request = new { ServiceId = Areas.Data.ServiceId, Levels = new[] { 0, 1 }, ConnectionHubId = id };
-            Hub.Invoke("progressHub", "buildTiles", id, request);
-            var messages = Hub.Messages(id, "Dispose"); // the build's last call on the caller's proxy
-            Assert.Equal("Build tiles at Level(0) started...", (string)messages[0]["Args"][0]);
-            Assert.Equal("Map tile building is done", (string)messages[messages.Count - 2]["Args"][0]);
-            var levels = messages.Where(m => (string)m["Method"] == "pushTileLevelStatus").Select(m => (JArray)m["Args"]).ToList();
-            Assert.Equal(new[] { 0, 1 }, levels.Select(l => (int)l[0]));
-
-            // every tile of each level is made, as the status route counts them
-            var statuses = JObject.Parse(Site.Client().GetStringAsync("Export/CurrentTilesStatuses/" + Areas.Data.ServiceId).Result)["TilesStatuses"];
-            foreach (var level in levels)
+            var samples = MapSamples.Drawn; // points and polygons, each with a renderer
+            for (int build = 0; build < 3; build++) // each build of its own tiles (the cache cleared) finishes every level
             {
-                var status = statuses.First(s => (int)s["Level"] == (int)level[0]);
-                Assert.Equal((double)status["TotalTiles"], (int)level[1]);
-                Assert.Equal((int)level[1], (int)status["TilesCreated"]);
-                Assert.True((double)level[2] > 0);
+                Fixtures.Post(samples.Admin, "Admin/ClearCache", ("serviceId", samples.ServiceId.ToString()));
+                string id = Hub.NewConnection();
+                var request = new { ServiceId = samples.ServiceId, Levels = new[] { 3, 4, 5 }, ConnectionHubId = id };
+                Hub.Invoke("progressHub", "buildTiles", id, request);
+                var messages = Hub.Messages(id, "Dispose"); // the build's last call on the caller's proxy
+                Assert.Equal("Build tiles at Level(3) started...", (string)messages[0]["Args"][0]);
+                Assert.Equal("Map tile building is done", (string)messages[messages.Count - 2]["Args"][0]);
+                var levels = messages.Where(m => (string)m["Method"] == "pushTileLevelStatus").Select(m => (JArray)m["Args"]).ToList();
+                Assert.Equal(new[] { 3, 4, 5 }, levels.Select(l => (int)l[0]));
+
+                // every tile of each level is made, as the status route counts them
+                var statuses = JObject.Parse(Site.Client().GetStringAsync("Export/CurrentTilesStatuses/" + samples.ServiceId).Result)["TilesStatuses"];
+                foreach (var level in levels)
+                {
+                    var status = statuses.First(s => (int)s["Level"] == (int)level[0]);
+                    Assert.Equal((double)status["TotalTiles"], (int)level[1]);
+                    Assert.Equal((int)level[1], (int)status["TilesCreated"]);
+                    Assert.True((double)level[2] > 0);
+                }
             }
 
             // a cached map service, the tile cache's own kind, is refused in Basic

@@ -161,15 +161,19 @@ namespace CydeTia.Tests
             using (new SiteInProcess(url, s => s.ServiceType = ServiceType.FeatureServer))
             {
                 var caps = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetCapabilities" })).Item2);
-                Assert.Equal(new[] { SampleData.CitiesTable, SampleData.RegionsTable }, caps.Descendants(Wfs + "FeatureType").Select(f => f.Element(Wfs + "Name").Value).OrderBy(n => n));
+                // the KVP requests take the type names as the capabilities list them
+                var typeNames = caps.Descendants(Wfs + "FeatureType").Select(f => f.Element(Wfs + "Name").Value).OrderBy(n => n).ToList();
+                Assert.Equal(new[] { "cydetia:" + SampleData.CitiesTable, "cydetia:" + SampleData.RegionsTable }, typeNames);
+                Assert.All(caps.Descendants(Wfs + "DefaultSRS"), srs => Assert.Equal("urn:x-ogc:def:crs:EPSG:3857", srs.Value));
 
-                var schema = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "DescribeFeatureType", TypeName = "cydetia:sample_cities" })).Item2);
+                var schema = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "DescribeFeatureType", TypeName = typeNames[1] })).Item2);
                 var elements = schema.Descendants(Xs + "sequence").Elements(Xs + "element").ToList();
                 Assert.Equal(new[] { "name", "population", "SfGeometry" }, elements.Select(e => (string)e.Attribute("name")));
-                Assert.EndsWith(":PointPropertyType", (string)elements.Last().Attribute("type"));
+                Assert.EndsWith(":SurfacePropertyType", (string)elements.Last().Attribute("type"));
 
-                var all = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = "cydetia:sample_cities" })).Item2);
+                var all = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = typeNames[0] })).Item2);
                 Assert.Equal("3", (string)all.Root.Attribute("numberOfFeatures"));
+                Assert.Equal(Feature.NamespaceName + " " + url + "?service=WFS&request=describefeaturetype", (string)all.Root.Attribute(XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance") + "schemaLocation"));
                 Assert.Equal(3, all.Root.Elements().Count(e => e.Name.LocalName == "featureMember"));
                 // each member a feature of the described type, its geometry in GML as stored (Web Mercator)
                 var paris = all.Descendants(Feature + SampleData.CitiesTable).Single(f => (string)f.Element(Feature + "name") == "Paris");

@@ -104,10 +104,14 @@ namespace CydeTia.Tests
                 parisId = id("Paris");
                 berlinId = id("Berlin");
                 new NpgsqlCommand("create table if not exists \"CitySights\" (id serial primary key, city_id int references sample_cities (id), title varchar(100));" +
-                    "truncate \"CitySights\"; insert into \"CitySights\" (city_id, title) values (" + parisId + ", 'Louvre'), (" + parisId + ", 'Orsay')", db).ExecuteNonQuery();
+                    "truncate \"CitySights\"; insert into \"CitySights\" (city_id, title) values (" + parisId + ", 'Louvre'), (" + parisId + ", 'Orsay');" +
+                    // a related table that is a published layer of the same service too
+                    "alter table sample_regions add column if not exists capital_id int references sample_cities (id);" +
+                    "update sample_regions set capital_id = case name when 'North' then " + berlinId + " end", db).ExecuteNonQuery();
             }
-            string relationships = "[{\"id\":0,\"Name\":\"CitySights\",\"document\":\"CitySights\",\"DatasetResourceName\":\"public.CitySights\",\"JoinPredicates\":null}]";
-            Fixtures.Post(S.Admin, "Admin/SaveRelatedTables", ("layerId", S.CitiesLayerId.ToString()), ("relatetionShips", relationships));
+            string relationships = "[{\"id\":0,\"Name\":\"CitySights\",\"document\":\"CitySights\",\"DatasetResourceName\":\"public.CitySights\",\"JoinPredicates\":null}," +
+                "{\"id\":1,\"Name\":\"sample_regions\",\"document\":\"sample_regions\",\"DatasetResourceName\":\"public.sample_regions\",\"JoinPredicates\":null}]";
+            Assert.Null(Fixtures.Post(S.Admin, "Admin/SaveRelatedTables", ("layerId", S.CitiesLayerId.ToString()), ("relatetionShips", relationships))["Error"]);
 
             string args = "objectIds=" + parisId + "," + berlinId + "&relationshipId=0&f=json";
             foreach (var answer in new[] { Get(S.CitiesUrl + "/QueryRelatedRecords?" + args), Post(S.CitiesUrl + "/QueryRelatedRecords", args) })
@@ -116,6 +120,28 @@ namespace CydeTia.Tests
                 Assert.Equal(new[] { "Louvre", "Orsay" }, groups[0]["relatedRecords"].Select(r => (string)r["attributes"]["title"]).OrderBy(t => t));
                 Assert.Equal(berlinId, (int)groups[1]["objectId"]);
                 Assert.Empty(groups[1]["relatedRecords"]);
+            }
+            string regions = "objectIds=" + parisId + "," + berlinId + "&relationshipId=1&f=json";
+            foreach (var answer in new[] { Get(S.CitiesUrl + "/QueryRelatedRecords?" + regions), Post(S.CitiesUrl + "/QueryRelatedRecords", regions) })
+            {
+                Assert.Empty(answer["relatedRecordGroups"][0]["relatedRecords"]);
+                Assert.Equal("North", (string)answer["relatedRecordGroups"][1]["relatedRecords"].Single()["attributes"]["name"]);
+            }
+        }
+
+        [Fact]
+        public void TheTimeFieldSetWithTheFieldsFiltersQueriesByTime()
+        {
+            using (var layer = new TemporaryLayer("timed_events", "create table timed_events (id serial primary key, name varchar(20), happened date, geom geometry); " +
+                "insert into timed_events (name, happened, geom) values ('a', '2010-05-01', 'SRID=4326;POINT(1 41)'), ('b', '2015-03-01', 'SRID=4326;POINT(2 42)'), ('c', '2020-01-01', 'SRID=4326;POINT(3 43)')"))
+            {
+                var fields = (JArray)Fixtures.Get(S.Admin, "Field/GetFields/" + layer.LayerId)["Fields"];
+                int timeFieldId = (int)fields.Single(f => (string)f["Name"] == "happened")["Id"];
+                Fixtures.PostJson(S.Admin, "Field/PostField", new { fields, layerId = layer.LayerId, isSupportTime = true, timeFieldId, filterExpression = "" });
+
+                long From(int year) => (long)(new DateTime(year, 1, 1, 0, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+                var answer = Get(layer.ServiceUrl + "/0/query?where=1%3D1&outFields=name&time=" + From(2009) + "," + From(2016) + "&f=json");
+                Assert.Equal(new[] { "a", "b" }, Names(answer).OrderBy(n => n));
             }
         }
 

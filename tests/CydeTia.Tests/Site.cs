@@ -1,6 +1,9 @@
 using Xunit;
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Net.Http;
+using System.Threading;
 
 // The tests share one running site and its catalog, which several of them change: they run one class at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +25,25 @@ namespace CydeTia.Tests
         public static HttpClient Client(HttpClientHandler handler = null)
         {
             return new HttpClient(handler ?? new HttpClientHandler { AllowAutoRedirect = false }) { BaseAddress = new Uri(Url + "/"), Timeout = TimeSpan.FromMinutes(3) };
+        }
+
+        /// <summary>Restarts the site's application as an edit of its Web.config does (the folder scripts/build.sh lays
+        /// out, .run/site), and waits until the new one answers: the tokens kept in memory are then gone.</summary>
+        public static void Restart()
+        {
+            Fixtures.Admin().Dispose();
+            string token = (string)Fixtures.Post(Client(), "cydetia/tokens", ("username", Fixtures.AdminUser), ("password", Fixtures.AdminPassword))["token"];
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, ".run", "site", "Web.config")))
+                dir = dir.Parent;
+            File.SetLastWriteTimeUtc(Path.Combine(dir.FullName, ".run", "site", "Web.config"), DateTime.UtcNow);
+            var clock = Stopwatch.StartNew();
+            while ((bool)Fixtures.Get(Client(), "Account/CheckLogin?token=" + token)["isAuthenticated"])
+            {
+                if (clock.Elapsed > TimeSpan.FromMinutes(2))
+                    throw new TimeoutException("the site did not restart");
+                Thread.Sleep(500);
+            }
         }
     }
 

@@ -141,6 +141,12 @@ namespace ServiceLayerManagement
 
             session.Flush();
             sessionProvider.Dispose();
+
+            // the extents of the rows as now stored (Web Mercator), as a restart would work them out
+            layerConfig.Extent.xmin = layerConfig.Extent.xmax = layerConfig.Extent.ymin = layerConfig.Extent.ymax = 0;
+            HostConfigLoader.InitialVia(layerConfig);
+            ServiceConfig serviceConfig = GetServiceById(layerConfig.ServiceId);
+            HostConfigLoader.InitializeExtent(ref serviceConfig);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -341,6 +347,7 @@ namespace ServiceLayerManagement
             var exists = serviceConfig.LayerConfigs.Any(l => l.Id == layer.Id);
             if (!exists)
                 serviceConfig.LayerConfigs.Add(layerConfigToAdd);
+            HostConfigLoader.InitializeExtent(ref serviceConfig);
         }
     }
 }

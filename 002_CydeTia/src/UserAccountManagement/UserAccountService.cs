@@ -55,7 +55,7 @@ internal List<UserViewModel> GetUserViewModels()
 
                 Role = u.Claims.FirstOrDefault(c => c.ClaimType == "role")?.ClaimValue,
 
-                Services = ParseServiceIds(u.Claims.FirstOrDefault(c => c.ClaimType == "https://identity.example/identity/claims/services")?.ClaimValue),
+                Services = ParseServiceIds(u.Claims.FirstOrDefault(c => c.ClaimType == "ClaimTypeServices")?.ClaimValue),
 
                 IsAzureAD = u.IsAzureAD
             }).ToList();
@@ -105,7 +105,7 @@ internal async Task<UserViewModel> CreateUserAsync(UserViewModel user)
                 dbUser.Claims.Add(new IdentityUserClaim
                 {
                     UserId = dbUser.Id,
-                    ClaimType = "https://identity.example/identity/claims/services",
+                    ClaimType = "ClaimTypeServices",
                     ClaimValue = GetServiceFolderIDText(user.Services)
                 });
 
@@ -132,7 +132,7 @@ internal async Task<UserViewModel> UpdateUserAsync(UserViewModel user)
 
             dbUser.Claims.Single(c => c.ClaimType == "role").ClaimValue = user.Role;
 
-            dbUser.Claims.Single(c => c.ClaimType == "https://identity.example/identity/claims/services").ClaimValue = GetServiceFolderIDText(user.Services);
+            dbUser.Claims.Single(c => c.ClaimType == "ClaimTypeServices").ClaimValue = GetServiceFolderIDText(user.Services);
             
 
             await _userManager.UpdateAsync(dbUser);

@@ -204,7 +204,7 @@ namespace Hosting
             }
 
             //returns authorized services
-            var servicesId = claims.Claims.Where(c => c.Type == "https://identity.example/identity/claims/services").Select(c => c.Value).SingleOrDefault();
+            var servicesId = claims.Claims.Where(c => c.Type == "ClaimTypeServices").Select(c => c.Value).SingleOrDefault();
             var idToArray = UserAccountManagement.UserAccountService.ParseServiceIds(servicesId);
             return LoadAnonymousConfigs(CurrentConfig.ServiceConfigs.Where(s => idToArray.Contains(s.Id) || s.IsAllowAnonymous).ToList());
 
@@ -378,7 +378,7 @@ namespace Hosting
 
         }
 
-        private static void InitializeExtent(ref ServiceConfig s)
+        internal static void InitializeExtent(ref ServiceConfig s)
         {
             if (s.LayerConfigs.Count > 0)
             {
@@ -438,7 +438,7 @@ namespace Hosting
             InitialVia(lc);
         }
 
-        private static void InitialVia(LayerConfig lc)
+        internal static void InitialVia(LayerConfig lc)
         {
             if (lc.Extent.xmin == 0 && lc.Extent.xmax == 0 && lc.Extent.ymin == 0 && lc.Extent.ymax == 0)
             {

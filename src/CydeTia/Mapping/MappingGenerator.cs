@@ -36,11 +36,12 @@ namespace CydeTia.Mapping
             return CreateMapping(out entityName, isExisting, requiredGeometry, null, identityKeyColumnName);
         }
 
-        /// <summary>The mapping of a table; the mapping of a related table (isSource false) gets no name check.</summary>
+        /// <summary>The mapping of a table already in the catalog (a layer's, or a related table of one: isSource false), with
+        /// no name check; a related table's entity is named as QueryRelatedRecords reads it (its name formatted by NMG).</summary>
         internal string Generate(int serviceId, out string entityName, bool includeRelationships = true, bool isSource = true,
             bool requiredGeometry = false, object joinPredicates = null, bool isLayer = true)
         {
-            return CreateMapping(out entityName, isSource, requiredGeometry, null, null);
+            return CreateMapping(out entityName, true, requiredGeometry, isSource ? null : Formatter.FormatText(Table.Name), null);
         }
 
         protected override void AddIdGenerator(XmlDocument xmldoc, XmlElement idElement)

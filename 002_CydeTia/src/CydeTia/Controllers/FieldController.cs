@@ -69,7 +69,7 @@ namespace CydeTia.Controllers
 				try
 				{
 					_layerService.SetFilterExpression(layerId, filterExpression);
-					_layerService.SetLayerFlag("Synchronize from table", layerId, isSupportTime);
+					_layerService.SetLayerFlag("IsSupportTime", layerId, isSupportTime);
 
 					if (isSupportTime)
 					{

@@ -152,7 +152,7 @@ namespace CydeTia.Controllers
                     return responseMessage;
                 }
 
-                MemoryStream mstream = serviceDataAccess.WriteFeatureCollection(requestUri.ToString(), folder, layerConfig, serviceName, getFeatureRequest);
+                MemoryStream mstream = serviceDataAccess.WriteFeatureCollection(location, folder, layerConfig, serviceName, getFeatureRequest);
                 return CreateXmlResponse(mstream);
             }
 

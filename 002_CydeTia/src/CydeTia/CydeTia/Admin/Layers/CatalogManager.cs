@@ -207,7 +207,7 @@ namespace Admin.Layers
         internal List<Layer> GetLayers()
         {
             List<Layer> layers = new List<Layer>();
-            foreach (var item in SessionHelper.CurrentSession().CreateCriteria(typeof(Layer).Name).Add(Restrictions.Eq("IsDeleted", false)).List<Hashtable>().ToList())
+            foreach (var item in SessionHelper.CurrentSession().CreateCriteria(typeof(Layer).Name).Add(Restrictions.Eq("IsDeleted", false)).AddOrder(Order.Asc("Id")).List<Hashtable>().ToList())
             {
                 Layer layer = ToLayer(item);
                 layers.Add(layer);
