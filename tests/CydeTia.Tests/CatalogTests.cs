@@ -55,19 +55,16 @@ namespace CydeTia.Tests
         public void LayerNumbersStayAfterASettingsChangeAndARestart()
         {
             var samples = Fixtures.Samples;
+            string Layers() => string.Join(",", JObject.Parse(Text(samples.ServiceUrl + "?f=json"))["layers"].Select(l => l["id"] + ":" + l["name"]));
+            string before = Layers();
             using (var db = Fixtures.OpenDefaultDatabase(samples.DefaultConnection))
-            {
-                // the first layer's settings saved until PostgreSQL keeps its row after the second's (and reads it back so)
-                string citiesLast = "select (select ctid from layer where id = " + samples.CitiesLayerId + ") > (select ctid from layer where id = " + samples.RegionsLayerId + ")";
-                for (int i = 0; !(bool)new Npgsql.NpgsqlCommand(citiesLast, db).ExecuteScalar(); i++)
-                {
-                    Assert.True(i < 100);
-                    Fixtures.PostJson(samples.Admin, "Admin/UpdateLayerEventSetting", new { layerSetting = new { Id = samples.CitiesLayerId, SignalRIsAddEventEnabled = i % 2 == 0 } });
-                }
-            }
+                // the catalog's layer rows kept in another order than their ids, as PostgreSQL keeps updated rows
+                Fixtures.Execute(db, "drop index if exists layer_id_desc; create index layer_id_desc on layer (id desc); cluster layer using layer_id_desc; drop index layer_id_desc");
+            foreach (bool enabled in new[] { true, false })
+                Fixtures.PostJson(samples.Admin, "Admin/UpdateLayerEventSetting", new { layerSetting = new { Id = samples.CitiesLayerId, SignalRIsAddEventEnabled = enabled } });
             Site.Restart();
-            Assert.Equal(SampleData.CitiesTable, (string)JObject.Parse(Text(samples.CitiesUrl + "?f=json"))["name"]);
-            Assert.Equal(SampleData.RegionsTable, (string)JObject.Parse(Text(samples.RegionsUrl + "?f=json"))["name"]);
+            Assert.Equal(before, Layers());
+            Assert.Equal("0:" + SampleData.CitiesTable + ",1:" + SampleData.RegionsTable, Layers()); // numbered in catalog id order
         }
 
         [Fact]
