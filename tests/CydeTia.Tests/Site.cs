@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 
 // The tests share one running site and its catalog, which several of them change: they run one class at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,8 +39,19 @@ namespace CydeTia.Tests
                 dir = dir.Parent;
             File.SetLastWriteTimeUtc(Path.Combine(dir.FullName, ".run", "site", "Web.config"), DateTime.UtcNow);
             var clock = Stopwatch.StartNew();
-            while ((bool)Fixtures.Get(Client(), "Account/CheckLogin?token=" + token)["isAuthenticated"])
+            var poll = Client();
+            poll.Timeout = TimeSpan.FromSeconds(30);
+            while (true)
             {
+                try
+                {
+                    if (!(bool)Fixtures.Get(poll, "Account/CheckLogin?token=" + token)["isAuthenticated"])
+                        return;
+                }
+                // fastcgi-mono-server4 may leave a request that comes in while the old application unloads unanswered
+                catch (AggregateException e) when (e.InnerException is TaskCanceledException)
+                {
+                }
                 if (clock.Elapsed > TimeSpan.FromMinutes(2))
                     throw new TimeoutException("the site did not restart");
                 Thread.Sleep(500);
