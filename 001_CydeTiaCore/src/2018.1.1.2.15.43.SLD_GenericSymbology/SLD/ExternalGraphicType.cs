@@ -23,7 +23,7 @@ namespace SymbologyEncoding.Graphics
             global::System.ComponentModel.LicenseManager.Validate(typeof(ExternalGraphic));
         }
 
-        [global::System.Xml.Serialization.XmlElementAttribute(Type=typeof(XlinkTypes.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=global::System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace="http://www.opengis.net/se")]
+        [global::System.Xml.Serialization.XmlElementAttribute(Type=typeof(XlinkTypes.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=global::System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
         internal XlinkTypes.OnlineResource2 Resource
         {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
