@@ -104,6 +104,11 @@ namespace Se.Styling
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
+                if ((this.m_OnlineResources == null))
+                {
+                    this.m_OnlineResources = new System.Collections.Generic.List<XlinkTypes.OnlineResource2>();
+                    this.onlineResourcesSet = true;
+                }
                 return this.m_OnlineResources;
             }
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -131,6 +136,7 @@ namespace Se.Styling
             set
             {
                 this.m_Rules = value;
+                this.rulesSet = true;
             }
         }
         
