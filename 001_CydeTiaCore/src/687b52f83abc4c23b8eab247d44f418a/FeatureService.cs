@@ -191,7 +191,7 @@ namespace CydeTia.Services
             foreach (object key in featureHashTable.Keys)
             {
                 string value = string.Empty;
-                if (featureHashTable[key] != null) value = featureHashTable[key].ToString();
+                if (featureHashTable[key] != null) value = System.Net.WebUtility.HtmlEncode(featureHashTable[key].ToString());
                 htmlTemplate = htmlTemplate.Replace(string.Format("[{{{0}}}]", key), value);
             }
 
