@@ -35,6 +35,7 @@ namespace CydeTia.Models.AdminViewModels
             {
                 _sessionFactory.Close();
                 _sessionFactory.Dispose();
+                _sessionFactory = null;
             }
         }
 
