@@ -29,6 +29,9 @@ namespace DataAccess
                 _session.Close();
                 _session.Dispose();
             }
+            if (_sessionFactory != null){
+                _sessionFactory.Dispose();
+            }
         }
 
         internal ICriteria CreateLayerCriteria(LayerConfig sourceLayerConfig, ISession session) {
