@@ -22,6 +22,7 @@ namespace CydeTia.Helpers
         protected override bool AuthorizeCore(System.Web.HttpContextBase httpContext)
         {
             bool isAuthorized = base.AuthorizeCore(httpContext);
+            bool isAdmin;
             string role = (Thread.CurrentPrincipal as ClaimsPrincipal).Claims
                 .Where(c => c.Type == "role")
                 .Select(c => c.Value).SingleOrDefault();
@@ -34,13 +35,14 @@ namespace CydeTia.Helpers
                 isAdmin = false;
             }
 
+            httpContext.Items[typeof(AdminAuthorizeAttribute)] = isAdmin;
             return isAdmin;
         }
 
         public override void OnAuthorization(AuthorizationContext filterContext)
         {
             base.OnAuthorization(filterContext);
-            if (!isAdmin)
+            if (false.Equals(filterContext.HttpContext.Items[typeof(AdminAuthorizeAttribute)]))
             {
                 filterContext.Result = new HttpUnauthorizedResult();
             }
