@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace SpatialInterop
 {
@@ -14,13 +15,13 @@ namespace SpatialInterop
         {
             string geomText;
             geometry.ExportToWkt(out geomText);
-            geomText = geomText.Replace("0 0", "0");
+            geomText = Regex.Replace(geomText, @"(?<=[^\s,()]+\s+[^\s,()]+)\s+0(?=\s*[,)])", "");
             var dbGeometry = System.Data.Entity.Spatial.DbGeometry.FromText(geomText);
             return dbGeometry;
         }
         internal static System.Data.Entity.Spatial.DbGeometry FromWkt(string wkt)
         {
-            var geomText = wkt.Replace("0 0", "0");
+            var geomText = Regex.Replace(wkt, @"(?<=[^\s,()]+\s+[^\s,()]+)\s+0(?=\s*[,)])", "");
             var dbGeometry = System.Data.Entity.Spatial.DbGeometry.FromText(geomText);
             return dbGeometry;
         }
