@@ -674,6 +674,30 @@ namespace SharpKml.Dom
             return element;
         }
     }
+
+    public sealed class MultipleGeometry : Geometry
+    {
+        private readonly List<Geometry> geometries = new List<Geometry>();
+
+        public void AddGeometry(Geometry geometry)
+        {
+            if (geometry == null)
+            {
+                throw new ArgumentNullException(nameof(geometry));
+            }
+            geometries.Add(geometry);
+        }
+
+        internal override XElement ToXml()
+        {
+            var element = Create("MultiGeometry");
+            foreach (var geometry in geometries)
+            {
+                AddChild(element, geometry);
+            }
+            return element;
+        }
+    }
 }
 
 namespace SharpKml.Dom.Atom

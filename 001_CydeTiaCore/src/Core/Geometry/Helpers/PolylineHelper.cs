@@ -121,24 +121,33 @@ namespace PolylineInterop
             if (polyline == null)
                 return lineString;
 
-            var paths = polyline.paths.SelectMany(x => x).ToList();
-            foreach (var path in paths)
+            var multipleGeometry = polyline.paths.Count > 1 ? new SharpKml.Dom.MultipleGeometry() : null;
+            foreach (var paths in polyline.paths)
             {
-                var x = path[0];
-                var y = path[1];
-
-                CydeTia.Helpers.SpatialReferenceHelper.Transform(ref x,
-                    ref y,
-                    transformation,
-                    true);
-
-                lineString.Coordinates.Add(new SharpKml.Base.Vector
+                var partLine = multipleGeometry == null ? lineString : new SharpKml.Dom.LineString
                 {
-                    Latitude = y,
-                    Longitude = x
-                });
+                    Coordinates = new SharpKml.Dom.CoordinateCollection()
+                };
+                foreach (var path in paths)
+                {
+                    var x = path[0];
+                    var y = path[1];
+
+                    CydeTia.Helpers.SpatialReferenceHelper.Transform(ref x,
+                        ref y,
+                        transformation,
+                        true);
+
+                    partLine.Coordinates.Add(new SharpKml.Base.Vector
+                    {
+                        Latitude = y,
+                        Longitude = x
+                    });
+                }
+                if (multipleGeometry != null)
+                    multipleGeometry.AddGeometry(partLine);
             }
-            return lineString;
+            return multipleGeometry ?? (SharpKml.Dom.Geometry)lineString;
         }
         internal void ApplyCoordinates(
             double[] xs,
