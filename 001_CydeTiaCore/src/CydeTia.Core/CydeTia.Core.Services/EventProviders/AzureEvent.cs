@@ -25,7 +25,7 @@ namespace CydeTia.EventProviders
 
         public override void EmitEvent(int layerId, string eventName, Hashtable geoJsonFeature)
         {
-            eventHubClient = EventHubClient.CreateFromConnectionString(connectionString, eventHubName);
+            EventHubClient eventHubClient = EventHubClient.CreateFromConnectionString(connectionString, eventHubName);
 
             var packet = new { layerId, eventName, geoJsonFeature };
             var jsonPacket = JsonConvert.SerializeObject(packet);
