@@ -15,7 +15,7 @@ namespace CydeTia.EventProviders
             SettingService settings = new SettingService();
             pnConfiguration.PublishKey = settings.Get("PubnubPublishKey");
             pnConfiguration.SubscribeKey = settings.Get("PubnubSubscribeKey");
-            pnConfiguration.Secure = false;
+            pnConfiguration.Secure = true;
 
             pubnub = new Pubnub(pnConfiguration);
         }
