@@ -139,9 +139,9 @@ namespace CydeTia.Helpers
         internal static void ReprojectLayerData(int layerId, int initialEpsgCode)
         {
             // Get configs
-            var layerConfig = FindLayerById(layerId);
+            var layerConfig = FindLayerById(layerId, true);
 
-            var serviceConfig = FindServerConfig(layerConfig.ServiceId);
+            var serviceConfig = FindServerConfig(layerConfig.ServiceId, true);
 
             CoordinateTransformation trans = null;
 
@@ -376,6 +376,6 @@ namespace CydeTia.Helpers
 
         // A layer made from a database table: its data brought into its service's spatial reference (as the other
         // AdminService version does after CreateLayer with ReprojectLayerData).
-        internal static void CheckAndUpdateSpatialReference(int layerId) => ReprojectLayerData(layerId, FindServerConfig(FindLayerById(layerId).ServiceId, true).SpatialReference);
+        internal static void CheckAndUpdateSpatialReference(int layerId) => ReprojectLayerData(layerId, FindServerConfig(FindLayerById(layerId, true).ServiceId, true).SpatialReference);
     }
 }

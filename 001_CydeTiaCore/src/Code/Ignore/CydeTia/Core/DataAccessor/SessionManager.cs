@@ -58,7 +58,7 @@ namespace DataAccess
                 connection = mapper.HashtableToObject<CydeTia.Models.AdminViewModels.Connection>(serverHt);
             }
             else
-                connection = CydeTia.Helpers.MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId).Connection;
+                connection = CydeTia.Helpers.MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId, true).Connection;
             return GetSessionFactory(layerConfig.XmlMapping, false, connection);
         }
 
