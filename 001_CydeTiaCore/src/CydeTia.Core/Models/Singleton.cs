@@ -34,6 +34,7 @@ namespace CydeTia.Models
         public static HostConfig _hostConfig = new HostConfig();
         private static readonly Lazy<Dictionary<int, string>> lazySpatialReference = new Lazy<Dictionary<int, string>>(GetAllSpatialReferences, true);
         private static ISessionFactory _sessionFactory;
+        private static readonly object _hostConfigLock = new object();
 
         private static readonly Lazy<Singleton> lazy = new Lazy<Singleton>(() => new Singleton());
 
@@ -108,6 +109,8 @@ namespace CydeTia.Models
         
         public static HostConfig GetFullHostConfig()
         {
+            lock (_hostConfigLock)
+            {
             if (_hostConfig.ServiceConfigs.Count == 0 && _hostConfig.Folders.Count == 0)
             {
                 var _adminService = new AdminService();
@@ -131,6 +134,7 @@ namespace CydeTia.Models
                         _hostConfig.ServiceConfigs.Add(serviceConfig);
                     }
                 }
+            }
             }
             //------------------End initiale
             return _hostConfig;
