@@ -232,7 +232,7 @@ namespace CydeTia.Services
             if (request.resultRecordCount != null)
             {
                 //resultRecordCount should less or equal to maxRecordCount
-                if (maxRecordCount < request.resultRecordCount.Value)
+                if (maxRecordCount != 0 && maxRecordCount < request.resultRecordCount.Value)
                     query = query.SetMaxResults(maxRecordCount);
                 else
                     query = query.SetMaxResults(request.resultRecordCount.Value);

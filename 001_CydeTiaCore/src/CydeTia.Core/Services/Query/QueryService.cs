@@ -121,8 +121,8 @@ namespace CydeTia.Services
                     if (item.geometry is CydeTia.Models.Point)
                     {
                         var point = (CydeTia.Models.Point) item.geometry;
-                        dict.Add("X", point.y);
-                        dict.Add("Y", point.x);
+                        dict.Add("X", point.x);
+                        dict.Add("Y", point.y);
                     }
 
                     newFeatures.Add(dict.ToExpando());
@@ -133,7 +133,7 @@ namespace CydeTia.Services
 
                 if (request.returnFile)
                 {
-                    var bytes = Encoding.ASCII.GetBytes(sw.ToString());
+                    var bytes = Encoding.UTF8.GetBytes(sw.ToString());
                     return bytes;
                 }
                     
@@ -245,7 +245,9 @@ namespace CydeTia.Services
             }
 
             var results = enumerable.Cast<object>();
-            return (string)((object[])results.Single(r => ((string)((object[])r)[6]).ToLower() == relateTableName.ToLower()))[7];
+            var row = (object[])results.Single(r => ((object[])r)[0].ToString().ToLower() == relateTableName.ToLower());
+            var condef = (string)row[2];
+            return condef.Substring(condef.IndexOf('(') + 1, condef.IndexOf(')') - condef.IndexOf('(') - 1);
         }
 
         private ICriteria ApplyPaging(QueryParameters request, ICriteria criteria, LayerConfig layer)
@@ -257,7 +259,7 @@ namespace CydeTia.Services
                 maxCount = int.MaxValue;
             if (request.resultRecordCount.HasValue)
             {
-                if (maxCount < request.resultRecordCount.Value)
+                if (maxCount != 0 && maxCount < request.resultRecordCount.Value)
                     criteria = criteria.SetMaxResults(maxCount);
                 else
                     criteria = criteria.SetMaxResults(request.resultRecordCount.Value);
