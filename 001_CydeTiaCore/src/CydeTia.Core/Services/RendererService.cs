@@ -30,6 +30,7 @@ namespace CydeTia.Services {
 
         public string UploadImageByLink(string url) {
             checkExension(Path.GetExtension(url));
+            checkLink(url);
             string path = HttpRuntime.AppDomainAppPath + UploadImagePath;
             if (!Directory.Exists(path)) {
                 Directory.CreateDirectory(path);
@@ -40,8 +41,15 @@ namespace CydeTia.Services {
             return imgPath;
         }
 
+        private static void checkLink(string url) {
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)) {
+                throw new CustomException("Upload link not supported. Use an http or https address.");
+            }
+        }
+
         void checkExension(string extension) {
-            List<string> exts = new List<string> { ".png", ".jpg", ".gif", ".svg", ".jpeg" };
+            List<string> exts = new List<string> { ".png", ".jpg", ".gif", ".jpeg" };
             if (!exts.Contains(extension)) {
                 throw new CustomException("Upload file extention not supported. Use one of ( " + string.Join("\t", exts) + " )");
             }
