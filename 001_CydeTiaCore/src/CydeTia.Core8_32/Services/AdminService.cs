@@ -40,8 +40,8 @@ namespace CydeTia.Services
             var result = Json.Decode(httpResContent.Result.Content.ReadAsStringAsync().Result);
             if (result.error != null)
                 throw new CustomException("The service returned an error: " + result.error.message);
-            bool isFolder = result.folders != null ? result.folders : false;
-            var service = CreateService(folderId, serviceUrl, connectionId, isFolder, spatialReference);
+            bool isCached = result.singleFusedMapCache != null && result.singleFusedMapCache;
+            var service = CreateService(folderId, serviceUrl, connectionId, isCached, spatialReference);
 
             var subFolders = new List<string>();
             foreach (var subFolder in result.layers)
