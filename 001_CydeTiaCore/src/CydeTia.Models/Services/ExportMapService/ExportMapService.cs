@@ -66,6 +66,9 @@ namespace CydeTia.Services
                 {
                     dynamic obj = JsonConvert.DeserializeObject(parameter.bboxSR);
                     string bboxSr = obj.wkt.ToString();
+                    var coords = bbox.Split(',').Select(c => double.Parse(c.Trim())).ToArray();
+                    AdjustCoords(ref coords, bboxSr, GlobalConstant.wkid_102100);
+                    bbox = string.Join(",", coords);
                 }
                 else
                 {
