@@ -74,6 +74,8 @@ namespace CydeTia.Core.Helpers
             String newpath = savePath + "\\UserUploads\\" + Guid.NewGuid().ToString("N");
             String newpath2 = savePath + "\\UserUploads\\" + Guid.NewGuid().ToString("N");
 
+            IFeature test_attribs = features[0];
+
             Directory.CreateDirectory(newpath);
             Directory.CreateDirectory(newpath2);
 
@@ -83,7 +85,6 @@ namespace CydeTia.Core.Helpers
 
             String zip_path = Path.Combine(newpath2, layer.Name + ".zip");
 
-            IFeature test_attribs = features[0];
             string[] attribute_names = test_attribs.Attributes.GetNames();
             foreach (string att in attribute_names)
             {
@@ -99,7 +100,7 @@ namespace CydeTia.Core.Helpers
 
             using (StreamWriter outputFile = new StreamWriter(prj))
             {
-                outputFile.Write("EPSG:4326");
+                outputFile.Write("GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137.0,298.257223563]],PRIMEM[\"Greenwich\",0.0],UNIT[\"Degree\",0.0174532925199433]]");
             }
 
             ZipFile.CreateFromDirectory(newpath, zip_path);
