@@ -167,6 +167,7 @@ namespace CydeTia.Services
                 ICriteria criteria = sessionManager.CreateLayerCriteria(layer, session);
                 criteria.Add(SpatialRestrictions.Filter(layer.GeoField, pixelExtent, serverConfig.SpatialReference));
                 IList featureList = criteria.List();
+                sessionManager.Dispose();
                 if (featureList.Count > 0)
                 {
                     string html = popup.PopupContent;
