@@ -136,7 +136,7 @@ namespace CydeTia.Services
         }
         private void EnsureUniqueServiceName(Service service)
         {
-            if (Models.Singleton.GetHostConfig().ServiceConfigs.Any(a => a.Name == service.Name))
+            if (Models.Singleton.GetHostConfig().ServiceConfigs.Any(a => a.Name == service.Name && a.Id != service.Id))
                 throw new CustomException("There is a service with same name " + service.Name + " already running");
         }
 
@@ -247,7 +247,7 @@ namespace CydeTia.Services
             {
                 DeleteChildLayers(old, needDeleteTable);
             }
-            else
+            else if (type != MetadataType.OriginDomain)
             {
                 DropLayerTable(old, needDeleteTable);
             }
@@ -268,6 +268,8 @@ namespace CydeTia.Services
                     break;
                 case MetadataType.Service:
                     MetaDataConfigHelper.DeleteService(id);
+                    break;
+                case MetadataType.OriginDomain:
                     break;
                 default:
                     MetaDataConfigHelper.DeleteLayer(id);

@@ -832,7 +832,7 @@ namespace CydeTia.Services
             {
                 _inactiveAllRelateLayer(getHashtable);
             }
-            else
+            else if (type != MetadataType.OriginDomain)
             {
                 _deleteLayer(getHashtable);
             }
