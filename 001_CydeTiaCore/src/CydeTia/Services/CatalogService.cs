@@ -44,9 +44,10 @@ namespace CydeTia.Services
         {
             var outputFile = KmzFile.Create(KmlFile.Load(_kmlToString(kml)));
 
-            using (MemoryStream outputStream = new MemoryStream())
+            MemoryStream outputStream = new MemoryStream();
             {
                 outputFile.Save(outputStream);
+                outputStream.Position = 0;
 
                 return outputStream;
             }
