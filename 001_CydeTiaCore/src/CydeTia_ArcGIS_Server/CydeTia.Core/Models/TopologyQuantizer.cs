@@ -2,6 +2,7 @@ using CydeTia.Core.Topology.Rings;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace TopoJsonEncoding
@@ -22,17 +23,17 @@ namespace TopoJsonEncoding
         {
             _json = topoJson;
             _transform = transform;
-            _arcMinX = int.Parse(_transform[0].ToString());
-            _arcMinY = int.Parse(_transform[1].ToString());
-            _arcMaxX = int.Parse(_transform[2].ToString());
-            _arcMaxY = int.Parse(_transform[3].ToString());
+            _arcMinX = (int)Math.Floor((double)_transform[0]);
+            _arcMinY = (int)Math.Floor((double)_transform[1]);
+            _arcMaxX = (int)Math.Ceiling((double)_transform[2]);
+            _arcMaxY = (int)Math.Ceiling((double)_transform[3]);
             _arcFrom = arcFrom;
         }
 
         public JObject Encode()
         {
             var tempJson = new JObject();
-            if(_arcMaxX != 0 && _arcMinX != 0)
+            if(_arcMaxX != _arcMinX)
             {
                 _scaleX = (_arcFrom - 1) / (double)(_arcMaxX - _arcMinX);
             }
@@ -41,7 +42,7 @@ namespace TopoJsonEncoding
                 _scaleX = 1f;
             }
 
-            if(_arcMaxY != 0 && _arcMinY != 0)
+            if(_arcMaxY != _arcMinY)
             {
                 _scaleY = (_arcFrom - 1) / (double)(_arcMaxY - _arcMinY);
             }
@@ -55,7 +56,7 @@ namespace TopoJsonEncoding
                 UpdateSegment(key);
             }
 
-            tempJson["transform"] = JToken.Parse($"{{ 'scale': [{1/_scaleX}, {1/_scaleY}] }}");
+            tempJson["transform"] = JToken.Parse(string.Format(CultureInfo.InvariantCulture, "{{ 'scale': [{0}, {1}] }}", 1 / _scaleX, 1 / _scaleY));
 
            return tempJson;
         }
@@ -72,10 +73,17 @@ namespace TopoJsonEncoding
             switch (type)
             {
                 case GeometryTypes.GeometryCollection:
-                    foreach (var property in ((_json[key]["geometries"]) as JObject).Properties().Select(p => p.Name).ToList<string>())
+                    var geometries = (_json[key]["geometries"]) as JArray;
+                    var root = _json;
+                    for (int i = 0; i < geometries.Count; i++)
                     {
-                        UpdateSegment(property);
+                        var wrapper = new JObject();
+                        wrapper["g"] = geometries[i];
+                        _json = wrapper;
+                        UpdateSegment("g");
+                        geometries[i] = wrapper["g"];
                     }
+                    _json = root;
                     break;
                 case GeometryTypes.Point:
                     _json[key]["coordinates"] = Move(_json[key]["coordinates"]);
@@ -166,11 +174,10 @@ namespace TopoJsonEncoding
                 oldY = newY;
 
                 outArray.Add(JToken.Parse($"[{oldX}, {oldY}]"));
-                if (count < limit)
-                {
-                    continue;
-                }
+            }
 
+            while (outArray.Count > 0 && outArray.Count < limit)
+            {
                 outArray.Add(JToken.Parse($"[{outArray[0][0]}, {outArray[0][1]}]"));
             }
 
