@@ -56,15 +56,16 @@ namespace CydeTia.Helpers.MapTiles
 
         private async Task<byte[]> __renderTileInfAsync(ITile tile, List<LayerConfig> layerConfigs)
         {
-            var tileImage = new Bitmap(256, 256, PixelFormat.Format32bppArgb);
-
-            foreach (var layerConfig in layerConfigs)
-                await __renderLayerAsync(tile, tileImage, layerConfig);
-
-            using (var ms = new MemoryStream())
+            using (var tileImage = new Bitmap(256, 256, PixelFormat.Format32bppArgb))
             {
-                tileImage.Save(ms, ImageFormat.Png);
-                return ms.ToArray();
+                foreach (var layerConfig in layerConfigs)
+                    await __renderLayerAsync(tile, tileImage, layerConfig);
+
+                using (var ms = new MemoryStream())
+                {
+                    tileImage.Save(ms, ImageFormat.Png);
+                    return ms.ToArray();
+                }
             }
         }
 
@@ -150,7 +151,14 @@ namespace CydeTia.Helpers.MapTiles
             GeometryModel.GeometryTransformer srh = GeometryCore.Mapping.GeometryTypeMapper.GetHandlerForGeometry(g);
             g = srh.ReprojectGeometry(g, spatialReference, trans, trans_exist);
 
-            srh.DrawGeometry(symbolInfo, z, left, top, g, ref graphics);
+            try
+            {
+                srh.DrawGeometry(symbolInfo, z, left, top, g, ref graphics);
+            }
+            finally
+            {
+                graphics.Dispose();
+            }
         }
 
         internal void DeleteTileDirectory(string layerName)
