@@ -96,7 +96,7 @@ namespace Styling
 		}
 		[XmlIgnore]
 		internal bool DisplacementChanged;
-		[XmlElement(ElementName = "PrependicularOffset", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
+		[XmlElement(ElementName = "PerpendicularOffset", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
 		internal double PrependicularOffset
 		{
 			get

@@ -68,7 +68,7 @@ namespace StyleSymbolizers
             }
         }
 
-        [XmlElement(ElementName = "PrependicularOffset", Form = XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se", IsNullable = false)]
+        [XmlElement(ElementName = "PerpendicularOffset", Form = XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se", IsNullable = false)]
         internal Double PrependicularOffset
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

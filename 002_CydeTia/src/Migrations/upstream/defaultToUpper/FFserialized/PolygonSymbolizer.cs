@@ -112,7 +112,7 @@ namespace Styling.Polygons
 		[XmlIgnore]
 		internal bool PerpendicularOffsetSpecified { get; set; }
 		private double perpendicularOffset;
-		[XmlElement(ElementName = "PrependicularOffset", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
+		[XmlElement(ElementName = "PerpendicularOffset", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
 		internal double PerpendicularOffset
 		{
 			get
