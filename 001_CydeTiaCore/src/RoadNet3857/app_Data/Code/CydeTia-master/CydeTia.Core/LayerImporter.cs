@@ -138,7 +138,7 @@ namespace SpatialDataImport {
                                 int second;
                                 int tzFlag;
                                 feature.GetFieldAsDateTime(i, out year, out month, out day, out hour, out minute, out second, out tzFlag);
-                                value = new DateTime(year, month, day, hour, minute, (int)Math.Ceiling((double)second));
+                                value = new DateTime(year == 0 ? 1 : year, month == 0 ? 1 : month, day == 0 ? 1 : day, hour, minute, (int)Math.Ceiling((double)second));
                             }
                             else {
                                 value = feature.GetFieldAsString(i);
