@@ -171,7 +171,7 @@ namespace CydeTia.Services
             element.SchemaTypeName = new XmlQualifiedName(complexTypeName,
                 "http://mycompany.com/mynamespace");
             element.SubstitutionGroup = new XmlQualifiedName("_Feature",
-                Namespaces.WFS_NAMESPACE);
+                Namespaces.GML_NAMESPACE);
             {
 
                 // Create the complex type.
@@ -189,7 +189,7 @@ namespace CydeTia.Services
                         complexContentExtension = new XmlSchemaComplexContentExtension();
                         complexContent.Content = complexContentExtension;
                         complexContentExtension.BaseTypeName = new XmlQualifiedName("AbstractFeatureType",
-                            Namespaces.WFS_NAMESPACE);
+                            Namespaces.GML_NAMESPACE);
                         {
 
                             // Create sequence.
@@ -212,6 +212,7 @@ namespace CydeTia.Services
                                         element.SchemaType = stringSimpleType;
                                         {
                                             var simpleTypeRestriction = new XmlSchemaSimpleTypeRestriction();
+                                            simpleTypeRestriction.BaseTypeName = new XmlQualifiedName("string", "http://www.w3.org/2001/XMLSchema");
 
                                             stringSimpleType.Content = simpleTypeRestriction;
                                         }
@@ -223,7 +224,7 @@ namespace CydeTia.Services
                                 element.Name = "shape";
                                 string geomType = GetGmlSfGeometricPropertyType(layerConfig.GeometryType);
                                 element.SchemaTypeName = new XmlQualifiedName(geomType,
-                                    Namespaces.WFS_NAMESPACE);
+                                    Namespaces.GML_NAMESPACE);
                                 element.MinOccurs = 0;
                             }
                         }
