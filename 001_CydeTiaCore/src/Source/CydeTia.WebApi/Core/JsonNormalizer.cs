@@ -114,7 +114,7 @@ namespace JsonNormalization
                 result[StringTable.fCwWsYg3uJ(27588)] = root[StringTable.fCwWsYg3uJ(27588)];
             }
 
-            foreach (string name in (root[StringTable.fCwWsYg3uJ(19976)] as JObject).Properties().Select(p => p.Name).ToList())
+            foreach (string name in ((root[StringTable.fCwWsYg3uJ(19976)] as JObject) ?? new JObject()).Properties().Select(p => p.Name).ToList())
             {
                 result[StringTable.fCwWsYg3uJ(19976)] = root[StringTable.fCwWsYg3uJ(19976)];
                 break;
