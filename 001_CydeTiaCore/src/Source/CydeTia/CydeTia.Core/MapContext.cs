@@ -285,7 +285,7 @@ namespace MapContext
 						case FilterIdentifier.PropertyIsNull:
 							if (symbolizer.Filter.FilterExpression is PropertyIsNull phd)
 							{
-								passedFilter = row[phd.PropertyName] == null;
+								passedFilter = row[phd.PropertyName] == null || Convert.IsDBNull(row[phd.PropertyName]);
 							}
 
 							break;
