@@ -72,7 +72,7 @@ namespace JTokenMaps
 
                 if (++c == capacity)
                 {
-                    break;
+                    throw new InvalidOperationException("Map is full");
                 }
 
                 index = (index + 1) & mask;
@@ -105,7 +105,7 @@ namespace JTokenMaps
 
                 if (++c == capacity)
                 {
-                    break;
+                    throw new InvalidOperationException("Map is full");
                 }
 
                 index = (index + 1) & mask;
