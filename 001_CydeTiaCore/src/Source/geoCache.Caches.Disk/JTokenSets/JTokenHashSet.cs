@@ -38,8 +38,8 @@ namespace JTokenSets
             this.hashFactory = hashFactory;
             this.equalityFactory = equalityFactory;
             capacity = 1 << Math.Max(4, Int32.Parse(Math.Ceiling(Math.Log(size) / Math.Log(2)).ToString()));
-            mask = size - 1;
-            for (int i = 0; i < size; i++)
+            mask = capacity - 1;
+            for (int i = 0; i < capacity; i++)
             {
                 keys.Add(noEntryValue);
             }
