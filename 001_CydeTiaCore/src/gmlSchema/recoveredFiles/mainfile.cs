@@ -289,7 +289,7 @@ namespace CydeTia.MyWFS
 			}
 		}
 
-		[XmlAttribute]
+		[XmlIgnore]
 		public List<double> Text
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -301,6 +301,19 @@ namespace CydeTia.MyWFS
 			set
 			{
 				textField = value;
+			}
+		}
+
+		[XmlText]
+		public string TextValue
+		{
+			get
+			{
+				return textField == null ? null : string.Join(" ", textField.ConvertAll<string>(XmlConvert.ToString));
+			}
+			set
+			{
+				textField = new List<double>(Array.ConvertAll<string, double>((value ?? "").Split((char[])null, StringSplitOptions.RemoveEmptyEntries), XmlConvert.ToDouble));
 			}
 		}
 
