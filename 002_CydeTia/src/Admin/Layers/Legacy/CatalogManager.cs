@@ -180,7 +180,7 @@ namespace Admin.Layers {
 				gme = cakeFromTheLayerBloke;
 				global::ServiceLayerManagement.ServiceLayerHelpers.ReprojectLayerFeatures(cakeFromTheLayerBloke.Id);
 			}
-			catch (global::App.Errors.UnsupportedServerException ex)
+			catch (global::System.Exception ex)
 			{
 				if (gme.Id != 0)
 				{
