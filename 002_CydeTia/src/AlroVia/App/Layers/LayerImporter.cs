@@ -121,12 +121,12 @@ namespace App.Layers
                         ServiceId = serviceId,
                         IsODataEnabled = isODataEnabled
                     });
+                    layerIds.Add(layer.Id);
                     var layerConfig = ServiceLayerHelpers.GetLayerConfigById(layer.Id);
                     var extent = new Envelope();
                     shapefileLoader.ExportLayer(layers[index], layerConfig, ref extent, spatialReference);
                     layer.Extent = extent;
                     catalogManager.SetExtent(layer.Id, layer.Extent);
-                    layerIds.Add(layer.Id);
                 }
                 dataSource.Dispose();
                 if (!string.IsNullOrEmpty(extractedPath))
@@ -139,7 +139,7 @@ namespace App.Layers
                 }
                 return ServiceLayerHelpers.GetLayersByIds(layerIds);
             }
-            catch (UnsupportedServerException ex)
+            catch (Exception ex)
             {
                 foreach (var layerId in layerIds)
                 {
