@@ -45,6 +45,8 @@ namespace Microsoft.Owin
 
         QueryString QueryString { get; }
 
+        string ContentType { get; }
+
         Task<IFormCollection> ReadFormAsync();
     }
 
@@ -179,6 +181,8 @@ namespace Microsoft.Owin
                 return new QueryString(query.StartsWith("?") ? query.Substring(1) : query);
             }
         }
+
+        public string ContentType => _httpContext.Request.ContentType;
 
         // The form fields of the request body (urlencoded or multipart), read once.
         public Task<IFormCollection> ReadFormAsync()

@@ -57,13 +57,19 @@ namespace CydeTia.IdentityServer
 
     public class URLTokenProvider : IOAuthBearerAuthenticationProvider
     {
-        public Task RequestToken(OAuthRequestTokenContext context)
+        public async Task RequestToken(OAuthRequestTokenContext context)
         {
-            var form = context.Request.ReadFormAsync().Result;
-            var accessTokenInForm = form[CommonData.ValueProviderAccessTokenKey];
-
             if (string.IsNullOrWhiteSpace(context.Token))
             {
+                string accessTokenInForm = null;
+                var contentType = context.Request.ContentType;
+                if (contentType != null && (contentType.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase)
+                    || contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)))
+                {
+                    var form = await context.Request.ReadFormAsync();
+                    accessTokenInForm = form[CommonData.ValueProviderAccessTokenKey];
+                }
+
                 if (!String.IsNullOrEmpty(accessTokenInForm))
                 {
                     context.Token = accessTokenInForm;
@@ -74,8 +80,6 @@ namespace CydeTia.IdentityServer
                     context.Token = nvc[CommonData.ValueProviderAccessTokenKey];
                 }
             }
-
-            return Task.FromResult<object>(null);
         }
 
         public Task ApplyChallenge(OAuthChallengeContext context)
