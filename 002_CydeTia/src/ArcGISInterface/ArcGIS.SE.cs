@@ -24,7 +24,7 @@ namespace ExternalGraphics {
 
         private System.Collections.Generic.List<SeRecodes.Recode> colorReplacementsField;
         
-        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(OnlineResources.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace="http://www.opengis.net/se")]
+        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(OnlineResources.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
         internal OnlineResources.OnlineResource2 OnlineResource {
              [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
@@ -275,6 +275,10 @@ namespace FeatureStyles {
         internal System.Collections.Generic.List<global::OnlineResources.OnlineResource2> OnlineResources {
              [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
+                if ((this.onlineResourcesField == null)) {
+                    this.onlineResourcesField = new System.Collections.Generic.List<global::OnlineResources.OnlineResource2>();
+                    this.OnlineResourcesSpecified = true;
+                }
                 return this.onlineResourcesField;
             }
              [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -297,6 +301,7 @@ namespace FeatureStyles {
              [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set {
                 this.rulesField = value;
+                this.RulesSpecified = true;
             }
         }
 

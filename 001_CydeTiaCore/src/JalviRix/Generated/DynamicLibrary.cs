@@ -47,7 +47,7 @@ namespace SeMarkTypes {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute("OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace="http://www.opengis.net/se")]
+        [System.Xml.Serialization.XmlElementAttribute("OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
         internal XlinkTypes.OnlineResource2 OnlineResource {
             get {
                 if ((this.onlineResourceField == null)) {

@@ -26,7 +26,7 @@ namespace Symbology.Markup
         
         private OnlineResources.OnlineResource2 m_ExternalResource;
         
-        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(OnlineResources.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace="http://www.opengis.net/se")]
+        [System.Xml.Serialization.XmlElementAttribute(Type=typeof(OnlineResources.OnlineResource2), ElementName="OnlineResource", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
         internal OnlineResources.OnlineResource2 ExternalResource {
             get {
                 if ((this.m_ExternalResource == null)) {
