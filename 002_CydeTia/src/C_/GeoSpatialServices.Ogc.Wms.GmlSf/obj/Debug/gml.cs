@@ -278,6 +278,7 @@ namespace GeospatialServices.Ogc.Wms.GmlSf {
         
         private System.Collections.Generic.List<AbstractCurveSegment> segmentsField;
         
+        [System.Runtime.Serialization.DataMemberAttribute()]
         [System.Xml.Serialization.XmlElementAttribute("_CurveSegment")]
         public System.Collections.Generic.List<AbstractCurveSegment> segments {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -307,6 +308,7 @@ namespace GeospatialServices.Ogc.Wms.GmlSf {
         
         private AbstractCurve itemField;
         
+        [System.Runtime.Serialization.DataMemberAttribute()]
         [System.Xml.Serialization.XmlElementAttribute("LineString", typeof(LineString))]
         [System.Xml.Serialization.XmlElementAttribute("Curve", typeof(Curve))]
         public AbstractCurve Item {
@@ -425,6 +427,7 @@ namespace GeospatialServices.Ogc.Wms.GmlSf {
             }
         }
         
+        [System.Runtime.Serialization.DataMemberAttribute()]
         [System.Xml.Serialization.XmlTextAttribute(DataType="string")]
         public string Value {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
