@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Mvc;
 using CydeTia.Configs;
@@ -73,6 +74,11 @@ namespace CydeTia.Controllers
         {
             if (!string.IsNullOrEmpty(parameter.callback))
             {
+                if (!Regex.IsMatch(parameter.callback, @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+                {
+                    throw new HttpException(400, "The callback is not valid.");
+                }
+
                 serializeObject = string.Format("if (typeof {0} == 'function') {{ {0}({1}); }}", parameter.callback, serializeObject);
             }
 
@@ -86,6 +92,12 @@ namespace CydeTia.Controllers
             ViewBag.Breadcrumb = new[] { folder, serverType, "Layers" };
 
             ServerHelper.CheckServerType(serverType);
+            var serviceConfig = ServiceLayerHelpers.FindServiceConfig(folder, serviceName, serverType);
+
+            if (ServiceLayerHelpers.AuthNeeded(serviceConfig))
+            {
+                return AccessDenied();
+            }
             var serviceLayersInfo = ServiceLayerHelpers.GetServiceConfig(folder, serviceName, serverType).LayerConfigs.Select(l => ServiceMapper.ToFeatureLayerInfo(l, serverType));
 
             if (!string.IsNullOrEmpty(parameter.responseFormat) && parameter.responseFormat.ToLower().Contains("json"))

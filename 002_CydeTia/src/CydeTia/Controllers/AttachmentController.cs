@@ -71,6 +71,11 @@ namespace CydeTia.Controllers
 		{
 			if (!string.IsNullOrEmpty(format.callback))
 			{
+				if (!System.Text.RegularExpressions.Regex.IsMatch(format.callback, @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+				{
+					throw new HttpResponseException(HttpStatusCode.BadRequest);
+				}
+
 				result = string.Format(Localization.StringResources.GetString2(42372), format.callback, result);
 			}
 			return result;

@@ -213,6 +213,11 @@ namespace CydeTia.Controllers
             var queryResult = JsonConvert.SerializeObject(queryResultObj, ServiceMapper.GetJsonFormatting(uriRequest.f));
             if (!string.IsNullOrEmpty(uriRequest.callback))
             {
+                if (!System.Text.RegularExpressions.Regex.IsMatch(uriRequest.callback, @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$"))
+                {
+                    throw new HttpResponseException(HttpStatusCode.BadRequest);
+                }
+
                 queryResult = string.Format("{0}({1})", uriRequest.callback, queryResult);
             }
 
