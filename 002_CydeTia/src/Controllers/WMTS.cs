@@ -56,10 +56,10 @@ namespace ServiceCapabilities
             double ymax = extent.ymax;
             CoordinateTransformFactory.TransformPoint(ref xmin, ref ymin, transform, true);
             CoordinateTransformFactory.TransformPoint(ref xmax, ref ymax, transform, true);
-            entry = entry.Replace(StringResources.GetString2(30616), xmin.ToString());
-            entry = entry.Replace(StringResources.GetString2(30636), xmax.ToString());
-            entry = entry.Replace(StringResources.GetString2(30656), ymin.ToString());
-            entry = entry.Replace(StringResources.GetString2(30676), ymax.ToString());
+            entry = entry.Replace(StringResources.GetString2(30616), xmin.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            entry = entry.Replace(StringResources.GetString2(30636), xmax.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            entry = entry.Replace(StringResources.GetString2(30656), ymin.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            entry = entry.Replace(StringResources.GetString2(30676), ymax.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return entry;
         }
 
