@@ -40,32 +40,39 @@ namespace FeatureQueries
             List<object> result = null;
 
             CriteriaFactory helper = new CriteriaFactory();
-            ISession session = helper.GetSession(layer);
-
-            var criteria = GetCriteria(request, layer, session, helper);
-
-            AddOrderRule(request, criteria);
-
-            var fields = GetReferenceFields(request, layer, statisticFields);
-            criteria = SetSelectedFields(request, criteria, fields, statisticFields);
-            criteria = SetResultOffsetAndCount(request, criteria);
-
-            #region query
+            List<Field> fields;
             try
             {
-                result = criteria.SetCacheMode(CacheMode.Normal)
-                    .SetCacheable(true)
-                    .SetResultTransformer(new HashtableResultTransformer(fields.Select(f => f.name).ToArray()))
-                    .List<object>()
-                    .ToList();
+                ISession session = helper.GetSession(layer);
+
+                var criteria = GetCriteria(request, layer, session, helper);
+
+                AddOrderRule(request, criteria);
+
+                fields = GetReferenceFields(request, layer, statisticFields);
+                criteria = SetSelectedFields(request, criteria, fields, statisticFields);
+                criteria = SetResultOffsetAndCount(request, criteria);
+
+                #region query
+                try
+                {
+                    result = criteria.SetCacheMode(CacheMode.Normal)
+                        .SetCacheable(true)
+                        .SetResultTransformer(new HashtableResultTransformer(fields.Select(f => f.name).ToArray()))
+                        .List<object>()
+                        .ToList();
+                }
+                catch (NHibernate.Exceptions.GenericADOException)
+                {
+                    errorMessages.Add("检索");
+                }
+
+                #endregion
+            }
+            finally
+            {
                 helper.Dispose();
             }
-            catch (NHibernate.Exceptions.GenericADOException)
-            {
-                errorMessages.Add("检索");
-            }
-
-            #endregion
 
             if (errorMessages.Count > 0)
             {
@@ -99,7 +106,7 @@ namespace FeatureQueries
                 return new
                 {
                     objectIdFieldName = layer.IdField,
-                    objectIds = result
+                    objectIds = result.Select(r => ((Hashtable)r)[layer.IdField]).ToList()
                 };
             }
 

@@ -69,11 +69,14 @@ namespace CydeTia.Services
                         .SetCacheable(true)
                         .SetResultTransformer(new HashtableResultTransformer(fields.Select(f => f.name).ToArray()))
                         .List();
-                _dynamicSessionHelper.Dispose();
             }
             catch (NHibernate.Exceptions.GenericADOException)
             {
                 errors.Add("Unable to complete Query operation.");
+            }
+            finally
+            {
+                _dynamicSessionHelper.Dispose();
             }
 
             if (errors.Count > 0)

@@ -73,11 +73,14 @@ namespace FeatureService.Query
                     .SetCacheable(true)
                     .SetResultTransformer(new HashtableResultTransformer(fields.Select(f => f.name).ToArray()))
                     .List<object>();
-                nhh.Dispose();
             }
             catch (GenericADOException)
             {
                 errors.Add("You have asked for attribute fields that do not exist");
+            }
+            finally
+            {
+                nhh.Dispose();
             }
 
             if (errors.Count > 0)
