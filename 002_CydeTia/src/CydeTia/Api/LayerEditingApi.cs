@@ -62,6 +62,8 @@ namespace FeatureEditing
             this.EditableCheck(config);
 
             SessionProvider dao = new SessionProvider();
+            try
+            {
             var session = dao.OpenCatalogSession(config);
 
             List<FeatureVM> updates = null;
@@ -84,7 +86,11 @@ namespace FeatureEditing
             }
 
             session.Flush();
-            dao.Dispose();
+            }
+            finally
+            {
+                dao.Dispose();
+            }
 
             return result;
         }
@@ -206,6 +212,8 @@ namespace FeatureEditing
             this.EditableCheck(config);
 
             SessionProvider dao = new SessionProvider();
+            try
+            {
             var session = dao.OpenCatalogSession(config);
 
             List<FeatureVM> features = FeatureVMDeserialize.DeserializeFeatureModel(request.features);
@@ -220,7 +228,11 @@ namespace FeatureEditing
             }
 
             session.Flush();
-            dao.Dispose();
+            }
+            finally
+            {
+                dao.Dispose();
+            }
 
             return result;
         }
@@ -230,15 +242,21 @@ namespace FeatureEditing
             LayerConfig config = ServiceLayerHelpers.GetLayerConfig(service, layer, uiName, uiId);
 
             SessionProvider dao = new SessionProvider();
+            IList features;
+            try
+            {
             var session = dao.OpenCatalogSession(config);
 
             ICriteria criteria = dao.CreateLayerCriteria(config, session);
 
             criteria.Add(Restrictions.Eq(Projections.Id(), oid));
 
-            var features = criteria.List();
-
-            dao.Dispose();
+            features = criteria.List();
+            }
+            finally
+            {
+                dao.Dispose();
+            }
 
             if (features.Count > 0)
             {
@@ -274,12 +292,18 @@ namespace FeatureEditing
             var result = new ApplyEditResponse();
 
             SessionProvider dao = new SessionProvider();
+            try
+            {
             var session = dao.OpenCatalogSession(config);
 
             result.addResults = this.Add(config, features, session, uid);
 
             session.Flush();
-            dao.Dispose();
+            }
+            finally
+            {
+                dao.Dispose();
+            }
 
             return result;
         }
@@ -292,13 +316,18 @@ namespace FeatureEditing
             this.EditableCheck(config);
 
             SessionProvider dao = new SessionProvider();
-
+            try
+            {
             var session = dao.OpenCatalogSession(config);
 
             result.deleteResults = this.Delete(config, request.objectIds.Split(',').Select(o => int.Parse(o.Trim())).ToList(), session);
 
             session.Flush();
-            dao.Dispose();
+            }
+            finally
+            {
+                dao.Dispose();
+            }
 
             return result;
         }
@@ -558,8 +587,10 @@ namespace FeatureEditing
         private List<SuccessModel> Add(LayerConfig config, List<FeatureVM> features, ISession session, string uid = null)
         {
             ITransaction transaction = session.BeginTransaction();
-            session.SetBatchSize(1000);
             List<SuccessModel> results = new List<SuccessModel>();
+            try
+            {
+            session.SetBatchSize(1000);
 
             foreach (FeatureVM feature in features)
             {
@@ -614,6 +645,16 @@ namespace FeatureEditing
               
             }
             transaction.Commit();
+            }
+            catch
+            {
+                transaction.Rollback();
+                throw;
+            }
+            finally
+            {
+                transaction.Dispose();
+            }
             session.Clear();
 
             if (!string.IsNullOrEmpty(uid))
