@@ -97,7 +97,7 @@ namespace WmsServices
             optionalParameters.Add(WmsRequestParameters.SERVICE, "WMS");
             optionalParameters.Add(WmsRequestParameters.FORMAT, parms.Format);
             optionalParameters.Add(WmsRequestParameters.VERSION, "1.3.0");
-            optionalParameters.Add(WmsRequestParameters.CRS, bbox);
+            optionalParameters.Add(WmsRequestParameters.CRS, parms.CRS);
         }
 
         internal string GetFeatureInfoText(string serviceGroup, string serviceName, CydeTia.Models.WMSParameters parms)
@@ -153,11 +153,11 @@ namespace WmsServices
             map.Display.m_Rect_Client.Width = parms.Width.Value;
             map.Display.m_Rect_Client.Height = parms.Height.Value;
             aCoords = parmbbox.Split(',').Select(p => double.Parse(p.Trim())).ToArray();
-            map.PixelScaleX = (aCoords[2] - aCoords[0]) / ((double)parms.Height * 1.0);
-            map.PixelScaleY = (aCoords[3] - aCoords[1]) / ((double)parms.Width * 1.0);
+            map.PixelScaleX = (aCoords[2] - aCoords[0]) / ((double)parms.Width * 1.0);
+            map.PixelScaleY = (aCoords[3] - aCoords[1]) / ((double)parms.Height * 1.0);
 
-            map.OriginX = aCoords[2] / map.PixelScaleX;
-            map.OriginY = aCoords[1] / map.PixelScaleY;
+            map.OriginX = aCoords[0] / map.PixelScaleX;
+            map.OriginY = aCoords[3] / map.PixelScaleY;
             map.Projection = 4326;
         }
 
