@@ -40,6 +40,7 @@ namespace FileStorage
 		internal string DownloadIcon(string url)
 		{
 			ValidateExtension(Path.GetExtension(url));
+			ValidateRemoteAddress(url);
 			string folderPath = HttpRuntime.AppDomainAppPath + StringResources.GetString2(14410);
 			if (!Directory.Exists(folderPath))
 			{
@@ -51,6 +52,16 @@ namespace FileStorage
 				StringResources.GetString2(14410), Guid.NewGuid().ToString("N"), Path.GetExtension(url));
 			webClient.DownloadFile(url, string.Format("{0}/{1}", HttpRuntime.AppDomainAppPath, filePath));
 			return filePath;
+		}
+
+		private static void ValidateRemoteAddress(string url)
+		{
+			Uri uri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)
+				|| (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+			{
+				throw new UnsupportedServerException("Unsupported icon address.");
+			}
 		}
 
 		private void ValidateExtension(string extension)
