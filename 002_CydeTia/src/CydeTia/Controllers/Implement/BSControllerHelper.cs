@@ -58,12 +58,13 @@ namespace TileExport
             if (!string.IsNullOrEmpty(mapParameters.bbox))
             {
                 bbox = mapParameters.bbox;
-                if (mapParameters.bboxSR != WebMercator.ToString())
+                if (!string.IsNullOrEmpty(mapParameters.bboxSR) && mapParameters.bboxSR != WebMercator.ToString())
                 {
                     needProject = true;
                     var boxPoints = bbox.Split(',').Select(b => double.Parse(b)).ToArray();
                     dynamic def = JsonConvert.DeserializeObject(mapParameters.bboxSR);
-                    RefactorBBoxPoints(ref boxPoints, def.wkid.ToString());
+                    string wkid = def is Newtonsoft.Json.Linq.JObject ? (string)def.wkid.ToString() : (string)def.ToString();
+                    RefactorBBoxPoints(ref boxPoints, wkid);
                     bbox = string.Join(",", boxPoints.Select(p => p.ToString()).ToArray());
                 }
             }
