@@ -67,9 +67,13 @@ namespace CydeTia.Models
             {
                gb = new Polyline() { paths = paths.ToObject<List<List<List<Double>>>>() };
             }
-            else
+            else if ((Double?)geometry["x"] != null && (Double?)geometry["y"] != null)
             {
                  gb = new Point() { x = (Double)geometry["x"], y = (Double)geometry["y"] };
+            }
+            else
+            {
+                 gb = null;
             }
             return gb;
                 
