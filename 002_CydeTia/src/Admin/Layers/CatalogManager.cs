@@ -58,7 +58,9 @@ namespace Admin.Layers
             {
                 return;
             }
-            var allObjectIds = JsonConvert.DeserializeObject<QueryReturnIdsOnlyResponse>(responseString).objectIds.OrderBy(x => x).ToList();
+            var idsResponse = JsonConvert.DeserializeObject<QueryReturnIdsOnlyResponse>(responseString);
+            if (idsResponse == null || idsResponse.objectIds == null) { return; }
+            var allObjectIds = idsResponse.objectIds.OrderBy(x => x).ToList();
             int outfield = 500;
 
             int iterations = allObjectIds.Count / outfield;

@@ -206,6 +206,7 @@ namespace CydeTia.Services
             if (string.IsNullOrEmpty(response)) { return; }
 
             var idsResponse = JsonConvert.DeserializeObject<QueryReturnIdsOnlyResponse>(response);
+            if (idsResponse == null || idsResponse.objectIds == null) { return; }
             var allIds = idsResponse.objectIds.OrderBy(o => o).ToList();
             var step = 500;
             var forResponse = allIds.Count / step;
