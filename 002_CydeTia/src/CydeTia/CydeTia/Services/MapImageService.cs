@@ -57,12 +57,12 @@ namespace App.Tiles
             if (!string.IsNullOrEmpty(exportMapParameters.bbox))
             {
                 bbox = exportMapParameters.bbox;
-                if (exportMapParameters.bboxSR != 102100.ToString())
+                if (!string.IsNullOrEmpty(exportMapParameters.bboxSR) && exportMapParameters.bboxSR != 102100.ToString())
                 {
                     var bboxArray = bbox.Split(',').Select(b => double.Parse(b)).ToArray();
 
                     dynamic spatialReference = JsonConvert.DeserializeObject(exportMapParameters.bboxSR);
-                    TransformBbox(ref bboxArray, spatialReference.wkid.ToString());
+                    TransformBbox(ref bboxArray, spatialReference is Newtonsoft.Json.Linq.JObject ? (string)spatialReference.wkid.ToString() : (string)spatialReference.ToString());
                     bbox = string.Join(",", bboxArray.Select(p => p.ToString()).ToArray());
                 }
             }
