@@ -108,6 +108,8 @@ namespace CydeTia.Services
                 string errorMappingMessage;
                 bool isMappingSuccess = sqlMappingGenerator.GenerateMapping(layerConfig.ServiceId, out errorMappingMessage);
                 ContextPerRequest.DisposeDbContextPerRequest();
+                if (!isMappingSuccess)
+                    throw new CustomException(errorMappingMessage);
             }
 
             foreach (Field field in fields)
