@@ -17,7 +17,7 @@ namespace CydeTia.EventProviders
             var settings = new SettingsStore();
             pnConfiguration.PublishKey = settings.GetSetting("PubnubPublishKey");
             pnConfiguration.SubscribeKey = settings.GetSetting("PubnubSubscribeKey");
-            pnConfiguration.Secure = false;
+            pnConfiguration.Secure = true;
 
             pubnub = new Pubnub(pnConfiguration);
         }
