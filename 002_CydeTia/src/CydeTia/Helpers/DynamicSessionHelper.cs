@@ -26,6 +26,11 @@ namespace CydeTia.Helpers
                 _session.Dispose();
             }
 
+            if (_sessionFactory != null)
+            {
+                _sessionFactory.Dispose();
+            }
+
         }
 
         internal ICriteria CreateCustomCriteria(LayerConfig layerConfig, ISession session)
