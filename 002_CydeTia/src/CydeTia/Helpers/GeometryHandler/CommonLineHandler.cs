@@ -89,19 +89,31 @@ namespace CydeTia.Helpers.GeometryHandler
         public SharpKml.Dom.Geometry BsGeometryToKmlGeometry(Models.GeometryBase geometry, OSGeo.OSR.CoordinateTransformation coordinateTransform)
         {
             var polyline = geometry as Models.Polyline;
-            var line = new SharpKml.Dom.LineString
+            var lines = new List<SharpKml.Dom.LineString>();
+            foreach (var part in polyline.paths)
             {
-                Coordinates = new SharpKml.Dom.CoordinateCollection()
-            };
-            foreach (var path in polyline.paths.SelectMany(p => p))
-            {
-                double longitude = path[0];
-                double latitude = path[1];
-                SpatialReferenceHelper.Transform(ref longitude, ref latitude, coordinateTransform, true);
-                line.Coordinates.Add(new Vector { Latitude = latitude, Longitude = longitude });
+                var line = new SharpKml.Dom.LineString
+                {
+                    Coordinates = new SharpKml.Dom.CoordinateCollection()
+                };
+                foreach (var path in part)
+                {
+                    double longitude = path[0];
+                    double latitude = path[1];
+                    SpatialReferenceHelper.Transform(ref longitude, ref latitude, coordinateTransform, true);
+                    line.Coordinates.Add(new Vector { Latitude = latitude, Longitude = longitude });
+                }
+                lines.Add(line);
             }
 
-            return line;
+            if (lines.Count == 1)
+                return lines[0];
+            var multi = new SharpKml.Dom.MultipleGeometry();
+            foreach (var line in lines)
+            {
+                multi.AddGeometry(line);
+            }
+            return multi;
         }
 
         internal void _listToPolylineCoordinate(double[] xList, double[] yList, ref Models.Polyline polyline, ref int i)
