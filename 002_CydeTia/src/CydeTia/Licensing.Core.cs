@@ -388,7 +388,7 @@ namespace Styling.Lines
 			}
 		}
 
-		[XmlElement(ElementName = "PrependicularOffset", IsNullable = false, Form = XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
+		[XmlElement(ElementName = "PerpendicularOffset", IsNullable = false, Form = XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/se")]
 		internal double PerpendicularOffsetRaw
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
