@@ -33,7 +33,7 @@ namespace CydeTia.Services
             return _context.Users.ToList().Select(u => new UserViewModel() {
                 Id = u.Id,
                 UserName = u.UserName,
-                Password = u.PasswordHash,
+                Password = string.Empty,
                 Role = u.Claims.Where(c => c.ClaimType == "role").FirstOrDefault().ClaimValue,
                 Services = StringToServices(u.Claims.Where(c => c.ClaimType == "ClaimTypeServices").FirstOrDefault()?.ClaimValue),
                 IsAzureAD = u.IsAzureAD
@@ -139,7 +139,7 @@ namespace CydeTia.Services
         internal async Task<UserViewModel> UpdateUserAsync(UserViewModel user)
         {
             var identityUser = await _userManager.FindByNameAsync(user.UserName);
-            if(user.Password != identityUser.PasswordHash && !identityUser.IsAzureAD)
+            if(!string.IsNullOrEmpty(user.Password) && user.Password != identityUser.PasswordHash && !identityUser.IsAzureAD)
             {
                 var newHashPassword = _userManager.PasswordHasher.HashPassword(user.Password);
                 await new UserStore<IdentityUser>().SetPasswordHashAsync(identityUser, newHashPassword);
