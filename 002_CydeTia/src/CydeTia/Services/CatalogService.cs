@@ -56,11 +56,10 @@ namespace CydeTia.Services
             var kmlFile = KmlFile.Load(_getKmlStream(kml));
             var kmz = KmzFile.Create(kmlFile);
 
-            using (var stream = new MemoryStream())
-            {
-                kmz.Save(stream);
-                return stream;
-            }
+            var stream = new MemoryStream();
+            kmz.Save(stream);
+            stream.Position = 0;
+            return stream;
         }
 
         private MemoryStream _getKmlStream(Kml kml)
