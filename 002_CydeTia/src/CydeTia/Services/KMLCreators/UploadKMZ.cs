@@ -51,9 +51,9 @@ namespace LayerImport
 
                         break;
                     case FileExtensions.KML:
-                        unzipPath = WriteKMzToDisk(physicalPath);
+                        unzipPath = Path.GetDirectoryName(physicalPath);
                         DirectoryInfo kmlDir = new DirectoryInfo(unzipPath);
-                        uploadKmlFile = GetFile(FileExtensions.KML, kmlDir);
+                        uploadKmlFile = physicalPath;
                         break;
                     case FileExtensions.DIRECT_FORMAT_1:
                     case FileExtensions.DIRECT_FORMAT_2:
