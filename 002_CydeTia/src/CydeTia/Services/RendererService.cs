@@ -49,6 +49,12 @@ namespace CydeTia.Services
                 Directory.CreateDirectory(uploadImagePath);
             }
 
+            var uri = new Uri(url);
+            if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
+            {
+                throw new CustomException("Unsupported image link");
+            }
+
             var client = new WebClient();
             string filePath = string.Format("{0}/{1}{2}", "/Images/MapIcons/Upload", Guid.NewGuid().ToString("N"), Path.GetExtension(url));
             client.DownloadFile(url, string.Format("{0}/{1}", HttpRuntime.AppDomainAppPath, filePath));
@@ -81,7 +87,7 @@ namespace CydeTia.Services
 
         private void _validateSupportImage(string extension)
         {
-            var allowExtension = new List<string>() { ".png", ".jpg", ".ico", ".svg", ".gif" };
+            var allowExtension = new List<string>() { ".png", ".jpg", ".ico", ".gif" };
 
             if (!allowExtension.Contains(extension))
             {
