@@ -179,8 +179,11 @@ namespace TileRendering
             RenderInfo renderInfo)
         {
             var symbolInfo = renderInfo.GetSymbolInfo(itemValue);
-            IGraphics graphic = new GDIGraphics(Graphics.FromImage(image));
-            GeometryTypeHelper.GetConverterForNtsGeometry(geom).Draw(symbolInfo, zoom, nwX, nwY, geom, ref graphic);
+            using (var gdi = Graphics.FromImage(image))
+            {
+                IGraphics graphic = new GDIGraphics(gdi);
+                GeometryTypeHelper.GetConverterForNtsGeometry(geom).Draw(symbolInfo, zoom, nwX, nwY, geom, ref graphic);
+            }
         }
 
         internal void ClearLayerCache(string layerShortName)
