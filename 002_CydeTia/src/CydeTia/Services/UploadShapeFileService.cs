@@ -72,8 +72,8 @@ namespace CydeTia.Services
                         }
                         else
                         {
-                            shapeFilePath = this._getFile("*.mid", dZip);
-                            var dBFPath = this._getFile("*.mif", dZip);
+                            shapeFilePath = this._getFile("*.mif", dZip);
+                            var dBFPath = this._getFile("*.mid", dZip);
                         }
                         break;
                     case ".kmz":
@@ -149,7 +149,7 @@ namespace CydeTia.Services
 
                 return MetaDataConfigHelper.GetLayers(layerIds);
             }
-            catch (CustomException ex)
+            catch (Exception ex)
             {
                 foreach (int layerId in layerIds)
                 {

@@ -78,8 +78,8 @@ namespace App.Layers
                     }
                     else
                     {
-                        sourcePath = FindFirstFile(StringResources.GetString2(15138), directory);
-                        FindFirstFile(StringResources.GetString2(15152), directory);
+                        sourcePath = FindFirstFile(StringResources.GetString2(15152), directory);
+                        FindFirstFile(StringResources.GetString2(15138), directory);
                     }
                 }
                 else if (extension == StringResources.GetString2(14990))
