@@ -88,18 +88,18 @@ internal class WmsMapImageService :CommonMapImageService {
         decimal maxLon = 0;
         if (wmsParameters.CRS == "urn:ogc:def:crs:EPSG::41001") {
           var arrBBOX = strBBOX.Split(',');
-          minLat = decimal.Parse(arrBBOX[0], NumberStyles.Float);
-          minLon = decimal.Parse(arrBBOX[1], NumberStyles.Float);
-          maxLat = decimal.Parse(arrBBOX[2], NumberStyles.Float);
-          maxLon = decimal.Parse(arrBBOX[3], NumberStyles.Float);
+          minLat = decimal.Parse(arrBBOX[0], NumberStyles.Float, CultureInfo.InvariantCulture);
+          minLon = decimal.Parse(arrBBOX[1], NumberStyles.Float, CultureInfo.InvariantCulture);
+          maxLat = decimal.Parse(arrBBOX[2], NumberStyles.Float, CultureInfo.InvariantCulture);
+          maxLon = decimal.Parse(arrBBOX[3], NumberStyles.Float, CultureInfo.InvariantCulture);
         } else if (wmsParameters.CRS == "CRS:84") {
           var arrBBOX = strBBOX.Split(',');
-          minLon = decimal.Parse(arrBBOX[0], NumberStyles.Float);
-          minLat = decimal.Parse(arrBBOX[1], NumberStyles.Float);
-          maxLon = decimal.Parse(arrBBOX[2], NumberStyles.Float);
-          maxLat = decimal.Parse(arrBBOX[3], NumberStyles.Float);
+          minLon = decimal.Parse(arrBBOX[0], NumberStyles.Float, CultureInfo.InvariantCulture);
+          minLat = decimal.Parse(arrBBOX[1], NumberStyles.Float, CultureInfo.InvariantCulture);
+          maxLon = decimal.Parse(arrBBOX[2], NumberStyles.Float, CultureInfo.InvariantCulture);
+          maxLat = decimal.Parse(arrBBOX[3], NumberStyles.Float, CultureInfo.InvariantCulture);
         }
-        strBBOX = string.Format("{0},{1},{2},{3}", minLat, minLon, maxLat, maxLon);
+        strBBOX = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", minLat, minLon, maxLat, maxLon);
         if (minLat >= maxLat || minLon >= maxLon) {
           throw new WmsFault(WmsExceptionCode.InvalidFormat, "Bbox parameter is incorrect.");
         }
@@ -162,7 +162,7 @@ internal class WmsMapImageService :CommonMapImageService {
     var envelope = new NetTopologySuite.Geometries.Envelope(xmin, xmax, ymin, ymax);
     foreach (LayerConfig layerConfig in layerConfigs) {
       Popup popup = catalogManager.GetPopup(layerConfig.Id);
-       SessionProvider wmsRepository = new SessionProvider();
+       using (SessionProvider wmsRepository = new SessionProvider()) {
 ISession session = wmsRepository.OpenCatalogSession(layerConfig);
     
     ICriteria criteria = wmsRepository.CreateLayerCriteria(layerConfig, session);
@@ -171,6 +171,7 @@ ISession session = wmsRepository.OpenCatalogSession(layerConfig);
       if (x.Count > 0) {
         result = featureLayerEditor.ReplacePopupPlaceholders(popup.PopupContent, (Hashtable)x[0]);
         return result;
+      }
       }
     }
     return result;
