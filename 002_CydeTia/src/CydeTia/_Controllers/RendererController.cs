@@ -137,6 +137,7 @@ namespace CydeTia.Controllers
 
         [Route("UploadImageByLink")]
         [HttpPost]
+        [AdminAuthorize]
         public ActionResult UploadImageByLink(string url)
         {
             try
@@ -152,6 +153,7 @@ namespace CydeTia.Controllers
 
         [Route("UploadImageDirectly")]
         [HttpPost]
+        [AdminAuthorize]
         public ActionResult UploadImageDirectly(HttpPostedFileBase file)
         {
             try
