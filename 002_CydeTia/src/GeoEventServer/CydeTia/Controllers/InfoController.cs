@@ -49,8 +49,8 @@ namespace CydeTia.Controllers
         {
             const string content = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><soap:Body>{0}</soap:Body></soap:Envelope>";
             string notFoundContent = string.Format(content, @"<faultstring>Requested URL does not exist (check spelling of requested URL.)&#xD;Requested document does not exist (possibly excluded by configuration.)</faultstring>");
-            string badRequestContent = string.Format(content, @"<ns:GenericFaultException /><soap:Fault xmlns:ns=""http://www.esri.com/schemas/ArcGIS/10.4""><faultcode>soap:Server</faultcode><faultstring>Bad Request</faultstring><detail><ns:GenericFaultException /></detail></soap:Fault>");
-            const string getServices = content;
+            const string getServices = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:ns=\"http://www.esri.com/schemas/ArcGIS/10.4\"><soap:Body>{0}</soap:Body></soap:Envelope>";
+            string badRequestContent = string.Format(getServices, @"<ns:GenericFaultException /><soap:Fault xmlns:ns=""http://www.esri.com/schemas/ArcGIS/10.4""><faultcode>soap:Server</faultcode><faultstring>Bad Request</faultstring><detail><ns:GenericFaultException /></detail></soap:Fault>");
 
             XmlDocument xmlObject = new XmlDocument();
             using (Stream inStream = Request.InputStream)
@@ -84,7 +84,7 @@ namespace CydeTia.Controllers
                     {
                         tmpResultRequest = GetDescriptionsOfFolder(folderName);
                     }
-                    tmpResultRequest = string.Format(content, tmpResultRequest);
+                    tmpResultRequest = string.Format(getServices, tmpResultRequest);
                     break;
             }
 
