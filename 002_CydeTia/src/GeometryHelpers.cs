@@ -83,18 +83,21 @@ internal class GeometryHelpers
         var pipeline = builder.GeographyPipeline;
         pipeline.SetCoordinateSystem(CoordinateSystem.DefaultGeography);
         pipeline.BeginGeography(spatialType);
-        var points = rings.SelectMany(ring => ring).ToList();
-        var count = points.Count;
-        if (count > 0)
+        var figures = spatialType == SpatialType.Polygon ? rings : new List<List<List<double>>> { rings.SelectMany(ring => ring).ToList() };
+        foreach (var points in figures)
         {
-            var point = points[0];
-            pipeline.BeginFigure(new GeographyPosition(point[1], point[0]));
-            for (var i = 1; i < count; i++)
+            var count = points.Count;
+            if (count > 0)
             {
-                point = points[i];
-                pipeline.LineTo(new GeographyPosition(point[1], point[0]));
+                var point = points[0];
+                pipeline.BeginFigure(new GeographyPosition(point[1], point[0]));
+                for (var i = 1; i < count; i++)
+                {
+                    point = points[i];
+                    pipeline.LineTo(new GeographyPosition(point[1], point[0]));
+                }
+                pipeline.EndFigure();
             }
-            pipeline.EndFigure();
         }
         pipeline.EndGeography();
         return builder.ConstructedGeography;

@@ -91,18 +91,21 @@ namespace SpatialInterop
             var geographyPipeline = spatialBuilder.GeographyPipeline;
             geographyPipeline.SetCoordinateSystem(CoordinateSystem.DefaultGeography);
             geographyPipeline.BeginGeography(type);
-            var positions = paths.SelectMany(x => x).ToList();
-            var positionsCount = positions.Count;
-            if (positionsCount > 0)
+            var figures = type == SpatialType.Polygon ? paths : new List<List<List<double>>> { paths.SelectMany(x => x).ToList() };
+            foreach (var positions in figures)
             {
-                var figurePos = positions[0];
-                geographyPipeline.BeginFigure(new GeographyPosition(figurePos[1], figurePos[0]));
-                for (int i = 1; i < positionsCount; i++)
+                var positionsCount = positions.Count;
+                if (positionsCount > 0)
                 {
-                    var position = positions[i];
-                    geographyPipeline.LineTo(new GeographyPosition(position[1], position[0]));
+                    var figurePos = positions[0];
+                    geographyPipeline.BeginFigure(new GeographyPosition(figurePos[1], figurePos[0]));
+                    for (int i = 1; i < positionsCount; i++)
+                    {
+                        var position = positions[i];
+                        geographyPipeline.LineTo(new GeographyPosition(position[1], position[0]));
+                    }
+                    geographyPipeline.EndFigure();
                 }
-                geographyPipeline.EndFigure();
             }
             geographyPipeline.EndGeography();
             return spatialBuilder.ConstructedGeography;
