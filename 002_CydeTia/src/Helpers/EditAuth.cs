@@ -15,6 +15,7 @@ namespace CydeTia.Helpers
         protected override bool AuthorizeCore(HttpContextBase httpContext)
         {
             bool result = base.AuthorizeCore(httpContext);
+            bool IsEditRole = true;
 
             ClaimsPrincipal p = (ClaimsPrincipal)Thread.CurrentPrincipal;
             var claim = p.Claims.Where(c => c.Type == "role").Select(c => c.Value).SingleOrDefault();
@@ -35,6 +36,7 @@ namespace CydeTia.Helpers
                 IsEditRole = false;
             }
 
+            httpContext.Items["EditAuthorize.IsEditRole"] = IsEditRole;
             return IsEditRole;
         }
 
@@ -42,7 +44,7 @@ namespace CydeTia.Helpers
         {
             base.OnAuthorization(filterContext);
 
-            if (!IsEditRole)
+            if (!((filterContext.HttpContext.Items["EditAuthorize.IsEditRole"] as bool?) ?? true))
             {
                 filterContext.Result = new HttpUnauthorizedResult();
             }
