@@ -152,14 +152,23 @@ namespace PolylineConverters
             global::CydeTia.Models.Polyline polyline = (geometry as global::CydeTia.Models.Polyline);
             global::SharpKml.Dom.LineString lineString = new global::SharpKml.Dom.LineString() {
                     Coordinates = new global::SharpKml.Dom.CoordinateCollection()};
-            foreach (global::System.Collections.Generic.List<double> point in polyline.paths.SelectMany(p => p)) {
-                double x = point[0];
-                double y = point[1];
-                global::CoordinateTransformFactory.TransformPoint(ref x, ref y, transformation, true);
-                lineString.Coordinates.Add(new global::SharpKml.Base.Vector() {
-                            Latitude = y,
-                            Longitude = x});
+            global::SharpKml.Dom.MultipleGeometry multipleGeometry = new global::SharpKml.Dom.MultipleGeometry();
+            foreach (global::System.Collections.Generic.List<global::System.Collections.Generic.List<double>> path in polyline.paths) {
+                lineString = new global::SharpKml.Dom.LineString() {
+                        Coordinates = new global::SharpKml.Dom.CoordinateCollection()};
+                foreach (global::System.Collections.Generic.List<double> point in path) {
+                    double x = point[0];
+                    double y = point[1];
+                    global::CoordinateTransformFactory.TransformPoint(ref x, ref y, transformation, true);
+                    lineString.Coordinates.Add(new global::SharpKml.Base.Vector() {
+                                Latitude = y,
+                                Longitude = x});
+                }
+                if ((polyline.paths.Count > 1))
+                    multipleGeometry.AddGeometry(lineString);
             }
+            if ((polyline.paths.Count > 1))
+                return multipleGeometry;
             return lineString;
         }
 
