@@ -51,11 +51,10 @@ namespace KmlExport
         {
             KmzFile kmz = KmzFile.Create(KmlFile.Load(SerializeKml(kml)));
 
-            using (MemoryStream ms = new MemoryStream())
-            {
-                kmz.Save(ms);
-                return ms;
-            }
+            MemoryStream ms = new MemoryStream();
+            kmz.Save(ms);
+            ms.Position = 0;
+            return ms;
         }
         private MemoryStream SerializeKml(Kml kml)
         {
