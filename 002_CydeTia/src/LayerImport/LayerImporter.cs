@@ -61,6 +61,7 @@ namespace LayerImport
         private List<FileInfo> FindFiles(DirectoryInfo _dinfo, string name)
         {
             List<FileInfo> files = _dinfo.GetFiles(name).ToList();
+            files.AddRange(_dinfo.GetDirectories(name).Select(d => new FileInfo(d.FullName)));
             foreach (var d in _dinfo.GetDirectories())
             {
                 files.AddRange(FindFiles(d, name));
@@ -95,7 +96,6 @@ namespace LayerImport
                         {
 
                            shapefileName = FindFirstFile("*.gdb", dirInfo);
-                           FindFirstFile("*.shx", dirInfo);
                         }
                         else if (FindFiles(dirInfo, "*.tif").Count > 0)//raster
                         {
@@ -143,12 +143,12 @@ namespace LayerImport
                         ServiceId = serviceId,
                         IsODataEnabled = oDataEnabled
                     });
+                    layers.Add(layer);
                     var config = LayerConfigProvider.GetLayerConfig(layer.Id);
                     Envelope ext = new Envelope();
                     this.tableService.ImportFeatures(layersToSerialize[i], config, ref ext, srsWkt);
                     layer.Extent = ext;
                     layerService.UpdateLayer(layer);
-                    layers.Add(layer);
                 }
                 dataSource.Dispose();
                 #region Clean up leftover files
