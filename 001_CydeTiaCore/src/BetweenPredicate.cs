@@ -13,7 +13,7 @@ namespace BetweenComparison
 	{
 		private OgcFilters.Literal lowerBoundary;
 
-		[XmlElement(Type = typeof(OgcFilters.Literal), ElementName = "UpperBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(OgcFilters.Literal), ElementName = "UpperBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 3)]
 		[DataMember]
 		internal OgcFilters.Literal UpperBoundary
 		{
@@ -41,7 +41,7 @@ namespace BetweenComparison
 		internal bool UpperBoundaryChanged;
 		private OgcFilters.Literal upperBoundary;
 
-		[XmlElement(Type = typeof(OgcFilters.Literal), ElementName = "LowerBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(OgcFilters.Literal), ElementName = "LowerBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 2)]
 		[DataMember]
 		internal OgcFilters.Literal LowerBoundary
 		{
@@ -66,7 +66,7 @@ namespace BetweenComparison
 		internal bool PropertyNameChanged;
 		private string propertyName;
 
-		[XmlElement(Type = typeof(string), ElementName = "PropertyName", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(string), ElementName = "PropertyName", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 1)]
 		[DataMember]
 		internal string PropertyName
 		{

@@ -20,7 +20,7 @@ namespace Filters.Between
 		internal bool PropertyNameSpecified { get; set; }
 		private string propertyName;
 		[DataMember]
-		[XmlElement(Type = typeof(string), ElementName = "PropertyName", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(string), ElementName = "PropertyName", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 1)]
 		internal string PropertyName
 		{
 			get
@@ -41,7 +41,7 @@ namespace Filters.Between
 		internal bool UpperBoundarySpecified { get; set; }
 		private Filtering.Expressions.Literal upperBoundary;
 		[DataMember]
-		[XmlElement(Type = typeof(Filtering.Expressions.Literal), ElementName = "UpperBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(Filtering.Expressions.Literal), ElementName = "UpperBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 3)]
 		internal Filtering.Expressions.Literal UpperBoundary
 		{
 			get
@@ -67,7 +67,7 @@ namespace Filters.Between
 		internal bool LowerBoundarySpecified { get; set; }
 		private Filtering.Expressions.Literal lowerBoundary;
 		[DataMember]
-		[XmlElement(Type = typeof(Filtering.Expressions.Literal), ElementName = "LowerBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc")]
+		[XmlElement(Type = typeof(Filtering.Expressions.Literal), ElementName = "LowerBoundary", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Qualified, Namespace = "http://www.opengis.net/ogc", Order = 2)]
 		internal Filtering.Expressions.Literal LowerBoundary
 		{
 			get
