@@ -158,7 +158,7 @@ namespace SpatialExport
                             int year, month, day, hour, minute, second, timezone;
                             float float_second;
                             feature.GetFieldAsDateTime(fieldIndex, out year, out month, out day, out hour, out minute, out float_second, out timezone);
-                            value = new DateTime(year, month, day, hour, minute, (int)Math.Ceiling(float_second));
+                            value = new DateTime(Math.Max(year, 1), Math.Max(month, 1), Math.Max(day, 1), hour, minute, 0).AddSeconds(Math.Ceiling(float_second));
                             break;
                         case FieldType.OFTString:
                         default:
