@@ -36,13 +36,14 @@ namespace CydeTia.Models
             {
                 if (_sRs == null)
                 {
-                    _sRs = new Dictionary<int, string>();
+                    var sRs = new Dictionary<int, string>();
 
                     var tempSRs = ContextPerRequest.Session.CreateCriteria("SR").List();
                     foreach (Hashtable tempSR in tempSRs)
                     {
-                        _sRs.Add((int)tempSR["Id"], (string)tempSR["Wkt"]);
+                        sRs.Add((int)tempSR["Id"], (string)tempSR["Wkt"]);
                     }
+                    _sRs = sRs;
                 }
                 return _sRs;
             }
@@ -85,6 +86,8 @@ namespace CydeTia.Models
 
         public static HostConfig _hostConfig = new HostConfig();
 
+        private static readonly object _hostConfigLock = new object();
+
         private Singleton()
         {
         }
@@ -108,6 +111,7 @@ namespace CydeTia.Models
 
         public static HostConfig GetFullHostConfig()
         {
+            lock (_hostConfigLock)
             if (_hostConfig.ServiceConfigs.Count == 0 && _hostConfig.Folders.Count == 0)
             {
                 AdminService _adminService = new AdminService();
