@@ -25,6 +25,7 @@ namespace FeatureDataSets
             string strSchema = ((string)(info.GetValue("XmlSchema", typeof(string))));
             if ((strSchema != null))
             {
+                this.tables = new isVcnaPp13CyjNdaq1K.FeatureTableCollection();
                 System.Data.DataSet ds = new System.Data.DataSet();
                 ds.ReadXmlSchema(new XmlTextReader(new System.IO.StringReader(strSchema)) { XmlResolver = null });
                 if ((ds.Tables["FeatureDataTable"] != null))
