@@ -162,8 +162,18 @@ namespace TileRendering
             CydeTia.Models.SymbolInfo symbolInfo = renderInfo.GetSymbolInfo(renderValue);
 
             System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
-            cbpxAfPIU5dET8Pwj8i.GeometryDrawer drawer = GeometryDrawer.Create(geometry);
-            drawer.Draw(symbolInfo, zoom, offsetX, offsetY, geometry, ref graphics);
+            try
+            {
+                cbpxAfPIU5dET8Pwj8i.GeometryDrawer drawer = GeometryDrawer.Create(geometry);
+                drawer.Draw(symbolInfo, zoom, offsetX, offsetY, geometry, ref graphics);
+            }
+            finally
+            {
+                if (graphics != null)
+                {
+                    graphics.Dispose();
+                }
+            }
         }
 
         internal void ClearTileFolder(string folder)
