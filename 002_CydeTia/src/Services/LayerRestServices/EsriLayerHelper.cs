@@ -247,7 +247,7 @@ namespace FeatureService.Query
 
             if (request.resultRecordCount.HasValue)
             {
-                if (maxRecordCount < request.resultRecordCount.Value)
+                if (maxRecordCount != 0 && maxRecordCount < request.resultRecordCount.Value)
                 {
                     criteria = criteria.SetMaxResults(maxRecordCount);
                 }
