@@ -96,6 +96,7 @@ namespace SldRules {
             }
             set {
                 this.m_Filter = value;
+                this.FilterChanged = true;
             }
         }
         
@@ -110,6 +111,7 @@ namespace SldRules {
             }
             set {
                 this.m_ElseFilter = value;
+                this.ElseFilterChanged = true;
             }
         }
         

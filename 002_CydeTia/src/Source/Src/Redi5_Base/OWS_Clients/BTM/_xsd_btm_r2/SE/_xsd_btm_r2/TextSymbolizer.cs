@@ -236,6 +236,7 @@ namespace SymbologyRules {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set {
                 this.m_Filter = value;
+                this.FilterSpecified = true;
             }
         }
         
@@ -252,6 +253,7 @@ namespace SymbologyRules {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set {
                 this.m_ElseFilter = value;
+                this.ElseFilterSpecified = true;
             }
         }
         
