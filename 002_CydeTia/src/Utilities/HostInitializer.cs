@@ -34,6 +34,7 @@ namespace Hosting
 
         private static Dictionary<int, string> layerNames;
         private static ISessionFactory sessionFactory;
+        private static readonly object configLock = new object();
 
         private static readonly HostConfigLoader instance = new HostConfigLoader();
 
@@ -59,7 +60,7 @@ namespace Hosting
             {
                 if (LayerNamesCache == null)
                 {
-                    LayerNamesCache = new Dictionary<int, string>();
+                    var names = new Dictionary<int, string>();
 
                     var rows = CydeTia.Sessions.SessionHelper.CurrentSession()
                                        .CreateCriteria("SR")
@@ -67,8 +68,9 @@ namespace Hosting
 
                     foreach (var item in rows)
                     {
-                        LayerNamesCache.Add((int)item["Id"], (string)item["Wkt"]);
+                        names.Add((int)item["Id"], (string)item["Wkt"]);
                     }
+                    LayerNamesCache = names;
                 }
                 return LayerNamesCache;
             }
@@ -138,35 +140,38 @@ namespace Hosting
         /// </summary>
         public static HostConfig LoadHostConfig()
         {
-            if (CurrentConfig.ServiceConfigs.Count == 0 && CurrentConfig.Folders.Count == 0)
+            lock (configLock)
             {
-                var adminMethods = new Admin.Layers.CatalogManager();
-                var adminFieldMethods = new FieldAdmin.FieldManager();
-                var configMethods = new ConnectionAdmin.ConnectionManager2();
-
-                var folders = adminMethods.GetFolders();
-                var services = adminMethods.GetServices();
-                var layers = adminMethods.GetLayers();
-
-                configMethods.LoadConnections();
-                var fields = adminFieldMethods.LoadFields(true);
-
-                var layerConfigs = CreateLayerConfigs(layers, fields, adminMethods);
-
-                CurrentConfig.Folders = folders;
-                CurrentConfig.ServiceConfigs = new List<ServiceConfig>();
-
-                foreach (var item in services)
+                if (CurrentConfig.ServiceConfigs.Count == 0 && CurrentConfig.Folders.Count == 0)
                 {
-                    var serviceConfig = BuildServiceConfig(layerConfigs.Where(l => l.ServiceId == item.Id).ToList(), item);
-                    if (!CurrentConfig.ServiceConfigs.Select(s => s.Id).ToArray().Contains(serviceConfig.Id))
+                    var adminMethods = new Admin.Layers.CatalogManager();
+                    var adminFieldMethods = new FieldAdmin.FieldManager();
+                    var configMethods = new ConnectionAdmin.ConnectionManager2();
+
+                    var folders = adminMethods.GetFolders();
+                    var services = adminMethods.GetServices();
+                    var layers = adminMethods.GetLayers();
+
+                    configMethods.LoadConnections();
+                    var fields = adminFieldMethods.LoadFields(true);
+
+                    var layerConfigs = CreateLayerConfigs(layers, fields, adminMethods);
+
+                    CurrentConfig.Folders = folders;
+                    CurrentConfig.ServiceConfigs = new List<ServiceConfig>();
+
+                    foreach (var item in services)
                     {
-                        CurrentConfig.ServiceConfigs.Add(serviceConfig);
+                        var serviceConfig = BuildServiceConfig(layerConfigs.Where(l => l.ServiceId == item.Id).ToList(), item);
+                        if (!CurrentConfig.ServiceConfigs.Select(s => s.Id).ToArray().Contains(serviceConfig.Id))
+                        {
+                            CurrentConfig.ServiceConfigs.Add(serviceConfig);
+                        }
                     }
                 }
-            }
 
-            return CurrentConfig;
+                return CurrentConfig;
+            }
         }
 
         public static ServiceConfig BuildServiceConfig(List<LayerConfig> layerConfigs, Service s)
