@@ -199,7 +199,7 @@ namespace TypeMapping
             switch (fieldType)
             {
                 case FieldType.OFTReal:
-                    return SqlDbType.Real.ToString();
+                    return SqlDbType.Float.ToString();
 
                 case FieldType.OFTInteger:
                     return SqlDbType.Int.ToString();
