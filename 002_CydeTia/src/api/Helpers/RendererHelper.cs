@@ -165,7 +165,10 @@ namespace CydeTia.Helpers
             using (MemoryStream ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
             {
                 // Convert byte[] to Image
-                return Image.FromStream(ms, true);
+                using (Image streamImage = Image.FromStream(ms, true))
+                {
+                    return new Bitmap(streamImage);
+                }
             }
         }
 
