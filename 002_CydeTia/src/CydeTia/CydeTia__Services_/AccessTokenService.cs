@@ -48,7 +48,7 @@ namespace CydeTia.Services
             }
 
             var tokenClient = new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = CommonFunctions.CurrentHost + "/connect/token", ClientId = "carbon", ClientSecret = "YOUR_CLIENT_SECRET", ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
-            var apiAccessToken = tokenClient.RequestPasswordTokenAsync(userName, realPassword, "api1").Result;
+            var apiAccessToken = await tokenClient.RequestPasswordTokenAsync(userName, realPassword, "api1");
             return apiAccessToken;
         }
 

@@ -260,8 +260,8 @@ namespace IdentityAuth
                 }
             }
 
-            return new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = StringResources.GetString2(6142), ClientSecret = StringResources.GetString2(6158), ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
-                .RequestPasswordTokenAsync(un, audience, StringResources.GetString2(6058)).Result;
+            return await new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = ServerHelper.GetBaseUrl() + StringResources.GetString2(13156), ClientId = StringResources.GetString2(6142), ClientSecret = StringResources.GetString2(6158), ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader })
+                .RequestPasswordTokenAsync(un, audience, StringResources.GetString2(6058));
         }
     }
 }
