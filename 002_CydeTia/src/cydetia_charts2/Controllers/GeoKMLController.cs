@@ -65,11 +65,10 @@ namespace KmlExport
             var kmz = KmzFile.Create(KmlFile.Load(toStream(kml)));
 
 
-            using (MemoryStream ms = new MemoryStream())
-            {
-                kmz.Save(ms);
-                return ms;
-            }
+            MemoryStream ms = new MemoryStream();
+            kmz.Save(ms);
+            ms.Position = 0;
+            return ms;
         }
 
 
