@@ -147,6 +147,8 @@ namespace CydeTia.Tests
                 Assert.Contains("<ns:string>Samples/Samples/Samples</ns:string>", Soap("<GetServices/>"));
                 Assert.Contains("<ns:NAME>Samples/Cities/MapServer</ns:NAME>", Soap("<GetServiceDescriptions><FolderName>Samples</FolderName></GetServiceDescriptions>"));
                 Assert.Contains("Bad Request", Soap("<GetServerInfo/>"));
+                System.Xml.Linq.XDocument.Parse(Soap("<GetServices/>"));      // well-formed: the ns prefix is declared
+                System.Xml.Linq.XDocument.Parse(Soap("<GetServerInfo/>"));
             }
         }
 

@@ -29,6 +29,12 @@ namespace CydeTia.Tests
             var regionsOnly = new MapImage(MapSamples.Png(samples.ServiceUrl + "/Export?" + bbox + "&layers=" + samples.RegionsIndex), -10, 30, 20, 60, mercator: true);
             Assert.Equal(0, regionsOnly.At(2.3522, 48.8566).A);
             Assert.Equal(MapSamples.FillColor(samples.RegionsUrl), regionsOnly.At(0, 42).ToArgb());     // inside "South"
+
+            // bboxSR given as a plain wkid, and left out (the bbox then in Web Mercator metres)
+            var plainWkid = new MapImage(MapSamples.Png(samples.ServiceUrl + "/Export?bbox=-10,30,20,60&bboxSR=4326&size=400,400&transparent=true"), -10, 30, 20, 60, mercator: true);
+            Assert.Equal(MapSamples.CityColor, plainWkid.At(2.3522, 48.8566).ToArgb());
+            var noSR = new MapImage(MapSamples.Png(samples.ServiceUrl + "/Export?bbox=-1113194.908,3503549.844,2226389.816,8399737.890&size=400,400&transparent=true"), -10, 30, 20, 60, mercator: true);
+            Assert.Equal(MapSamples.CityColor, noSR.At(2.3522, 48.8566).ToArgb());
         }
 
         [Fact]
