@@ -1,4 +1,4 @@
-// SE InlineContent encoding attribute of StyleInlineContent.InlineContent (the 002 copy names it zGjDwxCPrrD1p94n6ZM.TextEncoding).
+// SE InlineContent encoding attribute of StyleInlineContent.InlineContent (the 002 copy names it ContentEncodings.TextEncoding).
 namespace ContentEncodings
 {
     [System.SerializableAttribute()]

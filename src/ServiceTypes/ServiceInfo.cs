@@ -1,4 +1,4 @@
-// Service attribute of MapContextServer.MapServer2 (context Server service="OGC:WMS"; SLD services WFS, WCS); the 001 copy names it RjdQAoEwu43aks6eB5c.OwsService.
+// Service attribute of MapContextServer.MapServer2 (context Server service="OGC:WMS"; SLD services WFS, WCS); the 001 copy names it ServiceTypes.OwsService.
 namespace ServiceTypes
 {
     [System.SerializableAttribute()]

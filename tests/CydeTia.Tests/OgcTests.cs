@@ -16,7 +16,7 @@ using CydeTia.Models.AdminViewModels;
 using CydeTia.Sessions;
 using Hosting;
 using Newtonsoft.Json.Linq;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using Xunit;
 
 namespace CydeTia.Tests

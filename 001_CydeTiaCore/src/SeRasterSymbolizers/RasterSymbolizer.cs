@@ -37,7 +37,7 @@ namespace SeRasterSymbolizers
 		
 		private double opacity;
 		
-		private ast94GEuUZWYUk9fU2H.OverlapBehavior overlapBehaviour;
+		private OverlapBehaviors.OverlapBehavior overlapBehaviour;
 		
 		private ShadedReliefStyles.ShadedRelief shadedRelief;
 
@@ -103,7 +103,7 @@ namespace SeRasterSymbolizers
 		}
 
 		[System.Xml.Serialization.XmlElementAttribute(ElementName="OverlapBehaviour", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/se")]
-		internal ast94GEuUZWYUk9fU2H.OverlapBehavior OverlapBehaviour
+		internal OverlapBehaviors.OverlapBehavior OverlapBehaviour
 		{
 			get
 			{

@@ -12,10 +12,10 @@ namespace SldRemoteOws
 	
 		private XlinkTypes.OnlineResource2 onlineResource;
 		
-		private RjdQAoEwu43aks6eB5c.OwsService service;
+		private ServiceTypes.OwsService service;
 
 		[System.Xml.Serialization.XmlElementAttribute(ElementName="Service", IsNullable=false, Form=System.Xml.Schema.XmlSchemaForm.Qualified, Namespace="http://www.opengis.net/sld")]
-		internal RjdQAoEwu43aks6eB5c.OwsService Service
+		internal ServiceTypes.OwsService Service
 		{
 			get
 			{

@@ -14,7 +14,7 @@ using Licensing3;
 using NetTopologySuite.Geometries;
 using NHibernate;
 using OSGeo.OSR;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using Localization;
 
 namespace ServiceLayerManagement

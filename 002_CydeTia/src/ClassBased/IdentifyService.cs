@@ -74,7 +74,7 @@ namespace IdentifySearch
             IdentifyResponse response = new IdentifyResponse();
             foreach (LayerConfig layer in layerConfigs)
             {
-                QBeoVI0638iLtpeVne3.SessionProvider sessionFactory = new QBeoVI0638iLtpeVne3.SessionProvider();
+                DataSessions.SessionProvider sessionFactory = new DataSessions.SessionProvider();
                 ISession session = sessionFactory.OpenCatalogSession(layer);
                 ICriteria criteria = sessionFactory.CreateLayerCriteria(layer, session);
                 Disjunction conditions = Restrictions.Disjunction();

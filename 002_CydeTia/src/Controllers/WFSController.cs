@@ -1,6 +1,6 @@
 using CydeTia.Configs;
 using CydeTia.MyWFS;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using Localization;
 using NHibernate;
 using ServiceLayerManagement;

@@ -115,7 +115,7 @@ namespace Styling.Content
 	internal class InlineContent
 	{
 		[XmlAttribute(AttributeName = "encoding")]
-		internal zGjDwxCPrrD1p94n6ZM.TextEncoding Encoding
+		internal ContentEncodings.TextEncoding Encoding
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
@@ -144,7 +144,7 @@ namespace Styling.Content
 			}
 		}
 
-		private zGjDwxCPrrD1p94n6ZM.TextEncoding encoding;
+		private ContentEncodings.TextEncoding encoding;
 
 		private XmlElement content;
 

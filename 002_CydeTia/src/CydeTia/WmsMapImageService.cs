@@ -29,7 +29,7 @@ namespace WmsMapImaging {
   using Localization;
   using ServiceLayerManagement;
   using ResourceHelpers;
-  using QBeoVI0638iLtpeVne3;
+  using DataSessions;
       using CydeTia.Services;
   using Dimension = GeospatialServices.Ogc.Wms.Dimension;
   [System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.LicenseKeyProvider))]

@@ -403,7 +403,7 @@ namespace Hosting
             string Sqltype = "";
             if (lc.Type == null)
             {
-                var adminInformationMethods = new QBeoVI0638iLtpeVne3.SessionProvider();
+                var adminInformationMethods = new DataSessions.SessionProvider();
                 var s = adminInformationMethods.OpenCatalogSession(lc);
 
                 var query = adminInformationMethods.CreateLayerCriteria(lc, s)
@@ -447,7 +447,7 @@ namespace Hosting
         {
             if (lc.Extent.xmin == 0 && lc.Extent.xmax == 0 && lc.Extent.ymin == 0 && lc.Extent.ymax == 0)
             {
-                var adminInformationMethods = new QBeoVI0638iLtpeVne3.SessionProvider();
+                var adminInformationMethods = new DataSessions.SessionProvider();
                 var s = adminInformationMethods.OpenCatalogSession(lc);
                 var query = adminInformationMethods.CreateLayerCriteria(lc, s)
                                  .SetProjection(Projections.ProjectionList()

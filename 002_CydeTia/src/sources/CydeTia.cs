@@ -26,7 +26,7 @@ using TypeMapping;
 using AdminDataLoader = Admin.Layers.CatalogManager;
 using FieldLoader = FieldAdmin.FieldManager;
 using ConnectionLoader = ConnectionAdmin.ConnectionManager2;
-using CriteriaSession = QBeoVI0638iLtpeVne3.SessionProvider;
+using CriteriaSession = DataSessions.SessionProvider;
 using GeometryTypeMapper = CydeTia.Helpers.GeometryHandler.HandlerHelper;
 using SqlTypeResolver = TypeMapping.FieldTypeMapper;
 using esriGeometryType = CydeTia.GlobalConstant;

@@ -22,7 +22,7 @@ namespace StyleModel
 
         private string nameField;
 
-        private ID8q0GEbZuwbLvNn2mO.MapContextSld sldField;
+        private SldModel.MapContextSld sldField;
 
         private string titleField;
 
@@ -110,14 +110,14 @@ namespace StyleModel
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Type = typeof(ID8q0GEbZuwbLvNn2mO.MapContextSld), ElementName = "SLD", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace = "http://tempuri.org/mapcontext")]
-        internal ID8q0GEbZuwbLvNn2mO.MapContextSld Sld
+        [System.Xml.Serialization.XmlElementAttribute(Type = typeof(SldModel.MapContextSld), ElementName = "SLD", IsNullable = false, Form = System.Xml.Schema.XmlSchemaForm.Unqualified, Namespace = "http://tempuri.org/mapcontext")]
+        internal SldModel.MapContextSld Sld
         {
             get
             {
                 if (this.sldField == null)
                 {
-                    this.sldField = new ID8q0GEbZuwbLvNn2mO.MapContextSld();
+                    this.sldField = new SldModel.MapContextSld();
                     this.SldModified = true;
                 }
                 return this.sldField;

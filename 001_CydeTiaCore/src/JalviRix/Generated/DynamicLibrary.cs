@@ -136,12 +136,12 @@ namespace XlinkTypes {
         
         private string titleField;
         
-        private qXWMMiC8jXHrDGZDONp.XlinkShow showField;
+        private XlinkTypes.XlinkShow showField;
         
         [System.Xml.Serialization.XmlIgnoreAttribute()]
         internal bool ShowSpecified;
         
-        private NTvNjJCSLw0oqyGqvJu.XlinkActuate actuateField;
+        private XlinkTypes.XlinkActuate actuateField;
 
         private string typeField;
 
@@ -200,7 +200,7 @@ namespace XlinkTypes {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute("show")]
-        internal qXWMMiC8jXHrDGZDONp.XlinkShow Show {
+        internal XlinkTypes.XlinkShow Show {
             get {
                 return this.showField;
             }
@@ -211,7 +211,7 @@ namespace XlinkTypes {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute("actuate")]
-        internal NTvNjJCSLw0oqyGqvJu.XlinkActuate Actuate {
+        internal XlinkTypes.XlinkActuate Actuate {
             get {
                 return this.actuateField;
             }

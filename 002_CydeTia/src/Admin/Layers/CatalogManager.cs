@@ -4,7 +4,7 @@ namespace Admin.Layers
 	using System.Collections;
 	using System.Collections.Generic;
     using System.Net.Http;
-    using QBeoVI0638iLtpeVne3;
+    using DataSessions;
     using System.Linq;
     using CydeTia.Configs;
     using Newtonsoft.Json;

@@ -19,7 +19,7 @@ namespace FeatureEditing
     using NetTopologySuite.Geometries;
     using NHibernate;
     using NHibernate.Criterion;
-    using QBeoVI0638iLtpeVne3;
+    using DataSessions;
     using ServiceLayerManagement;
     using System.Data;
     using CydeTia.Helpers;

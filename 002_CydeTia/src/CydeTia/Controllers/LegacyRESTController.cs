@@ -7,7 +7,7 @@ using App.Identify;
 using CydeTia.Configs;
 using CydeTia.Models;
 using NHibernate.Spatial.Criterion;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 
 namespace SpatialIdentify
 {

@@ -16,7 +16,7 @@ using CydeTia.Models;
 using CydeTia.Helpers;
 using GeometryConversion;
 using ServiceLayerManagement;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 
 namespace TileRendering
 {

@@ -9,7 +9,7 @@ namespace FeatureDataSets
     internal class FeatureDataSet : System.Data.DataSet
     {
 
-        private isVcnaPp13CyjNdaq1K.FeatureTableCollection tables;
+        private FeatureTables.FeatureTableCollection tables;
 
         internal FeatureDataSet()
         {
@@ -25,7 +25,7 @@ namespace FeatureDataSets
             string strSchema = ((string)(info.GetValue("XmlSchema", typeof(string))));
             if ((strSchema != null))
             {
-                this.tables = new isVcnaPp13CyjNdaq1K.FeatureTableCollection();
+                this.tables = new FeatureTables.FeatureTableCollection();
                 System.Data.DataSet ds = new System.Data.DataSet();
                 ds.ReadXmlSchema(new XmlTextReader(new System.IO.StringReader(strSchema)) { XmlResolver = null });
                 if ((ds.Tables["FeatureDataTable"] != null))
@@ -49,7 +49,7 @@ namespace FeatureDataSets
             base.Relations.CollectionChanged += eh;
         }
 
-        internal new isVcnaPp13CyjNdaq1K.FeatureTableCollection Tables
+        internal new FeatureTables.FeatureTableCollection Tables
         {
             get
             {
@@ -97,7 +97,7 @@ namespace FeatureDataSets
 
         private void InitClass()
         {
-            this.tables = new isVcnaPp13CyjNdaq1K.FeatureTableCollection();
+            this.tables = new FeatureTables.FeatureTableCollection();
             this.Prefix = "";
             this.Namespace = "http://tempuri.org/FeatureDataSet.xsd";
             this.Locale = new System.Globalization.CultureInfo("ar-SA");

@@ -24,7 +24,7 @@ using KmlExport3;
 using PreferenceFactories;
 using ServiceLayerManagement;
 using SettingsAccess;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 
 namespace FeatureService.Query
 {

@@ -8,7 +8,7 @@ using CydeTia.Configs;
 using CydeTia.ExportMaps.Runtime;
 using CydeTia.Helpers;
 using CydeTia.Models;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using Localization;
 using MapContextLayers;
 using MapRendering;

@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using System.Xml;
 
-namespace ID8q0GEbZuwbLvNn2mO {
+namespace SldModel {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(TypeName="SLD", Namespace="http://tempuri.org/mapcontext")]
     [System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.LicenseKeyProvider))]

@@ -8,7 +8,7 @@ namespace MapContextServers {
         
         private XlinkTypes.OnlineResource2 m_OnlineResource;
         
-        private RjdQAoEwu43aks6eB5c.OwsService m_Service;
+        private ServiceTypes.OwsService m_Service;
         
         private string m_Title;
         
@@ -25,7 +25,7 @@ namespace MapContextServers {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute(AttributeName="service")]
-        internal RjdQAoEwu43aks6eB5c.OwsService Service {
+        internal ServiceTypes.OwsService Service {
             get {
                 return this.m_Service;
             }

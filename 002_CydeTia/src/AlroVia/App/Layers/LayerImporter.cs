@@ -13,7 +13,7 @@ using CydeTia.Mapping;
 using CydeTia.Models;
 using CydeTia.Models.AdminViewModels;
 using NMG.Core.Domain;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using ServiceLayerManagement;
 using SpatialExport;
 using LicenseKeyProvider = Licensing2.LicenseKeyProvider;

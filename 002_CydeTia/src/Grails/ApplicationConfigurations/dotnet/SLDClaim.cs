@@ -234,10 +234,10 @@ namespace OnlineResources
         [System.Xml.Serialization.XmlIgnore()]
         internal bool showSet;
         
-        private qXWMMiC8jXHrDGZDONp.XlinkShow m_Show;
+        private XlinkTypes.XlinkShow m_Show;
         
         [System.Xml.Serialization.XmlAttributeAttribute(AttributeName="show")]
-        internal qXWMMiC8jXHrDGZDONp.XlinkShow Show {
+        internal XlinkTypes.XlinkShow Show {
             get {
                 return this.m_Show;
             }
@@ -250,10 +250,10 @@ namespace OnlineResources
         [System.Xml.Serialization.XmlIgnore()]
         internal bool actuateSet;
         
-        private NTvNjJCSLw0oqyGqvJu.XlinkActuate m_Actuate;
+        private XlinkTypes.XlinkActuate m_Actuate;
         
         [System.Xml.Serialization.XmlAttributeAttribute(AttributeName="actuate")]
-        internal NTvNjJCSLw0oqyGqvJu.XlinkActuate Actuate {
+        internal XlinkTypes.XlinkActuate Actuate {
             get {
                 return this.m_Actuate;
             }

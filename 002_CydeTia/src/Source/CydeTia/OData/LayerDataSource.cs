@@ -7,7 +7,7 @@ namespace CydeTia.OData
     using Microsoft.OData.Edm;
     using Localization;
     using ODataEntityModel;
-    using QBeoVI0638iLtpeVne3;
+    using DataSessions;
     using NHibernate;
     using NHibernate.Criterion;
     using NetTopologySuite.Geometries;

@@ -8,7 +8,7 @@ using CydeTia.Mapping;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Publishing;
 using CydeTia.Sessions;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using Hosting;
 using Localization;
 using NMG.Core.Domain;

@@ -7,7 +7,7 @@ using CydeTia;
 using CydeTia.Configs;
 using CydeTia.Models.AdminViewModels;
 using CydeTia.Sessions;
-using QBeoVI0638iLtpeVne3;
+using DataSessions;
 using IPoint = NetTopologySuite.Geometries.Point;
 using Hosting;
 using NetTopologySuite.Geometries;

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using CydeTia.ExportMaps.Runtime;
 
-namespace isVcnaPp13CyjNdaq1K
+namespace FeatureTables
 {
     // The feature tables of a FeatureDataSet (FeatureDataSets.FeatureDataSet.Tables): the typed view of its tables.
     internal class FeatureTableCollection : Collection<FeatureDataTable>

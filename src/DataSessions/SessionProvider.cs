@@ -12,7 +12,7 @@ using NHibernate.Criterion;
 using NHibernate.Mapping;
 using Npgsql;
 
-namespace QBeoVI0638iLtpeVne3
+namespace DataSessions
 {
     // Sessions on a service's own data connection (the main line's twin of DataAccess.SessionManager and
     // CydeTia.Helpers.DynamicSessionHelper): one session a provider, from a session factory built on the connection of the

@@ -1,5 +1,5 @@
 // SE OverlapBehavior element of SeRasterSymbolizers.RasterSymbolizer.
-namespace ast94GEuUZWYUk9fU2H
+namespace OverlapBehaviors
 {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/se")]

@@ -1,5 +1,5 @@
 // Service of SldRemoteOws.RemoteOws (SLD RemoteOWS/Service: WFS, WCS) and of MapContextServers.MapServer2 (context Server service="OGC:WMS"); the 002 copy names it ServiceTypes.ServiceInfo.
-namespace RjdQAoEwu43aks6eB5c
+namespace ServiceTypes
 {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/sld")]

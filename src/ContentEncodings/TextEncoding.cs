@@ -1,5 +1,5 @@
 // SE InlineContent encoding attribute of Styling.Content.InlineContent (the 001 copy names it ContentEncodings.ContentEncoding).
-namespace zGjDwxCPrrD1p94n6ZM
+namespace ContentEncodings
 {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.opengis.net/se")]

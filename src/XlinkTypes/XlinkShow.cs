@@ -1,5 +1,5 @@
 // xlink:show values of OnlineResources.OnlineResource2.Show.
-namespace qXWMMiC8jXHrDGZDONp
+namespace XlinkTypes
 {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/1999/xlink")]

@@ -2,7 +2,7 @@ using NHibernate;
 using NHibernate.AdoNet;
 using NHibernate.Engine;
 
-namespace QBeoVI0638iLtpeVne3
+namespace DataSessions
 {
     // The batcher of the layer data sessions: statements go one by one (NHibernate's batcher would rebuild the parameters
     // from their SQL types and drop the Geometry NpgsqlDbType that PostGisGeometryType sets), and a batch size the code asks

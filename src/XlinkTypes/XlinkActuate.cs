@@ -1,5 +1,5 @@
 // xlink:actuate values of OnlineResources.OnlineResource2.Actuate.
-namespace NTvNjJCSLw0oqyGqvJu
+namespace XlinkTypes
 {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/1999/xlink")]
