@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J26 accounts (first admin, login, users), J2/J27 tokens, J28 licence info and upload.
+    // Accounts (first admin, login, users), tokens, licence info and upload.
     public class AccountTests
     {
         private static HttpStatusCode Status(HttpClient client, string path) => client.GetAsync(path).Result.StatusCode;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J17, J24, J25: the admin back end (catalog tree, folders, services, layers, origins, popups, settings, licence gate).
+    // The admin back end (catalog tree, folders, services, layers, origins, popups, settings, licence gate).
     [Collection(SequentialCollection.Name)]
     public class AdminTests
     {

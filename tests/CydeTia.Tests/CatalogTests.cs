@@ -12,7 +12,7 @@ namespace CydeTia.Tests
         public const string Name = "Site-wide settings";
     }
 
-    // J1: the ArcGIS REST directory (folders, services, layers, info) as HTML, JSON, pretty JSON and JSONP.
+    // The ArcGIS REST directory (folders, services, layers, info) as HTML, JSON, pretty JSON and JSONP.
     [Collection(SequentialCollection.Name)]
     public class CatalogTests
     {

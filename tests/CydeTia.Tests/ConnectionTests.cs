@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J21: data connections (the default one seeded on first start from BSpatialEntities) and the Basic edition's limits.
+    // Data connections (the default one seeded on first start from BSpatialEntities) and the Basic edition's limits.
     [Collection(SequentialCollection.Name)]
     public class ConnectionTests
     {

@@ -25,7 +25,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J9, J11, J12: feature editing (+ edit events), attachments and replicas. They need a FeatureServer service, which
+    // Feature editing (+ edit events), attachments and replicas. They need a FeatureServer service, which
     // Basic refuses to publish: over HTTP they stop there; the code behind the gate runs in this process (BehindTheGate).
     [Collection(InProcessCollection.Name)]
     public class EditTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J22: a layer's fields (aliases, display field, time field) and the check of its mapping against the table.
+    // A layer's fields (aliases, display field, time field) and the check of its mapping against the table.
     [Collection(SequentialCollection.Name)]
     public class FieldTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J18-J20: the progress hub's jobs over /signalr (invoke a method, read what it sent back to the caller's connection).
+    // The progress hub's jobs over /signalr (invoke a method, read what it sent back to the caller's connection).
     public class HubTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J8: KML/KMZ export of a layer (placemarks with attributes and geometry) and of a service (a network link).
+    // KML/KMZ export of a layer (placemarks with attributes and geometry) and of a service (a network link).
     public class KmlTests
     {
         private static readonly XNamespace Kml = "http://www.opengis.net/kml/2.2";

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J6: map images of a MapServer service drawn with each layer's renderer: Export, Tile/{z}/{y}/{x} (+ tile cache
+    // Map images of a MapServer service drawn with each layer's renderer: Export, Tile/{z}/{y}/{x} (+ tile cache
     // status), KmzTile.
     public class MapImageTests
     {

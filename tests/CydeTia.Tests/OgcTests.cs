@@ -21,7 +21,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J13 WMS, J14 WFS, J15 WMTS. WMS over HTTP on the fixture service. WFS needs a FeatureServer service and WMTS a cached
+    // WMS, WFS, WMTS. WMS over HTTP on the fixture service. WFS needs a FeatureServer service and WMTS a cached
     // map service, which this Basic install refuses to publish: both are tried over HTTP up to that refusal, and their
     // controllers are run in this process on the published service given those kinds in memory (past the gate).
     [Collection(InProcessCollection.Name)]

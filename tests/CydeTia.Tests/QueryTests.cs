@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J3 Query (+ related records), J4 Identify, J5 Find, J7 Legend, J10 one feature and its HTML popup, on the sample
+    // Query (+ related records), Identify, Find, Legend, one feature and its HTML popup, on the sample
     // layers of Fixtures (points in Web Mercator metres after publishing).
     public class QueryTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CydeTia.Tests
 {
-    // J23: renderers stored on a layer and read back (layer drawing info, legend), icons listed and uploaded.
+    // Renderers stored on a layer and read back (layer drawing info, legend), icons listed and uploaded.
     [Collection(SequentialCollection.Name)]
     public class RendererTests
     {

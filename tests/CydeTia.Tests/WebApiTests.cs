@@ -10,7 +10,7 @@ using Xunit;
 namespace CydeTia.Tests
 {
     // Web API start-up (WebApiConfig.Register): CORS from the catalog's origin domains, gzip, Elmah's exception logger,
-    // and the OData feed (J16) of a layer published with OData enabled.
+    // and the OData feed of a layer published with OData enabled.
     public class WebApiTests
     {
         private const string Table = "odata_places";
