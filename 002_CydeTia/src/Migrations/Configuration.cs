@@ -1,17 +1,17 @@
-namespace MigrationConfig
+namespace CydeTia.Migrations
 {
-    using CydeTia.Models;
     using System.Data.Entity;
     using System.Data.Entity.Migrations;
+    using CydeTia.Models;
 
-    internal sealed class Configuration2 : DbMigrationsConfiguration<CydeTia.Models.CSContext>
+    internal sealed class Configuration : DbMigrationsConfiguration<CSContext>
     {
-        public Configuration2()
+        public Configuration()
         {
             AutomaticMigrationsEnabled = false;
         }
 
-        protected override void Seed(CydeTia.Models.CSContext context)
+        protected override void Seed(CSContext context)
         {
         }
     }
