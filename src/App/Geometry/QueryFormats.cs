@@ -5,6 +5,6 @@ namespace App.Geometry
     internal static class QueryFormats
     {
         internal const string JSON = "json";
-        internal const string geoJSON = "kmz";
+        internal const string KMZ = "kmz";
     }
 }

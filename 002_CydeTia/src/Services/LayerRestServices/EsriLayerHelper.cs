@@ -118,7 +118,7 @@ namespace FeatureService.Query
 
             var actualAliases = ServiceMapper.BuildFieldAliasMap(actualFields);
 
-            if (request.f == QueryFormats.JSON || request.f != QueryFormats.geoJSON)
+            if (request.f == QueryFormats.JSON || request.f != QueryFormats.KMZ)
             {
                 return new CydeTia.Models.QueryJsonResponse
                 {
@@ -450,7 +450,7 @@ namespace FeatureService.Query
             if (!string.IsNullOrEmpty(request.outFields))
             {
                 string cleanOutFields = request.outFields.Trim();
-                if (cleanOutFields == "*" || request.f == QueryFormats.geoJSON)
+                if (cleanOutFields == "*" || request.f == QueryFormats.KMZ)
                 {
                     selects = allFields.Select(f => f.Name).ToList();
                 }
