@@ -79,6 +79,9 @@ namespace CydeTia.Tests
             Assert.Equal(new[] { "North" }, Names(Get(S.RegionsUrl + "/Query?geometryType=esriGeometryPoint&spatialRel=esriSpatialRelIntersects&geometry=" + point + q)));
             string ring = Uri.EscapeDataString("{\"rings\":[[[200000,6200000],[300000,6200000],[300000,6300000],[200000,6300000],[200000,6200000]]]}");
             Assert.Equal(new[] { "Paris" }, Names(Get(S.CitiesUrl + "/Query?geometryType=esriGeometryPolygon&spatialRel=esriSpatialRelIntersects&geometry=" + ring + q)));
+            // the query geometry within a region, and containing a city
+            Assert.Equal(new[] { "North" }, Names(Get(S.RegionsUrl + "/Query?geometryType=esriGeometryPoint&spatialRel=esriSpatialRelWithin&geometry=" + point + q)));
+            Assert.Equal(new[] { "Paris" }, Names(Get(S.CitiesUrl + "/Query?geometryType=esriGeometryPolygon&spatialRel=esriSpatialRelContains&geometry=" + ring + q)));
         }
 
         [Fact]

@@ -198,7 +198,7 @@ namespace FeatureQueries
                 criteria.Add(Restrictions.Like(layer.DisplayField, request.text, MatchMode.Anywhere));
             }
 
-            AddSqlFilter(request, criteria);
+            AddSqlFilter(request, criteria, layer);
             AddGeometryFilter(request, criteria, layer);
 
             if (!string.IsNullOrEmpty(request.objectIds))
@@ -361,11 +361,11 @@ namespace FeatureQueries
             return finalFields;
         }
 
-        private void AddSqlFilter(LayerQueryParameters request, ICriteria criteria )
+        private void AddSqlFilter(LayerQueryParameters request, ICriteria criteria, LayerConfig layer)
         {
             if (!string.IsNullOrEmpty(request.where))
             {
-                criteria.Add(Expression.Sql(request.where));
+                criteria.Add(WhereClause.ToCriterion(request.where, layer));
             }
         }
 
@@ -390,7 +390,7 @@ namespace FeatureQueries
                 }
                 else
                 {
-                    criteria.Add(SpatialRestrictions.Eq(layer.GeoField,internalGeometry));                    
+                    criteria.Add(SpatialRelation.ToCriterion(request.spatialRel, layer.GeoField, internalGeometry));                    
                 }
             }
         }

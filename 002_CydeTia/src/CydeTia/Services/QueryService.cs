@@ -48,22 +48,23 @@ namespace CydeTia.Services
 
             var session = _dynamicSessionHelper.Session(layer);
 
-            //Build query
-            var query = _buildQuery(request, layer, session, _dynamicSessionHelper);
-
-            _makeOrderBy(request, query);
-
-            //build all field to for converting into hashtable
-            List<Field> fields = _buildFields(request, layer, statisticFields);
-
-            //create projection and apply distinct
-            query = _createProjectionAndDistinct(request, query, fields, statisticFields);
-
-            //paging
-            query = _paging(request, query, layer);
-
+            List<Field> fields = null;
             try
             {
+                //Build query
+                var query = _buildQuery(request, layer, session, _dynamicSessionHelper);
+
+                _makeOrderBy(request, query);
+
+                //build all field to for converting into hashtable
+                fields = _buildFields(request, layer, statisticFields);
+
+                //create projection and apply distinct
+                query = _createProjectionAndDistinct(request, query, fields, statisticFields);
+
+                //paging
+                query = _paging(request, query, layer);
+
                 rows = (List<dynamic>)query
                         .SetCacheMode(CacheMode.Normal)//always use cache for rapid performance
                         .SetCacheable(true)
@@ -280,7 +281,7 @@ namespace CydeTia.Services
             }
 
             //Where
-            buildWhereStatement(request, query);
+            buildWhereStatement(request, query, layer);
 
             //Geometry
             buildGeometryQuery(request, query, layer);
@@ -421,10 +422,10 @@ namespace CydeTia.Services
             return fields.Where(f => selects.Contains(f.name)).ToList();
         }
 
-        private void buildWhereStatement(QueryParameters request, ICriteria query)
+        private void buildWhereStatement(QueryParameters request, ICriteria query, LayerConfig layer)
         {
             if (!string.IsNullOrEmpty(request.where))
-                query.Add(Expression.Sql(request.where));
+                query.Add(WhereClause.ToCriterion(request.where, layer));
         }
 
         private void buildGeometryQuery(QueryParameters request, ICriteria query, LayerConfig layer)
@@ -462,7 +463,7 @@ namespace CydeTia.Services
                     if (request.spatialRel == GlobalConstant.esriSpatialRelIntersects)
                         query.Add(SpatialRestrictions.Intersects(layer.GeoField, ssss));
                     else
-                        query.Add(SpatialRestrictions.Eq(layer.GeoField, ssss));
+                        query.Add(SpatialRelation.ToCriterion(request.spatialRel, layer.GeoField, ssss));
                 }
             }
         }

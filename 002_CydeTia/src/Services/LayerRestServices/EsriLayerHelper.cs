@@ -59,15 +59,16 @@ namespace FeatureService.Query
             SessionProvider nhh = new SessionProvider();
             var session = nhh.OpenCatalogSession(layer);
 
-            var criteria = CreateConstraints(request, layer, session, nhh);
-            AddOrder(request, criteria);
-
-            var fields = GetFields(request, layer, statFields);
-            criteria = ProcessQueryStats(request, criteria, fields, statFields);
-            
-            criteria = SetPaging(request, criteria, layer);
+            List<Field> fields = null;
             try
             {
+                var criteria = CreateConstraints(request, layer, session, nhh);
+                AddOrder(request, criteria);
+
+                fields = GetFields(request, layer, statFields);
+                criteria = ProcessQueryStats(request, criteria, fields, statFields);
+
+                criteria = SetPaging(request, criteria, layer);
                 items = criteria
                     .SetCacheMode(NHibernate.CacheMode.Normal)
                     .SetCacheable(true)
@@ -299,7 +300,7 @@ namespace FeatureService.Query
             {
                 criteria.Add(Restrictions.Like(layer.DisplayField, request.text, MatchMode.Anywhere));
             }
-            AddWhereClause(request, criteria);
+            AddWhereClause(request, criteria, layer);
             AddGeometryFilter(request, criteria, layer);
             if (!string.IsNullOrEmpty(request.objectIds))
             {
@@ -488,11 +489,11 @@ namespace FeatureService.Query
             return selects;
         }
 
-        void AddWhereClause(QueryParameters request, ICriteria criteria)
+        void AddWhereClause(QueryParameters request, ICriteria criteria, LayerConfig layer)
         {
             if (!string.IsNullOrEmpty(request.where))
             {
-                criteria.Add(Expression.Sql(request.where));
+                criteria.Add(WhereClause.ToCriterion(request.where, layer));
             }
         }
 
@@ -527,7 +528,7 @@ namespace FeatureService.Query
                     }
                     else
                     {
-                        criteria.Add(SpatialRestrictions.Eq(layer.GeoField, ntsGeometry));
+                        criteria.Add(SpatialRelation.ToCriterion(request.spatialRel, layer.GeoField, ntsGeometry));
                     }
                 }
             }

@@ -305,7 +305,7 @@ namespace CydeTia.Services
             if (!string.IsNullOrEmpty(request.text))
                 criteria.Add(Restrictions.Like(layer.DisplayField, request.text, MatchMode.Anywhere));
 
-            ApplyWhere(request, criteria);
+            ApplyWhere(request, criteria, layer);
             ApplyGeometryFilter(request, criteria, layer);
 
             if (!string.IsNullOrEmpty(request.objectIds))
@@ -470,10 +470,10 @@ namespace CydeTia.Services
             return aFields.Where(f => selects.Contains(f.name)).ToList();
         }
 
-        private void ApplyWhere(QueryParameters request, ICriteria criteria)
+        private void ApplyWhere(QueryParameters request, ICriteria criteria, LayerConfig layer)
         {
             if (!string.IsNullOrEmpty(request.where))
-                criteria.Add(Expression.Sql(request.where));
+                criteria.Add(WhereClause.ToCriterion(request.where, layer));
         }
 
         private void ApplyGeometryFilter(QueryParameters request, ICriteria criteria, LayerConfig layer)
@@ -535,10 +535,10 @@ namespace CydeTia.Services
                     criteria.Add(SpatialRestrictions.Crosses(layer.GeoField, g));
                     break;
                 case "esriSpatialRelContains":
-                    criteria.Add(SpatialRestrictions.Contains(layer.GeoField, g));
+                    criteria.Add(SpatialRestrictions.Within(layer.GeoField, g));
                     break;
                 case "esriSpatialRelWithin":
-                    criteria.Add(SpatialRestrictions.Within(layer.GeoField, g));
+                    criteria.Add(SpatialRestrictions.Contains(layer.GeoField, g));
                     break;
                 case "esriSpatialRelIntersects":
                 case "esriSpatialRelEnvelopeIntersects":
