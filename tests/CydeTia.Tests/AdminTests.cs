@@ -235,6 +235,8 @@ namespace CydeTia.Tests
                 var reset = client.GetAsync("Admin/ResetApp").Result; // asked as 127.0.0.1, not localhost
                 Assert.False(reset.IsSuccessStatusCode);
                 Assert.Contains("127.0.0.1 is not a", reset.Content.ReadAsStringAsync().Result);
+                // the schema update is for a signed-in administrator
+                Assert.Equal(HttpStatusCode.Unauthorized, client.GetAsync("Admin/UpdateDatabase").Result.StatusCode);
             }
         }
     }

@@ -74,6 +74,7 @@ namespace CydeTia.Controllers
 
         [Route("UpdateDatabase")]
         [AcceptVerbs("GET", "POST")]
+        [AdminAuthorize]
         public ActionResult UpdateDatabase()
         {
             UpdateDatabase("Update-Database");
