@@ -35,7 +35,7 @@ namespace CydeTia.Services
                     // Couldn't validate as Azure user, do nothing
                 }
             }
-            var client = new TokenClient(CommonFunctions.CurrentHost + "/core/token", "cydetia.webapp", "secret");
+            var client = new TokenClient(CommonFunctions.CurrentHost + "/core/token", "cydetia.webapp", System.Configuration.ConfigurationManager.AppSettings["WebAppClientSecret"]);
             var result = client.RequestResourceOwnerPasswordAsync(userName, newPassword, "cydetia.api").Result;
             return result;
         }

@@ -47,7 +47,7 @@ namespace CydeTia.Services
                 catch { }
             }
 
-            var tokenClient = new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = CommonFunctions.CurrentHost + "/connect/token", ClientId = "carbon", ClientSecret = "YOUR_CLIENT_SECRET", ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
+            var tokenClient = new TokenClient(new System.Net.Http.HttpClient(), new TokenClientOptions { Address = CommonFunctions.CurrentHost + "/connect/token", ClientId = "carbon", ClientSecret = WebConfigurationManager.AppSettings["CarbonClientSecret"], ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
             var apiAccessToken = await tokenClient.RequestPasswordTokenAsync(userName, realPassword, "api1");
             return apiAccessToken;
         }
