@@ -101,7 +101,7 @@ namespace CydeTia.Services
 
                 foreach (var featureItem in features)
                 {
-                    fct.featureMember.Add(new FeaturePropertyType() { remoteSchema = layerConfig.Name ,_Feature = new FeatureCollectionType() });
+                    fct.featureMember.Add(new FeaturePropertyType() { remoteSchema = layerConfig.Name, Any = FeatureData.GetFeatureQuery.ToFeature((Hashtable)featureItem, layerConfig, request.Query[0]) });
                 }
             }
 

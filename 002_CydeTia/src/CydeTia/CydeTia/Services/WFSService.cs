@@ -114,7 +114,7 @@ internal class WFSService
                 featureCollection.featureMember.Add(new FeaturePropertyType()
                 {
                     remoteSchema = layerConfig.Name,
-                    _Feature = new FeatureCollectionType()
+                    Any = FeatureData.GetFeatureQuery.ToFeature((Hashtable)o, layerConfig, request.Query[0])
                 });
             }
         }
