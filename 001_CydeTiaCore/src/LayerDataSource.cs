@@ -32,36 +32,39 @@ namespace CydeTia.OData
         public void Get(string key, EdmEntityObject entity)
         {
             var layerConfig = MetaDataConfigHelper.FindLayerByName(entity.GetEdmType().FullName());
-            var nhh = new SessionManager();
+            using (var nhh = new SessionManager())
+            {
+                var criteria = nhh.OpenSessionForLayer(layerConfig).CreateCriteria(layerConfig.Name);
+                criteria.Add(Restrictions.Eq(layerConfig.IdField, int.Parse(key)));
 
-            var criteria = nhh.OpenSessionForLayer(layerConfig).CreateCriteria(layerConfig.Name);
-            criteria.Add(Restrictions.Eq(layerConfig.IdField, int.Parse(key)));
-
-            PopulateEdmObject(entity, criteria.List()[0]);
+                PopulateEdmObject(entity, criteria.List()[0]);
+            }
         }
 
         public void Get(EdmEntityTypeReference entityType, EdmEntityObjectCollection collection, ODataQueryOptions queryOptions)
         {
             var layerConfig = MetaDataConfigHelper.FindLayerByName(((EdmEntityType)entityType.Definition).Name);
 
-            var nhh = new SessionManager();
-            var session = nhh.OpenSessionForLayer(layerConfig);
-
-            var query = queryOptions.ApplyTo(session, layerConfig.Name, layerConfig.FilterExpression);
-
-            var maxRecordCount = MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId, false).MaxRecordCount;
-            if (maxRecordCount > 0)
+            using (var nhh = new SessionManager())
             {
-                query.SetMaxResults(maxRecordCount);
-            }
+                var session = nhh.OpenSessionForLayer(layerConfig);
 
-            foreach (var geo in query.List())
-            {
-                var entity = new EdmEntityObject(entityType);
+                var query = queryOptions.ApplyTo(session, layerConfig.Name, layerConfig.FilterExpression);
 
-                PopulateEdmObject(entity, geo);
+                var maxRecordCount = MetaDataConfigHelper.FindServerConfig(layerConfig.ServiceId, false).MaxRecordCount;
+                if (maxRecordCount > 0)
+                {
+                    query.SetMaxResults(maxRecordCount);
+                }
 
-                collection.Add(entity);
+                foreach (var geo in query.List())
+                {
+                    var entity = new EdmEntityObject(entityType);
+
+                    PopulateEdmObject(entity, geo);
+
+                    collection.Add(entity);
+                }
             }
         }
 
@@ -120,13 +123,15 @@ namespace CydeTia.OData
                             entity.TrySetPropertyValue(prop.Name, Convert.ToInt32(val));
                             break;
 
-                        case "Edm.DateTime":
+                        case "Edm.Date":
                             {
                                 var dt = (DateTime) val;
                                 entity.TrySetPropertyValue(prop.Name, new Date(dt.Year, dt.Month, dt.Day));
                                 break;
                             }
-                        case "Microsoft.Spatial.Geometry":
+                        case "Edm.GeographyPoint":
+                        case "Edm.GeographyLineString":
+                        case "Edm.GeographyPolygon":
                             {
                                 var geometry = val as NetTopologySuite.Geometries.Geometry;
                                 entity.TrySetPropertyValue(prop.Name, GeometryTypeMapper.GetHandlerForGeometry(geometry).Transform(geometry, _trans));

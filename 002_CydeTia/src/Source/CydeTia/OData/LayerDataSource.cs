@@ -31,29 +31,33 @@ namespace CydeTia.OData
         public void Get(string key, EdmEntityObject entity)
         {
             LayerConfig layer = ServiceLayerHelpers.FindLayerByName(((EdmEntityType)entity.GetEdmType().Definition).Name);
-            SessionProvider sessionProvider = new SessionProvider();
-            ICriteria criteria = sessionProvider.OpenCatalogSession(layer).CreateCriteria(layer.Name);
-            criteria.Add(Restrictions.Eq(layer.IdField, int.Parse(key)));
-            PopulateEntity(entity, criteria.List()[0]);
+            using (SessionProvider sessionProvider = new SessionProvider())
+            {
+                ICriteria criteria = sessionProvider.OpenCatalogSession(layer).CreateCriteria(layer.Name);
+                criteria.Add(Restrictions.Eq(layer.IdField, int.Parse(key)));
+                PopulateEntity(entity, criteria.List()[0]);
+            }
         }
 
         public void Get(EdmEntityTypeReference entityType, EdmEntityObjectCollection collection, ODataQueryOptions queryOptions)
         {
             LayerConfig layer = ServiceLayerHelpers.FindLayerByName(((EdmEntityType)entityType.Definition).Name);
-            SessionProvider sessionProvider = new SessionProvider();
-            ISession session = sessionProvider.OpenCatalogSession(layer);
-            IQuery query = queryOptions.ApplyTo(session, layer.Name, layer.FilterExpression);
-            int maxRecordCount = ServiceLayerHelpers.GetServiceById(layer.ServiceId).MaxRecordCount;
-            if (maxRecordCount > 0)
+            using (SessionProvider sessionProvider = new SessionProvider())
             {
-                query.SetMaxResults(Math.Min(maxRecordCount, queryOptions.Top?.Value ?? maxRecordCount));
-            }
+                ISession session = sessionProvider.OpenCatalogSession(layer);
+                IQuery query = queryOptions.ApplyTo(session, layer.Name, layer.FilterExpression);
+                int maxRecordCount = ServiceLayerHelpers.GetServiceById(layer.ServiceId).MaxRecordCount;
+                if (maxRecordCount > 0)
+                {
+                    query.SetMaxResults(Math.Min(maxRecordCount, queryOptions.Top?.Value ?? maxRecordCount));
+                }
 
-            foreach (object record in query.List())
-            {
-                EdmEntityObject entity = new EdmEntityObject(entityType);
-                PopulateEntity(entity, record);
-                collection.Add(entity);
+                foreach (object record in query.List())
+                {
+                    EdmEntityObject entity = new EdmEntityObject(entityType);
+                    PopulateEntity(entity, record);
+                    collection.Add(entity);
+                }
             }
         }
 
