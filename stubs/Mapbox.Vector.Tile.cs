@@ -32,8 +32,9 @@ namespace Mapbox.Vector.Tile
         public VectorTile.GeomType Type { get; set; }
     }
 
-    /// <summary>A tag value of a layer (the project only keeps the list).</summary>
+    /// <summary>A tag value of a layer: the attribute as text.</summary>
     public class VectorTileValue
     {
+        public string StringValue { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace CydeTia.Core.Services
         {
             var boundingBox = TileToBoundingBox(x, y, zoom);
             var layerConfig = MetaDataConfigHelper.FindLayer(folder, serviceName, serverType, id);
-		    QueryParameters parameters = new QueryParameters { outFields = "postalcode", f = "json" };
+		    QueryParameters parameters = new QueryParameters { geometry = JsonConvert.SerializeObject(boundingBox), geometryType = "esriGeometryEnvelope", outFields = "*", f = "json" };
 		    var result =  service.QueryData(parameters, layerConfig);
 
             return GetTileResult((QueryJsonResponse)result, layerConfig);
@@ -47,7 +47,13 @@ namespace CydeTia.Core.Services
             {
                 VectorTileFeature tileFeature = new VectorTileFeature();
                 tileFeature.Tags = new List<uint>();
-                tileFeature.Id = (ulong)feature.attributes[layerConfig.IdField];
+                tileFeature.Id = Convert.ToUInt64(feature.attributes[layerConfig.IdField]);
+                foreach (System.Collections.DictionaryEntry attribute in feature.attributes)
+                {
+                    tileFeature.Tags.Add((uint)layer.Keys.IndexOf((string)attribute.Key));
+                    tileFeature.Tags.Add((uint)layer.Values.Count);
+                    layer.Values.Add(new VectorTileValue { StringValue = Convert.ToString(attribute.Value, System.Globalization.CultureInfo.InvariantCulture) });
+                }
 
                 switch (layerConfig.GeometryType)
                 {
@@ -61,6 +67,7 @@ namespace CydeTia.Core.Services
                         tileFeature.Type = VectorTile.GeomType.LineString;
                         break;
                 }
+                layer.Features.Add(tileFeature);
             }
 
             tile.Layers.Add(layer);
