@@ -218,7 +218,9 @@ namespace CydeTia.Services
             ns.Add("ms", "http://mapserver.gis.umn.edu/mapserver");
             ns.Add("", "http://www.opengis.net/cite");
             ns.Add("xsi", "http://www.w3.org/2001/XMLSchema-instance");
-            ns.Add("xsi:schemaLocation", "http://www.opengis.net/wms http://schemas.opengis.net/wms/1.1.1/wms_1_1_1.xsd  http://mapserver.gis.umn.edu/mapserver http://localhost:8080/geoserver/wms/dcsdm/CydeTiaServer/v2/1.1/1/?request=GetCapabilities&service=WMS&version=1.1.1&layers=4");
+            System.Xml.XmlAttribute schemaLocation = new System.Xml.XmlDocument().CreateAttribute("xsi", "schemaLocation", "http://www.w3.org/2001/XMLSchema-instance");
+            schemaLocation.Value = "http://www.opengis.net/wms http://schemas.opengis.net/wms/1.1.1/wms_1_1_1.xsd  http://mapserver.gis.umn.edu/mapserver http://localhost:8080/geoserver/wms/dcsdm/CydeTiaServer/v2/1.1/1/?request=GetCapabilities&service=WMS&version=1.1.1&layers=4";
+            cap.AnyAttr = new[] { schemaLocation };
             XmlSerializer s = new XmlSerializer(typeof(WMS_Capabilities), "http://www.opengis.net/cite");
             System.IO.MemoryStream _out = new System.IO.MemoryStream();
             s.Serialize(_out, cap, ns);

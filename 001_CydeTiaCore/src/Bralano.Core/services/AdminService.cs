@@ -207,7 +207,7 @@ create trigger tr_" + layer.TableName + @"
             queryFields.Remove(layer.GeoField);
 
             sql = "select " + string.Join(",", queryFields) +
-                                 " from " + layer.TableName + " where DATE(rec_created_on)='" + date.ToString("yyyy-MM-dd H:mm:ss") + "' and row_id in (" + layer.IdField + ")";
+                                 " from " + layer.TableName + " where DATE(rec_created_on)='" + date.ToString("yyyy-MM-dd H:mm:ss") + "' and row_id in (" + string.Join(",", geoms.Keys) + ")";
 
             var active = session.CreateSQLQuery(sql).List();
 

@@ -16,8 +16,11 @@ namespace CydeTia.Core.Models.AdminViewModels
 
         public string Password { get; set; }
 
-        public string ConnectionString => string.Format(ServerHelper.ConnectionString, Host, InitialDatabase, UserName, Password);
+        public string ConnectionString => string.Format(ServerHelper.ConnectionString, HostAndPort, InitialDatabase, UserName, Password);
 
-        public string ConnectionStringWithoutDb => string.Format(ServerHelper.ConnectionStringWithoutDb, Host, UserName, Password);
+        public string ConnectionStringWithoutDb => string.Format(ServerHelper.ConnectionStringWithoutDb, HostAndPort, UserName, Password);
+
+        // The server as the connection string names it: SQL Server takes "host,port", the others a Port key.
+        private string HostAndPort => Port == null ? Host : Host + (ServerHelper.ServerType == ServerHelper.Server_Type_SQLServer ? "," : ";Port=") + Port;
     }
 }
