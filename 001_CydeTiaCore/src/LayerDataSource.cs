@@ -37,7 +37,10 @@ namespace CydeTia.OData
                 var criteria = nhh.OpenSessionForLayer(layerConfig).CreateCriteria(layerConfig.Name);
                 criteria.Add(Restrictions.Eq(layerConfig.IdField, int.Parse(key)));
 
-                PopulateEdmObject(entity, criteria.List()[0]);
+                IList rows = criteria.List();
+                if (rows.Count == 0)
+                    throw new System.Web.Http.HttpResponseException(System.Net.HttpStatusCode.NotFound);
+                PopulateEdmObject(entity, rows[0]);
             }
         }
 

@@ -57,6 +57,7 @@ namespace CydeTia.Tests
                 Assert.Equal("Place03", (string)entity["name"]);
                 Assert.Equal(new[] { 3.0, 45.0 }, entity["geom"]["coordinates"].Select(c => Math.Round((double)c, 6)));
                 Assert.Equal(3000, (int)OData(client, "/" + Table + "(3)/population")["value"]);
+                Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("api/od/layers/" + Table + "(99)").Result.StatusCode);
             }
         }
 
@@ -66,11 +67,11 @@ namespace CydeTia.Tests
             Assert.True(published.Value);
             using (var client = Site.Client())
             {
-                // No record with this key: the data source fails and Web API answers 500.
-                string path = "api/od/layers/" + Table + "(" + new Random().Next(100000, 999999) + ")";
-                Assert.Equal(HttpStatusCode.InternalServerError, client.GetAsync(path).Result.StatusCode);
+                // A where clause that the layer query refuses (the semicolon): Web API answers 500.
+                string url = Fixtures.Samples.CitiesUrl + "/query?f=json&where=id%3D" + new Random().Next(100000, 999999) + "%3B";
+                Assert.Equal(HttpStatusCode.InternalServerError, client.GetAsync(url).Result.StatusCode);
                 string log = File.ReadAllText(SiteFile("App_Data/errors.log"));
-                Assert.Contains("Request: GET " + Site.Url + "/" + path, log);
+                Assert.Contains("Request: GET " + url, log);
             }
         }
 

@@ -35,7 +35,10 @@ namespace CydeTia.OData
             {
                 ICriteria criteria = sessionProvider.OpenCatalogSession(layer).CreateCriteria(layer.Name);
                 criteria.Add(Restrictions.Eq(layer.IdField, int.Parse(key)));
-                PopulateEntity(entity, criteria.List()[0]);
+                IList rows = criteria.List();
+                if (rows.Count == 0)
+                    throw new System.Web.Http.HttpResponseException(System.Net.HttpStatusCode.NotFound);
+                PopulateEntity(entity, rows[0]);
             }
         }
 
