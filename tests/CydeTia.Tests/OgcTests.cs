@@ -170,6 +170,7 @@ namespace CydeTia.Tests
                 var elements = schema.Descendants(Xs + "sequence").Elements(Xs + "element").ToList();
                 Assert.Equal(new[] { "name", "population", "SfGeometry" }, elements.Select(e => (string)e.Attribute("name")));
                 Assert.EndsWith(":SurfacePropertyType", (string)elements.Last().Attribute("type"));
+                Assert.All(elements.Take(2), e => Assert.EndsWith(":string", (string)e.Descendants(Xs + "restriction").Single().Attribute("base")));
 
                 var all = XDocument.Parse(Call(new WFSController(), url, c => c.WFS("Samples", "Cities", new WFSParameters { Service = "WFS", Request = "GetFeature", TypeName = typeNames[0] })).Item2);
                 Assert.Equal("3", (string)all.Root.Attribute("numberOfFeatures"));

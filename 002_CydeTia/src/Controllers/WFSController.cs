@@ -141,6 +141,7 @@ namespace FeatureData
                 simpleType = new XmlSchemaSimpleType();
                 element.SchemaType = simpleType;
                 XmlSchemaSimpleTypeRestriction restriction = new XmlSchemaSimpleTypeRestriction();
+                restriction.BaseTypeName = new XmlQualifiedName("string", "http://www.w3.org/2001/XMLSchema");
                 simpleType.Content = restriction;
             }
             element = new XmlSchemaElement();

@@ -210,6 +210,7 @@ internal class WFSService
 
             elementTypeElem.SchemaType = dataTypeSimpleType;
             XmlSchemaSimpleTypeRestriction xmlSchemaSimpleTypeRestriction = new XmlSchemaSimpleTypeRestriction(); ;
+            xmlSchemaSimpleTypeRestriction.BaseTypeName = new XmlQualifiedName("string", "http://www.w3.org/2001/XMLSchema");
             dataTypeSimpleType.Content = xmlSchemaSimpleTypeRestriction;
         }
 
