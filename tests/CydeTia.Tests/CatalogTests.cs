@@ -62,8 +62,15 @@ namespace CydeTia.Tests
                 Fixtures.Execute(db, "drop index if exists layer_id_desc; create index layer_id_desc on layer (id desc); cluster layer using layer_id_desc; drop index layer_id_desc");
             foreach (bool enabled in new[] { true, false })
                 Fixtures.PostJson(samples.Admin, "Admin/UpdateLayerEventSetting", new { layerSetting = new { Id = samples.CitiesLayerId, SignalRIsAddEventEnabled = enabled } });
-            Site.Restart();
-            Assert.Equal(before, Layers());
+            // and a layer whose geometry field is left out of its fields
+            using (var layer = new TemporaryLayer("no_geometry_field", "create table no_geometry_field (id serial primary key, name varchar(20), geom geometry); insert into no_geometry_field (name, geom) values ('a', 'SRID=4326;POINT(1 2)')"))
+            {
+                var fields = (JArray)Fixtures.Get(samples.Admin, "Field/GetFields/" + layer.LayerId)["Fields"];
+                fields.Single(f => (string)f["Name"] == "geom")["IsIncluded"] = false;
+                Fixtures.PostJson(samples.Admin, "Field/PostField", new { fields, layerId = layer.LayerId, isSupportTime = false, filterExpression = "" });
+                Site.Restart();
+                Assert.Equal(before, Layers());
+            }
             Assert.Equal("0:" + SampleData.CitiesTable + ",1:" + SampleData.RegionsTable, Layers()); // numbered in catalog id order
         }
 

@@ -247,7 +247,7 @@ namespace Hosting
         {
             fields = GetLayerFields(methodAdmin, fieldadmin, layer, fields);
             var idField = fields[0].Name;
-            var geomtryField = fields.Where(f => f.Type == CydeTia.Models.Field.FieldType.Geometry).FirstOrDefault().Name;
+            var geomtryField = fields.Where(f => f.Type == CydeTia.Models.Field.FieldType.Geometry).FirstOrDefault()?.Name;
             fields = fields.Where(f => f.Name != idField && f.Name != geomtryField).ToList();
             return CreateLayerConfig(fields, idField, geomtryField, layer);
         }
@@ -445,7 +445,7 @@ namespace Hosting
 
         internal static void InitialVia(LayerConfig lc)
         {
-            if (lc.Extent.xmin == 0 && lc.Extent.xmax == 0 && lc.Extent.ymin == 0 && lc.Extent.ymax == 0)
+            if (lc.GeoField != null && lc.Extent.xmin == 0 && lc.Extent.xmax == 0 && lc.Extent.ymin == 0 && lc.Extent.ymax == 0)
             {
                 var adminInformationMethods = new DataSessions.SessionProvider();
                 var s = adminInformationMethods.OpenCatalogSession(lc);
