@@ -132,16 +132,18 @@ namespace WmsServices
                 var popupModel = _geoCacheAdmin.GetPopup(layerConfig.Id);
 
                 var orm = new SpatialQueryFactory();
-                var session = orm.OpenSession(layerConfig);
-                var crit0 = orm.GetCriteria(layerConfig, session);
-                crit0.Add(NHibernate.Spatial.Criterion.SpatialRestrictions.Filter
-                        (layerConfig.GeoField, env, int.Parse("102100")));
-                System.Collections.IList results = crit0.List();
-
-                if (results.Count > 0)
+                using (var session = orm.OpenSession(layerConfig))
                 {
-                    returnValue = _templateEngine.PopupContent(popupModel.PopupContent, (Hashtable)results[0]);
-                    return returnValue;
+                    var crit0 = orm.GetCriteria(layerConfig, session);
+                    crit0.Add(NHibernate.Spatial.Criterion.SpatialRestrictions.Filter
+                            (layerConfig.GeoField, env, int.Parse("102100")));
+                    System.Collections.IList results = crit0.List();
+
+                    if (results.Count > 0)
+                    {
+                        returnValue = _templateEngine.PopupContent(popupModel.PopupContent, (Hashtable)results[0]);
+                        return returnValue;
+                    }
                 }
             }
             return returnValue;
